@@ -1,0 +1,7 @@
+/// <summary>
+/// Server response that carries the friend mail list.
+/// </summary>
+public class SocialFriendGetMailJsonContainer : SocialResponseJsonContainer
+{
+	public SocialMailData[] value = null;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Server response that carries a single found user.
+/// </summary>
+public class SocialFriendSearchJsonContainer : SocialResponseJsonContainer
+{
+	public SocialFriendData value;
+}

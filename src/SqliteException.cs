@@ -1,0 +1,9 @@
+using System;
+
+public class SqliteException : Exception
+{
+    public SqliteException(string message)
+		:base(message)
+	{
+	}
+}
