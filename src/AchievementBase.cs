@@ -39,7 +39,7 @@ public class AchievementBase : MonoBehaviour
     /// dictionary to _CallBack on _delegate with SendMessage. The loading indicator stays on until
     /// every id is done.
     /// </summary>
-    public IEnumerator m_GetEventParams(GameObject _delegate, string _CallBack, E_ACHIEVE_EVENT e_AchieveEvent, List<int> _quest_event_master_ids)
+    public IEnumerator m_GetEventParams(GameObject _delegate, string _CallBack, e_TabType e_AchieveEvent, List<int> _quest_event_master_ids)
     {
 		Dictionary<int, List<AchievementInfo>> m_GetListCnt = new Dictionary<int, List<AchievementInfo>>();
 		if (Prefs == null)
@@ -268,7 +268,7 @@ public class AchievementBase : MonoBehaviour
     /// Builds the sorted achievement list of one category from the player's overall statistics and
     /// stored claim state.
     /// </summary>
-    public List<AchievementInfo> m_GetParams(E_ACHIEVE_EVENT e_Achieve)
+    public List<AchievementInfo> m_GetParams(e_TabType e_Achieve)
     {
         if (Prefs == null)
         {

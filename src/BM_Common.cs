@@ -836,7 +836,7 @@ public static class BM_Common
             bqm._RaidContents = raid.m_GetRaidDataContents(raid_id, lv);
             enemyMonster.monster_id =
                 new MasterRaidData().m_GetRaidMonsterID(raid_id);
-            floor.quest_move_type = (int)EventQuestMoveType.MOVE;
+            floor.quest_move_type = (int)QuestManager.QUEST_TYPE.TYPE_RAID_BATTLE;
             floor.quest_move_count = 1;
             floor.quest_battle_monster_formation =
                 new SocialQuestInfo.m_Floor.m_EnemyFormation[] { enemyMonster };

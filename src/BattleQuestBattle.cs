@@ -379,7 +379,7 @@ public class BattleQuestBattle : BattleQuestBase
     /// Does nothing for the current location. Only living monsters clear their route, but every
     /// monster changes rank. Formation data changes only when LocationID is a valid index.
     /// </summary>
-    public virtual void ChangeLocationPoint(int LocationID)
+    public override void ChangeLocationPoint(int LocationID)
     {
         if (_NowLocationID == LocationID)
         {
@@ -722,21 +722,21 @@ public class BattleQuestBattle : BattleQuestBase
         {
             if (m != null)
             {
-                Destroy(m.gameObject);
+                UnityEngine.Object.Destroy(m.gameObject);
             }
         }
         foreach (var m in _LeaderMonster)
         {
             if (m != null)
             {
-                Destroy(m.gameObject);
+                UnityEngine.Object.Destroy(m.gameObject);
             }
         }
         foreach (var m in _BossMonsters)
         {
             if (m != null)
             {
-                Destroy(m.gameObject);
+                UnityEngine.Object.Destroy(m.gameObject);
             }
         }
         _Monsters.Clear();

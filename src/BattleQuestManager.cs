@@ -565,7 +565,7 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 				MoraleCalculation( SingleObject<BattleQuestParameter>.instance.AddTurnMorale );
 
 				if( _Quest != null && _Quest._LastQuest )
-					_SceneQuest.CallStartMsg( BattleTutorialBase.TIMING.BossAttackEnd );
+					_SceneQuest.CallStartMsg( BattleTutorialBase.TIMING.BossAttackEnd, null, string.Empty );
 
 				StateTurnUpdateMonsters();
 
@@ -627,12 +627,12 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 		foreach( BattleQuestMonster addMonster in _MineMonsters.Where( m => m._isAlive && m != mainMonster ) )
 		{
 			if( addMonster._Rank == 0 )
-				addMonster.ChangeRank( -1 );
+				addMonster.ChangeRank( -1, false );
 			else
 				addMonster.Attack( _select );
 
 			if( Attach.Length == 0 ) continue;
-			SingleObject<BattleEffectManager>.instance.AddEffect( EffectName, BM_Common.GetEffectTransTargets( Attach, addMonster ) );
+			SingleObject<BattleEffectManager>.instance.AddEffect( EffectName, BM_Common.GetEffectTransTargets( Attach, addMonster ), true );
 		}
 	}
 #endregion
@@ -1087,7 +1087,7 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 	{
 		_isLocationFixid = true;
 
-		_SceneQuest.m_FormationViewCtrl.ChangeFormation( FormationViewCtrl.FORM.NONE, false );
+		_SceneQuest.m_FormationViewCtrl.ChangeFormation( FormationViewCtrl.FORM.NONE );
 		BM_Common.SetAttachActionEffectMonsters( hit_effect_id, true, _MineMonsters.ToArray() );
 	}
 
@@ -1096,7 +1096,7 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 	{
 		_isLocationFixid = false;
 
-		_SceneQuest.m_FormationViewCtrl.ChangeFormation( ( FormationViewCtrl.FORM )_NowLocationID, false );
+		_SceneQuest.m_FormationViewCtrl.ChangeFormation( ( FormationViewCtrl.FORM )_NowLocationID );
 		BM_Common.SetDetatchActionEffectMonsters( _MineMonsters.ToArray() );
 	}
 #endregion
@@ -1176,8 +1176,8 @@ public void AllRegenerationMonsters()
 		int regene_value = Mathf.Min( mine._LState._Regene, mine._LIMIT - mine._LIFE );
 		mine._Status.monster_hp_value += regene_value;
 		mine.ResetStandMotion();
-		SingleObject<BattleEffectManager>.instance.AddEffect( EffectName, BM_Common.GetEffectTransTargets( Attach, mine ) );
-		SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent( -mine._LState._Regene, -regene_value, mine );
+		SingleObject<BattleEffectManager>.instance.AddEffect( EffectName, BM_Common.GetEffectTransTargets( Attach, mine ), true );
+		SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent( -mine._LState._Regene, -regene_value, mine, false );
 	}
 }
 
@@ -1194,8 +1194,8 @@ public void AllTurnRegenerationMonsters()
 		int regene_value = Mathf.Min( mine._LState._TurnRegene, mine._LIMIT - mine._LIFE );
 		mine._Status.monster_hp_value += regene_value;
 		mine.ResetStandMotion();
-		SingleObject<BattleEffectManager>.instance.AddEffect( EffectName, BM_Common.GetEffectTransTargets( Attach, mine ) );
-		SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent( -mine._LState._TurnRegene, -regene_value, mine );
+		SingleObject<BattleEffectManager>.instance.AddEffect( EffectName, BM_Common.GetEffectTransTargets( Attach, mine ), true );
+		SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent( -mine._LState._TurnRegene, -regene_value, mine, false );
 	}
 }
 

@@ -402,14 +402,14 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 				if(monster._LState._Regene==0){monster.ResetStandMotion();}//デッドモーション以外の場合はstandで動く
 				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(-prev,-heal,monster,false);
 				if(array.Length==0){continue;}
-				SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,monster));//回復完了エフェクト
+				SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,monster),true);//回復完了エフェクト
 			}
 			_Manager.AllRegenerationMonsters();
 			//足止め
 			effectName="VFX_MON000_1_1";
 			array=BM_Common.GetEffectAttachNamesArray(effectName);
 			if(array.Length==0){return;}
-			SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this));
+			SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this),true);
 		};
 		AddEvent(endEvent);
 	}
@@ -532,7 +532,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 					effectName=effectBase+"_1_"+1;//通常の攻撃エフェクト
 					array=BM_Common.GetEffectAttachNamesArray(effectName);//通常の攻撃エフェクト
 				}
-				SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,_Target,true));//通常の攻撃エフェクト
+				SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,_Target,true),true);//通常の攻撃エフェクト
 				//ダメージを与えた時のヒットエフェクトを取得する用
 				_Target._DamageEffect=SingleObject<BattleEffectManager>.instance.LastEffectObject;
 				//ダメージを受けた瞬間のSE
@@ -666,7 +666,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 				//クオータービュー光線演出
 				_Manager.ChangeQuestField(this,false);
 				SingleObject<BattleQuestFloor>.instance.ChangeFloorView(FloorView.Ability);
-				_Manager._Floor.SetColorLerp(SingleObject<BattleQuestParameter>.instance.UseAbilityStageBlind);//カラーロック
+				_Manager._Floor.SetColorLerp(SingleObject<BattleQuestParameter>.instance.UseAbilityStageBlind,1.0f);//カラーロック
 				SingleObject<BattleUIEffectManager>.instance.SetUIDisp(false);//UIを非表示にする
 				Vector3 AvgPointComputed=(MineMountFloor+SelectPoint)/2;
 				Vector3 RayScale=Vector3.one;
@@ -754,7 +754,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 					//各パラメーター初期化＿ここまで
 
 					_State._UseAbility=true;//アビリティ発動済みの判定を入れる
-					_Manager._SceneQuest.CallStartMsg(BattleTutorialBase.TIMING.AbilityEnd);
+					_Manager._SceneQuest.CallStartMsg(BattleTutorialBase.TIMING.AbilityEnd, null, string.Empty);
 					_Manager.AllBlindMonster(false);//モンスターのブラインドを解除
 					//プレイヤーは選択後にクエストデータを保存するようにする
 					if(_TeamID==e_TeamType.Mine){
@@ -964,7 +964,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 		if(EmitEffect){
 			string effectName="VFX_BTL034_1_1";
 			string[] array=BM_Common.GetEffectAttachNames(effectName).ToArray();
-			SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this));
+			SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this),true);
 		}
 		ArrangeEvent endEvent=new ArrangeEvent();
 		endEvent._endPoint=_StandPoint;
@@ -1026,7 +1026,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 		string effectName=string.Format("VFX_BTL{0:000}_1_1",effect_id);
 		string[] array=BM_Common.GetEffectAttachNamesArray(effectName);
 		if(array.Length==0){return;}
-		SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this));
+		SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this),true);
 		_ActionEmitEffect=SingleObject<BattleEffectManager>.instance.LastEffectObject;
 	}
 	public void DetachActionEffect(){//行動エフェクトの削除
@@ -1063,7 +1063,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 				UpGradeMonster._Blind=false;
 				UpGradeMonster._LocalPosition=_StandPoint;
 				RootClear(true);
-				_Manager._SceneQuest.CallStartMsg(BattleTutorialBase.TIMING.AwakeEnd);
+				_Manager._SceneQuest.CallStartMsg(BattleTutorialBase.TIMING.AwakeEnd, null, string.Empty);
 			}
 			if(UpGradeMonster!=this){
 				_LocalPosition=_StandPoint+new Vector3(-DeadUpPoint,DeadUpPoint,0);//画面外へ外す
@@ -1103,7 +1103,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 		Vector3 Center=BM_Common.RevisionToVectorView(Vector3.forward*3);
 		SingleObject<BattleQuestCamera>.instance.NextCameraPoint(160,PlayerData._Trans.localPosition-Center,PlayerData._StandPoint);
 		SingleObject<BattleUIEffectManager>.instance.SetUIDisp(2);
-		_Manager._Floor.SetColorLerp(SingleObject<BattleQuestParameter>.instance.UseAbilityStageBlind);//カラーロック
+		_Manager._Floor.SetColorLerp(SingleObject<BattleQuestParameter>.instance.UseAbilityStageBlind,1.0f);//カラーロック
 		_Manager._Floor.ChangeFloorView(FloorView.Ability);
 		_Manager.AllBlindMonster(true,PlayerData);
 		UpGradeMonster._Blind=true;
@@ -1139,7 +1139,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 			SingleObject<BattleQuestCamera>.instance.NextCameraPoint(160,_Trans.localPosition-Center,_StandPoint);
 			string effectName=string.Format(AwakeEffect,1);
 			string[] array=BM_Common.GetEffectAttachNamesArray(effectName);
-			SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this));
+			SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this),true);
 			_AwakeningEmitEffect=SingleObject<BattleEffectManager>.instance.LastEffectObject;
 			SystemAudio.PlaySe("Sounds/SE/SE_UI016");
 			UpGradeMonster.AwakeEmitLoopEffectAttach(_Status.data.evolution_stage+1);
@@ -1176,7 +1176,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 		AwakeEmitloopEffectDettach();
 		string effectName=string.Format(AwakeEffect,emit_id);
 		string[] array=BM_Common.GetEffectAttachNamesArray(effectName);
-		SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this));
+		SingleObject<BattleEffectManager>.instance.AddEffect(effectName,BM_Common.GetEffectTransTargets(array,this),true);
 		_AwakeningEffect=SingleObject<BattleEffectManager>.instance.LastEffectObject;
 	}
 	public void AwakeEmitloopEffectDettach(){//覚醒中のループエフェクトを削除する
@@ -1268,7 +1268,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 	protected virtual void EmitStateEffect(string EffectName){//ステート用エフェクトを生成する
 		string[] array=BM_Common.GetEffectAttachNamesArray(EffectName);
 		if(array.Length==0){return;}
-		SingleObject<BattleEffectManager>.instance.AddEffect(EffectName,BM_Common.GetEffectTransTargets(array,this));
+		SingleObject<BattleEffectManager>.instance.AddEffect(EffectName,BM_Common.GetEffectTransTargets(array,this),true);
 		_StateEffect=SingleObject<BattleEffectManager>.instance.LastEffectObject;
 		BattleEffectManager.ChangeLayerEffect(_StateEffect,_nowLayer);
 	}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using MasterMonsterData;
+using static MasterMonsterData;
 
 /* アビリティ処理クラス */
 public class BattleQuestMonsterAbility

@@ -187,7 +187,7 @@ public class BattleQuestRaid : BattleQuestBattle
         {
             if(MapEffects[map_cnt])
             {
-                Destroy(MapEffects[map_cnt].gameObject);
+                UnityEngine.Object.Destroy(MapEffects[map_cnt].gameObject);
             }
             if (colors[map_cnt] == 0)
             {
@@ -227,7 +227,7 @@ public class BattleQuestRaid : BattleQuestBattle
         {
             if (m)
             {
-                Destroy(m.gameObject);
+                UnityEngine.Object.Destroy(m.gameObject);
             }
         }
         SingleObject<BattleQuestManager>.instance._SceneQuest.m_PlayerFormationCtrl.m_RaidPanelCtrl.Clear();
@@ -262,14 +262,14 @@ public class BattleQuestRaid : BattleQuestBattle
         {
             if (m != null)
             {
-                Destroy(m.gameObject);
+                UnityEngine.Object.Destroy(m.gameObject);
             }
         }
         foreach (var m in MapEffects)
         {
             if (m)
             {
-                Destroy(m.gameObject);
+                UnityEngine.Object.Destroy(m.gameObject);
             }
         }
     }

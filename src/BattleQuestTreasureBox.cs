@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using BattleArrangeEvent;
 
 public class BattleQuestTreasureBox : BattleQuestArrangeBase
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using BattleArrangeEvent;
-using Message;
 
 /// <summary>_クエスト戦闘UIエフェクト管理.
 public class BattleUIEffectManager : SingleObject<BattleUIEffectManager>

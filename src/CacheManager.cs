@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+public delegate void CacheGameObjectEventHandler(GameObject _object);
+
 [Serializable]
 internal class CacheManager : SingleObject<CacheManager>
 {

@@ -128,7 +128,7 @@ public class DamageComputer
 				// Healing is capped at the missing HP; at full life it executes 0 and shows 0.
 				int nRepairExecute = Mathf.Min(nRepairTotal, Defender._LIMIT - Defender._LIFE);
 				ChangeLifeCompute(Defender, nRepairExecute);
-				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(-nRepairExecute, -nRepairExecute, Defender);
+				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(-nRepairExecute, -nRepairExecute, Defender, false);
 				Defender.SetAnimation(MonsterMotion.STAND);
 	            return;
 	        case e_AbilityPropertyType.DamageCutM:
@@ -152,7 +152,7 @@ public class DamageComputer
 	 			int nDamageExecute_CutM = Mathf.Min(nDamageTotal, Defender._Status.monster_hp_value);
 				float fDefenceDownMultiple = m * buf;
 				ChangeLifeCompute(Defender, -nDamageExecute_CutM);
-				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageExecute_CutM,Defender);
+				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageExecute_CutM,Defender,false);
 				Defender._State._MultiDefence = Mathf.Max(Defender._State._MultiDefence, fDefenceDownMultiple);
 				Defender._State._MultiCount = Mathf.Max(Defender._State._MultiCount, n);
 	            break;
@@ -184,14 +184,14 @@ public class DamageComputer
 				int nHealDrain_To_Attacker = Mathf.Min(nHealDrain, Attacker._LIMIT - Attacker._LIFE);
 				ChangeLifeCompute(Defender, -nDamageDrain);			// NOTE : 攻撃対象を減らします
 				ChangeLifeCompute(Attacker, nHealDrain_To_Attacker);	// NOTE : 攻撃者を回復
-				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageDrain,Defender);
+				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageDrain,Defender,false);
 	            // These add up across repeated calls on one instance, so LastCall shows the drain
 	            // heal once as a total.
 	            cache_view += nHealDrain;
 	            cache_point += nHealDrain_To_Attacker;
 	            if (end_call == null)
 	            {
-	                end_call = () => { SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(- cache_view, - cache_point, Attacker); };
+	                end_call = () => { SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(- cache_view, - cache_point, Attacker, false); };
 	            }
 	            break;
 	        case e_AbilityPropertyType.Confusion:
@@ -216,7 +216,7 @@ public class DamageComputer
 	 			int nDamageSlip = Mathf.Min(nDamageTotal, Defender._Status.monster_hp_value);
 				float fSlipMultiple = m * buf;
 				ChangeLifeCompute(Defender, -nDamageSlip);
-				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageSlip,Defender);
+				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageSlip,Defender,false);
 				// A slip multiplier of 2 halves attack. Min keeps the strongest reduction, and
 				// zero leaves attack unchanged.
 				Defender._State._MultiAttack = Mathf.Min(Defender._State._MultiAttack, fSlipMultiple == 0 ? 1 : 1.0f / fSlipMultiple);
@@ -228,7 +228,7 @@ public class DamageComputer
 	 			int nDamageFrame = Mathf.Min(nDamageTotal, Defender._Status.monster_hp_value);
 				float fDamageFrameMultiple = m * buf;
 				ChangeLifeCompute(Defender, -nDamageFrame);
-				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageFrame,Defender);
+				SingleObject<NGUIDamageEvent>.instance.m_CreateDamageEvent(nDamageTotal, nDamageFrame,Defender,false);
 	            Defender._State._FrameTurn = n;
 	            Defender._State._FrameDamage = (int)(fDamageFrameMultiple * Attacker._POWER);
 	            break;
@@ -381,7 +381,7 @@ public class DamageComputer
 		computeMonster._Status.monster_hp_value = Mathf.Clamp(RaidOldHP + _value, 0, computeMonster._LIMIT);
 
 		// Raid monsters add only actual HP lost to the raid point total; heals add nothing.
-		if (computeMonster._RaidType != BM.RAID_TYPE.DEFAULT)
+		if (computeMonster._RaidType != e_RaidType.Monster)
 		{
 			BattleQuestManager._LocalRaidData.active_raid_point += Mathf.Max(0,RaidOldHP - computeMonster._Status.monster_hp_value);
 		}

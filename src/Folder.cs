@@ -1,3 +1,5 @@
+public enum MaterialType { Character, Effect, Item, Map }
+
 public class Folder
 {
     public Folder()

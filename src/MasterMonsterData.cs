@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using SqliteInLib;
 using UnityEngine;
 
 using Debug = UnityEngine.Debug;

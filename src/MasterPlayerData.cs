@@ -1,4 +1,3 @@
-using SqliteInLib;
 
 /// <summary>
 /// プレイヤーセットデータ

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameBase;
 /// <summary>
 /// Popup listing claimed rewards: currency types are added into three labels, and other types
 /// become stacked rows.

@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 
+// banner.transitions_type
+public enum e_MoveType { WebView = 1, Client = 2, WebSite = 3 }
+
 public class NGUIBannerItem : MonoBehaviour
 {
     public MasterBannerData.s_Banner m_Banner; //バナーパラメータ

@@ -7,11 +7,16 @@ public enum e_DisableType {
 	UsedDisable,
 	Mark,
 	Select,
+	Unique,
 }
 
 public enum e_IconType {
 	Monster,
 	Item,
+	RaidBoss,
+	Costume,
+	Player,
+	mPlayer,
 }
 [Serializable]
 public class NGUIBoxItemBase : MonoBehaviour {

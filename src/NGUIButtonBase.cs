@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void ButtonHoldEventHandler(Transform trans);
+
 /// <summary>
 /// Press-and-hold button: holding for m_TriggerHoldTime seconds fires the hold callback once.
 /// </summary>

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum E_CheckMarkAnim { Scaling, AddScaling, TurnColor }
+
 /// <summary>
 /// Three-stage check-mark pop-in: scale up, then a flash sprite grows and fades, then the base box
 /// pulses.

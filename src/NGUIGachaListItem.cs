@@ -227,7 +227,7 @@ public class NGUIGachaListItem : MonoBehaviour
     {
         switch (_data.gacha_type){
         case e_GachaType.Rare:
-            if (_data.payment_type == e_gahca_payment_type.cost) {
+            if (_data.payment_type == e_PaymentType.Ticket) {
                 // Paid rare draws show the ticket count for that draw's value. Otherwise the free
                 // ticket count is shown.
                 useItem.SetParam(NGUIGachaUseItem.USEITEM.TICKET, (int)socialHelper.m_SocialUserData.GetGachaTicket(_data.value), _yMax);

@@ -96,7 +96,7 @@ public class NGUIGachaListManager : MonoBehaviour {
         case e_GachaType.Rare:
             // A paid rare draw needs at least one matching ticket. Limit draws need a remaining
             // count of at least 1.
-            if ((_data.payment_type == e_gahca_payment_type.cost) && (socialHelper.m_SocialUserData.GetGachaTicket(_data.value) < 1)) {
+            if ((_data.payment_type == e_PaymentType.Ticket) && (socialHelper.m_SocialUserData.GetGachaTicket(_data.value) < 1)) {
                 return false;
             }
             break;

@@ -280,7 +280,7 @@ public class NGUIMailBase : MonoBehaviour {
 		sceneManager.m_CreateFriendListInfo(
 			this.gameObject, 
 		    sceneManager.m_GetPlaySceneObject,
-			m_FriendData
+			m_FriendData, true
 		    );
 	}
 	

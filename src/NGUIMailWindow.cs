@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum e_MailType { Receive, Send }
+
 /// <summary>
 /// Mail popup that switches between a receive view and a send view.
 /// </summary>

@@ -3,6 +3,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+// Layout codes of NGUIPopUpWindow.TypeSelect: MESSAGE has one button, SELECT two (yes/no).
+public static class E_DIALOG_TYPE
+{
+	public const int MESSAGE = 0;
+	public const int SELECT = 2;
+}
+
 /// <summary>
 /// Modal dialog with a subhead, body text and one to three buttons; it scales itself against the
 /// root camera so it keeps a constant on-screen size.

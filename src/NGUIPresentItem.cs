@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MonsterStatus;
 
 /// <summary>
 /// One gift-box row: icon, title, remaining days and date, with the button aimed at the list's

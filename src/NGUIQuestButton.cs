@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public enum e_QuestButtonType { Main, Sub }
+
 /// <summary>
 /// One quest-area button: placement, lock mask, New and Clear marks, and an event timer.
 /// </summary>

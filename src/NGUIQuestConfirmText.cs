@@ -1,5 +1,4 @@
 using UnityEngine;
-using FriendStatus;
 
 public class NGUIQuestConfirmText : MonoBehaviour
 {

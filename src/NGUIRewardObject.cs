@@ -115,7 +115,7 @@ public class NGUIRewardObject : SingleObject<NGUIRewardObject>{
         // m_GetCreateRewardItems builds the list before this continues.
         if( this.GetComponent<AchievementBase>() == null ){
             achievementBase     =   this.gameObject.AddComponent<AchievementBase>();
-            yield return StartCoroutine(achievementBase.m_GetEventParams(this.gameObject,"m_GetCreateRewardItems",E_ACHIEVE_EVENT.LEFT,_quest_event_master_ids));
+            yield return StartCoroutine(achievementBase.m_GetEventParams(this.gameObject,"m_GetCreateRewardItems",e_TabType.Left,_quest_event_master_ids));
         }
 
         int ids_count = _quest_event_master_ids.Count;

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum e_AnimState { Visible, Invisible, Disappear }
+
 /// <summary>
 /// Scales the object from zero to one and back by a fixed step each frame.
 /// </summary>

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum E_Animation { In, Out }
+
 //シーン情報のアニメーションを行うスクリプト
 public class NGUISceneInfoAnimation : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Message;
 
 /// <summary> クエスト管理.
 public class QuestManager

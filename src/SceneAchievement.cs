@@ -210,7 +210,7 @@ public class SceneAchievement : SceneBase
 		List<AchievementInfo> sendParam = new List<AchievementInfo>();
 
 		//paramListに詰める
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.LEFT);
+		paramList = achievementBase.m_GetParams(e_TabType.Left);
 		// All three tab lists are gathered into one request. Only entries in the NO_RECEIVE state
 		// are sent.
 		foreach (AchievementInfo achi in paramList)
@@ -221,7 +221,7 @@ public class SceneAchievement : SceneBase
 			}
 		}
 
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.CENTER);
+		paramList = achievementBase.m_GetParams(e_TabType.Center);
 		foreach (AchievementInfo achi in paramList)
 		{
 			if (achi.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
@@ -230,7 +230,7 @@ public class SceneAchievement : SceneBase
 			}
 		}
 
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.RIGHT);
+		paramList = achievementBase.m_GetParams(e_TabType.Right);
 		foreach (AchievementInfo achi in paramList)
 		{
 			if (achi.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
@@ -284,7 +284,7 @@ public class SceneAchievement : SceneBase
 					// there are no more of them than there are entries.
 					NGUIAchievementItem[] arr = itemParentList[0].GetComponentsInChildren<NGUIAchievementItem>();
 					size = arr.Length;
-					paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.LEFT);
+					paramList = achievementBase.m_GetParams(e_TabType.Left);
 					for (int i = 0; i < size; i++)
 					{
 						arr[i].setParam(paramList[i], this.gameObject, "DetailSetParam");
@@ -293,7 +293,7 @@ public class SceneAchievement : SceneBase
 				case TAB_MODE.MONSTER:
 					arr = itemParentList[1].GetComponentsInChildren<NGUIAchievementItem>();
 					size = arr.Length;
-					paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.CENTER);
+					paramList = achievementBase.m_GetParams(e_TabType.Center);
 					for (int i = 0; i < size; i++)
 					{
 						arr[i].setParam(paramList[i], this.gameObject, "DetailSetParam");
@@ -302,7 +302,7 @@ public class SceneAchievement : SceneBase
 				case TAB_MODE.OTHER:
 					arr = itemParentList[2].GetComponentsInChildren<NGUIAchievementItem>();
 					size = arr.Length;
-					paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.RIGHT);
+					paramList = achievementBase.m_GetParams(e_TabType.Right);
 					for (int i = 0; i < size; i++)
 					{
 						arr[i].setParam(paramList[i], this.gameObject, "DetailSetParam");
@@ -348,7 +348,7 @@ public class SceneAchievement : SceneBase
 		MasterAchievementData data = new MasterAchievementData();
 		List<AchievementInfo> paramList = new List<AchievementInfo>();
 
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.LEFT);
+		paramList = achievementBase.m_GetParams(e_TabType.Left);
 		NGUIAchievementItem[] receivedItem = itemParentList[0].GetComponentsInChildren<NGUIAchievementItem>();
 		foreach (NGUIAchievementItem item in receivedItem)
 		{
@@ -357,7 +357,7 @@ public class SceneAchievement : SceneBase
 				((NGUIAchievementItem)item.GetComponent<NGUIAchievementItem>()).ReceivedSetParam();
 			}
 		}
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.CENTER);
+		paramList = achievementBase.m_GetParams(e_TabType.Center);
 		receivedItem = itemParentList[1].GetComponentsInChildren<NGUIAchievementItem>();
 		foreach (NGUIAchievementItem item in receivedItem)
 		{
@@ -367,7 +367,7 @@ public class SceneAchievement : SceneBase
 			}
 		}
 
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.RIGHT);
+		paramList = achievementBase.m_GetParams(e_TabType.Right);
 		receivedItem = itemParentList[2].GetComponentsInChildren<NGUIAchievementItem>();
 		foreach (NGUIAchievementItem item in receivedItem)
 		{
@@ -396,7 +396,7 @@ public class SceneAchievement : SceneBase
 		}
 
 		//paramListに詰める
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.LEFT);
+		paramList = achievementBase.m_GetParams(e_TabType.Left);
 		foreach (AchievementInfo achi in paramList)
 		{
 			if (achi.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
@@ -408,7 +408,7 @@ public class SceneAchievement : SceneBase
 			}
 		}
 
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.CENTER);
+		paramList = achievementBase.m_GetParams(e_TabType.Center);
 		foreach (AchievementInfo achi in paramList)
 		{
 			if (achi.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
@@ -420,7 +420,7 @@ public class SceneAchievement : SceneBase
 			}
 		}
 
-		paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.RIGHT);
+		paramList = achievementBase.m_GetParams(e_TabType.Right);
 		foreach (AchievementInfo achi in paramList)
 		{
 			if (achi.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
@@ -448,15 +448,15 @@ public class SceneAchievement : SceneBase
 		switch (e_tabMode)
 		{
 			case TAB_MODE.QUEST:
-				paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.LEFT);
+				paramList = achievementBase.m_GetParams(e_TabType.Left);
 				spawnParent = itemParentList[0];
 				break;
 			case TAB_MODE.MONSTER:
-				paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.CENTER);
+				paramList = achievementBase.m_GetParams(e_TabType.Center);
 				spawnParent = itemParentList[1];
 				break;
 			case TAB_MODE.OTHER:
-				paramList = achievementBase.m_GetParams(E_ACHIEVE_EVENT.RIGHT);
+				paramList = achievementBase.m_GetParams(e_TabType.Right);
 				spawnParent = itemParentList[2];
 				break;
 		}

@@ -1286,7 +1286,7 @@ public class SceneBattleQuest : SceneBase
 		return(
 			new ModelQuestData.s_UserQuestMonster()
 			{
-				type				= ( _player )?ModelQuestData.e_TeamType.player:ModelQuestData.e_TeamType.enemy,
+				type				= ( _player )?ModelQuestData.e_TeamType.Player:ModelQuestData.e_TeamType.Enemy,
 				user_monster_id		= monster._Status.user_monster_id,
 				monster_id			= monster._Status.data.id,
 				current_hp			= monster._LIFE,

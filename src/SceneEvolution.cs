@@ -4,6 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
+// TargetSelect and ConfirmEvolution are keys of SceneInfoList.g_SceneEvolution.
+public enum E_SceneEvolution { TargetSelect, MonsterInfo, ConfirmEvolution, MonsterDetail, Evolution, AfterDetail }
+
 [System.Serializable]
 public class SceneEvolution : SceneBase 
 {
@@ -401,7 +404,7 @@ public class SceneEvolution : SceneBase
 		{
 			if(userData.M_GetItemStatusForUserItemId( m_EvolutionCheck.m_UseMaterialList[i] ).favorite == true)
 			{
-				sceneManager.m_SetDialogWindow("[FF0000]警告","[FFFFFF]含有登錄在我的最愛的素材，\n是否確定？",this.gameObject,"m_CheckEveryCallBack",DialogWindow.DialogType.YesNo);
+				sceneManager.m_SetDialogWindow("[FF0000]警告","[FFFFFF]含有登錄在我的最愛的素材，\n是否確定？",this.gameObject,"m_CheckEveryCallBack",E_DIALOG_TYPE.SELECT);
 				return;	
 			}
 		}

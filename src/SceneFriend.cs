@@ -2,6 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
+public enum e_FriendEvent { List, ListInfo, MonsterDetail, profile }
+
+// Top, Approval and Search are keys of SceneInfoList.g_SceneFriend.
+public enum E_FriendScene { None, Top, Approval, Search }
+
 /// <summary>
 /// Scene friend.
 /// </summary>

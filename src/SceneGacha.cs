@@ -5,6 +5,9 @@ using System.Linq;
 using UnityEngine;
 
 
+// Top, NormalGacha and RareGacha are keys of SceneInfoList.g_SceneGacha.
+public enum E_subScene { Top, NormalGacha, RareGacha, FirstGacha }
+
 //  ガチャ
 [Serializable]
 public class SceneGacha : SceneBase

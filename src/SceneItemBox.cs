@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ProtocolJson.Proto030Json;
-using ProtocolJson.Proto100_106Json;
+
+// The value + 4 is the sort label frame, the same as Get and Every of e_MonsterSortType.
+public enum E_ItemSortType { Get = 0, Every = 1 }
 
 /// <summary>
 /// アイテムボックス選択画面、および選択したアイテムの状態を表示する画面

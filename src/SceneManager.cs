@@ -4,6 +4,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+public enum e_LocationScene { Location, Quest, Raid }
+
+public enum e_RaidEvent { None, Info, Detail, Location, LocationFormationInfo, LocationFormationSelect, LocationStatus, MemberSelect }
+
 public class SceneManager : SingleObject<SceneManager>
 {
 	public const string m_SendSceneFunction = "OnSceneChangeCallBack";

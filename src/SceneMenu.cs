@@ -1,6 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+// TOP, PROFILE, OPTION and REGISTRARION are keys of SceneInfoList.g_SceneMenu.
+public enum E_MENUTYPE
+{
+	TOP, PROFILE, OPTION, REGISTRARION, ACHIEVEMENT, COSTUME, CREDIT, FRIEND, HELP, LIBRARY, MAILBOX, NEWS, SERIALCODE, SUPPORT,
+}
+
 [System.Serializable]
 public class SceneMenu : SceneBase
 {

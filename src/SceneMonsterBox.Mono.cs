@@ -121,11 +121,11 @@ public class SceneMonsterBox : SceneBase
 		// values must stay paired: 358 with 372, and 512 with 508.
 		if (!ProjectData.g_iOSPosition) {
 			sceneManager.m_MonsterBoxManager.GetComponent<NGUIListManager>().
-				m_SetDelegateObject( gameObject, "SelectMonsterCallBack",  new Vector4 (0f,18.0f,640f,358f));
+				m_SetDelegateObject( gameObject, "SelectMonsterCallBack",  new Vector4 (0f,18.0f,640f,358f), 0f);
 		}
 		else {
 			sceneManager.m_MonsterBoxManager.GetComponent<NGUIListManager>().
-				m_SetDelegateObject( gameObject, "SelectMonsterCallBack", new Vector4 (0f,18.0f,640f,512f));
+				m_SetDelegateObject( gameObject, "SelectMonsterCallBack", new Vector4 (0f,18.0f,640f,512f), 0f);
 		}
 
 		BoxListBase.Initialize( m_SelectOption, true );

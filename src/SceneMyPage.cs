@@ -239,7 +239,7 @@ public class SceneMyPage : SceneBase
         int Count = 0;
         int GetAchieveCount = 0;
         string GetAchieveList = string.Empty;
-        achievementItems = achievementBase.m_GetParams(E_ACHIEVE_EVENT.LEFT);
+        achievementItems = achievementBase.m_GetParams(e_TabType.Left);
         Count = achievementItems.Count;
         for (int NO = 0; NO < Count; NO++)
         {
@@ -250,7 +250,7 @@ public class SceneMyPage : SceneBase
                 GetAchieveList += m_CheckGetAchieveNews(achievementItems[NO], GetAchieveCount);
             }
         }
-        achievementItems = achievementBase.m_GetParams(E_ACHIEVE_EVENT.CENTER);
+        achievementItems = achievementBase.m_GetParams(e_TabType.Center);
         Count = achievementItems.Count;
         for (int NO = 0; NO < Count; NO++)
         {
@@ -261,7 +261,7 @@ public class SceneMyPage : SceneBase
                 GetAchieveList += m_CheckGetAchieveNews(achievementItems[NO], GetAchieveCount);
             }
         }
-        achievementItems = achievementBase.m_GetParams(E_ACHIEVE_EVENT.RIGHT);
+        achievementItems = achievementBase.m_GetParams(e_TabType.Right);
         Count = achievementItems.Count;
         for (int NO = 0; NO < Count; NO++)
         {

@@ -936,7 +936,7 @@ public class SceneQuest : SceneBase
 		if(socialHelper.m_SocialUserData.action_point_max < this.m_SelectQuest.use_action_point) {
 			sceneManager.m_SetDialogWindow(string.Empty, "行動力不足", null, null, 0);
 		} else if(socialHelper.m_SocialUserData.action_point < this.m_SelectQuest.use_action_point) {
-			sceneManager.m_SetDialogWindow("行動力不足","要使用魔獸幣回復行動力嗎？", this.gameObject, "SceneChangeOnHeal" , (int)e_DialogType.Yes_No_Big);
+			sceneManager.m_SetDialogWindow("行動力不足","要使用魔獸幣回復行動力嗎？", this.gameObject, "SceneChangeOnHeal" , E_DIALOG_TYPE.SELECT);
 		} else {
 			m_QuestAreaStoryParent.gameObject.SetActiveRecursively(false);
 			ShowHelpUserList ();

@@ -340,7 +340,7 @@ public class SceneQuestResult : SceneBase
 							
 							NGUIHelper.g_SetBlockType(block, statusProxy.data.type_id);
 							NGUIHelper.g_GetDetailAttribute(attributeIcon, statusProxy.data.type_id);
-							rareBoard.RareStarDisPosition(statusProxy.data.rarity);
+							rareBoard.RareStarDisPosition(statusProxy.data.rarity, false);
 
 							strQuestList += string.Format("■ 「{0}」\n",statusProxy.data.name);
 							break;
@@ -350,7 +350,7 @@ public class SceneQuestResult : SceneBase
 							cacheManager.m_GetCacheItemIcon( item.id ,parentTransform.gameObject,NGUIHelper.g_Position0);
 							attributeIcon.gameObject.SetActiveRecursively(false);
 							block.gameObject.SetActiveRecursively(false);
-							rareBoard.RareStarDisPosition(item.rarity);
+							rareBoard.RareStarDisPosition(item.rarity, false);
 
 							strQuestList += string.Format("■ 「{0}」\n",item.name);
 							break;

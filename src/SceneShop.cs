@@ -2,6 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+// Buy, Expansion and Recovery are keys of SceneInfoList.g_SceneShop.
+public enum E_ShopEvent { Buy, Expansion, Recovery, BeastCoin }
+
 //=========================================
 // SceneShopクラス
 //-----------------------------------------

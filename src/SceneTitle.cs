@@ -1,5 +1,4 @@
 using UnityEngine;
-using Beltelio;
 
 [System.Serializable]
 public class SceneTitle : SceneBase {

@@ -113,7 +113,7 @@ public class ScrollCamera : SingleObject<ScrollCamera>
     /// </summary>
     private void Update()
     {
-        if (device.Ivent != XyTouch.e_Type.RELEASE)
+        if (device.Ivent != TouchAction.END)
         {
             // Movement is converted to degrees (57.29578 per radian) and doubled; it is stored
             // scaled by the screen sizes.

@@ -33,6 +33,11 @@ public class SocialLoginBonusData : SocialLoginBonusParams
     /// </summary>
     public MasterLoginBonusData.s_SheetItem complete_bonus;
 
+    // No bonus yet (SocialHelper's initial value, before the master DB and a login_bonus exist).
+    public SocialLoginBonusData()
+    {
+    }
+
     /// <summary>
     /// Copies the four server fields, then looks up this stamp set's reward sheet and complete
     /// bonus in master data by login_stamp_id.
@@ -845,7 +850,7 @@ public class UserInitJsonContainer : SocialResponseJsonContainer{
             // Land ids start at 1, so loop index i maps to land i + 1.
             for (int i = 0; i < landCount; ++i)
             {
-                if (masterData.m_GetLandData(i + 1)._type != (int)QuestManager.LAND_TYPE.Event)
+                if (masterData.m_GetLandData(i + 1)._type != (int)e_LandType.Event)
                 {
                     continue;
                 }

@@ -142,7 +142,7 @@ public class StrongAddSprite : MonoBehaviour {
 				// Resizes to the new sprite's inner pixel size so differently sized digits are not
 				// stretched.
 				abilityNumSprite.transform.localScale = new Vector3(abilityNumSprite.sprite.inner.width, abilityNumSprite.sprite.inner.height, 1);
-				apLevel.m_SetLevelValue(needAP ,99999, 2, isImmediately:false);
+				apLevel.m_SetLevelValue(needAP ,99999, 2);
 				abilistySpriteChangeFlag = true;
 			}
 			addSprite.transform.localScale = Vector3.Lerp(addSprite.transform.localScale, addSpriteFinishScale, Time.deltaTime * scalingSpeed);

@@ -62,7 +62,7 @@ public class StrongDetailDirection : MonoBehaviour {
 			strongLabelDirection[1].Initialize(strongResultParam.InterStatus.m_Attack);
 			strongLabelDirection[2].Initialize(strongResultParam.InterStatus.m_Defense);
 			int nowLv = strongResultParam.m_InitStatus.monster_level + strongResultParam.m_LevelUpCount;
-			levelObj.m_SetLevelValue(nowLv ,strongResultParam.m_InitStatus.data.max_level, 2, isImmediately:false);
+			levelObj.m_SetLevelValue(nowLv ,strongResultParam.m_InitStatus.data.max_level, 2);
 			if (strongResultParam.m_LevelUpCount > 0) {
 				levelUpSprite.Initialize();
 			}
@@ -119,7 +119,7 @@ public class StrongDetailDirection : MonoBehaviour {
 
 		nowLevel++;
 		IndexLevel++;
-		levelObj.m_SetLevelValue(nowLevel ,strongResultParam.m_InitStatus.data.max_level, 2, isImmediately:false);
+		levelObj.m_SetLevelValue(nowLevel ,strongResultParam.m_InitStatus.data.max_level, 2);
 		hpLabel.text = strongResultParam.NowStatus[levelUpCount].m_Hp.ToString();
 		attackLabel.text = strongResultParam.NowStatus[levelUpCount].m_Attack.ToString();
 		defenceLabel.text = strongResultParam.NowStatus[levelUpCount].m_Defense.ToString();

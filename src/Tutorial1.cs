@@ -1,7 +1,18 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataFormats;
+
+// Lesson index for SceneTutorial.CreateTutorial, which loads prefab Tutorial<index + 1>.
+public static class MODE_TUTORIALS
+{
+	public const int TUTORIAL_2 = 1;
+}
+
+// Count sent by SocialHelper.m_SendTutorialCount; count 1 also sends the name, sex and monster type.
+public static class TUTORIAL_SEND_FLAG_LIST
+{
+	public const int TUTORIAL_BASIC_END = 1;
+}
 
 /// <summary>
 /// チュートリアル１

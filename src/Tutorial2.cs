@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataFormats;
 
 // ********************************
 // チュートリアル２　＊クエスト開始

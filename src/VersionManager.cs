@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 
+// app_version.bundle_type
+public enum e_AssetType { Android, iOS }
+
 /// <summary>
 /// アプリバージョン関連用
 /// </summary>

@@ -232,6 +232,136 @@ public enum e_WebViewOption
 	CloseBoard,		//掲示板を閉じる
 }
 
+public enum AnimMode { PLAY, CROSS, REWIND, BLEND }
+
+public enum AnimType { LeftToRight, RightToLeft, LeftToLeft, RightToRight }
+
+public enum changeBoardType { request, allow, deny, delete }
+
+public enum e_AbilityPropertyType
+{
+	Damage, Repair, AttackUpS, AttackUpM, DamageCutS, DamageCutM, DefenceDown, WeaponDown,
+	MoraleUp, StackPow, TurnStop, Poison, Confusion, HPCut, Absorption, Frame,
+}
+
+public enum e_AbilityTargetType { Enemy, Friend, Mine }
+
+public enum e_AnimAction { None, In, Inend, Out, End, Stop }
+
+public enum e_ArrowDirection { Left, Right }
+
+public enum e_BattleResultType { None, Clear, Miss, Abort }
+
+public enum e_BoxListType { None, MonsterBox, ItemBox }
+
+public enum e_ButtonPosition { Left, Center, Right }
+
+public enum e_CharType { Monster, Player }
+
+// The value is the number of draws; Rare adds one service draw.
+public enum E_ContinuityType { Normal = 10, Rare = 11 }
+
+public enum e_DirectionMessage { Init, Play, End }
+
+public enum e_DropType { None, Monster, Item, Money, Potion }
+
+// banner_type codes: e_BannerType and e_EventBannerType share the column.
+public enum e_BannerType { Mypage = 0 }
+
+public enum e_EventBannerType { EventBanner = 1, EventSubBanner, EventGacha, EventQuest }
+
+// event.type: 1 is the raid event.
+public enum e_EventType { Raid = 1 }
+
+public enum e_EvolutionStatus { Evolution, NoEvolution, LevelShortage, RupeeShortage }
+
+public enum e_FadeMode { None, In, Out, Black }
+
+public enum e_FontType { OutLine, Normal }
+
+// The value is the frame digit of the formation sprite.
+public enum e_FormationImageType { None = 0, Player = 1, Monster = 2 }
+
+public enum e_FormationPositionType { Main, Sub1, Sub2 }
+
+public enum e_FriendRequest { Request, Allow, Deny, Delete }
+
+public enum e_FriendType { Friend = 0, Guest, NoFriend }
+
+// gacha_master.gacha_type: 0 is hidden outside the tutorial, 3 inside it, 5 carries an event_id.
+public enum e_GachaType { Tutorial = 0, Free, Rare, First = 3, Limit, Event = 5, Stepup }
+
+public enum e_IntervalType { Action, Event }
+
+// item_type codes 1 to 10.
+public enum e_ItemType
+{
+	Monster = 1, Item, Rupee, FriendPoint, BeastStone, GachaTicket, BeastStoneLite, ActionPointUp, FriendNumUp, Costume,
+}
+
+// quest_mainland.quest_type
+public enum e_LandType { Normal, Special, Event }
+
+// Layer numbers: Default and UI are Unity's built-in layers, c3d is the "3d" layer (10) and
+// cSceneRenderLayer the detail-view model layer (17); 15, 19 and 22 are set as literals elsewhere.
+public enum E_LayerTags
+{
+	Default = 0, UI = 5, CutScene = 8, c3d = 10, cDefaultLayer = 11, CSceneRenderLayer = 12, cBattleCameraLayer = 13,
+	cWorldLayer = 14, cLoadLayer = 16, cSceneRenderLayer = 17, cObjectTopLayer = 18, COverTopLayer = 20,
+	cOverBackLayer = 21, cUIObjectLayer = 23, cUIOverLayer = 24,
+}
+
+public enum e_ListInfoMode { Every, Profile, Select }
+
+public enum e_LocationEvent
+{
+	SelectTeam, SelectMonster, SelectFormation, FormationInfo, TeamStatus, MonsterListInfo, MonsterDetailInfo,
+	StatusDetailInfo, ShortCutDetailEnd, XChangeFormation,
+}
+
+public enum e_MemberRankType { Leader, Normal, Player }
+
+public enum e_MonsterPositionType { Detail, AddExp, Evolution, Gacha, ViewEvolution }
+
+public enum e_MonsterSortType { Attribute, Hp, Attack, Defense, Get, Every }
+
+public enum e_PaymentType { Ticket, Free, Coin, Point }
+
+public enum e_PlatformType { Android, iOS }
+
+public enum e_PurchaseState { Success, PurchaseFailed, ConsumeFailed }
+
+public enum e_QuestSelect { WorldMap, Cource, Confirm, Friend, FriendInfo, SelectFormation, TeamStatus }
+
+public enum e_RaidIconType { List, Battle, Button, UnderGround }
+
+// None and Normal are other names for Monster, the ordinary (non-raid) monster.
+public enum e_RaidType { Monster, Parts, Main, None = Monster, Normal = Monster }
+
+public enum E_ShopButton { None, RecoverStamina, RecoverAction, ExMonsterBox, ExItemBox, ExFriendLimit }
+
+// Friend = 0 and Guest = 1 follow the friend type of the sender.
+public enum E_UserType { Friend = 0, Guest = 1, Conduct }
+
+public enum FloorView { Normal, Ability }
+
+public enum MASKMODE { WAIT, FADE_IN, FADE_OUT }
+
+// The value is the clip number: <resource>_MT_0000 is STAND.
+public enum MonsterMotion
+{
+	STAND = 0, WALK, BACK, DYING, DAMAGE, ATTACK, S_ATTACK, FANTASTIC, DEAD_FLY, HOLD_UP_LOOP, TAKT,
+}
+
+public enum SCENEINFO_WIDTH { DEFAULT_WIDTH, BACK_BUTTON, DISABLE_BUTTON, DOUBLE_BUTTON }
+
+public enum SceneScaleType { None, MyPage, Evolution, Gacha, Detail, Pictorial, AddExp }
+
+// Member names are the suffixes of the shadow resources OBJ000_SDL and OBJ000_SDM.
+public enum ShadowType { L, M }
+
+public enum TouchAction { NONE = 0, TOUCH, MOVE, END, HOLD, DOUBLE }
+
 namespace AnimationOrTween
 {
 	public enum Direction

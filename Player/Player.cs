@@ -1,0 +1,154 @@
+// The start: does the engine's part and no more. It sets persistentDataPath, loads the first level, drives the
+// engine stand-in's frame loop, prints each scene change and each request to and answer from the server, and reads
+// typed commands, one a line, for what a player's touch does:
+//   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
+//   wait [frames]         runs frames (30 when not given)
+//   quit
+// Run: dotnet run --project Player -- [--data DIR] [--server]   (--server runs stubs/GameServer in this process)
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Player
+{
+    public static TextWriter Out = Console.Out;
+
+    static SceneManager s_SceneManager;
+    static e_Scene s_Scene = e_Scene.SceneNone;
+
+    public static void Main(string[] args)
+    {
+        int i = Array.IndexOf(args, "--data");
+        string data = Path.GetFullPath(i >= 0 && i + 1 < args.Length ? args[i + 1] : Path.Combine(Path.GetTempPath(), "player"));
+        Microsoft.AspNetCore.Builder.WebApplication server = null;
+        if (Array.IndexOf(args, "--server") >= 0)
+        {
+            server = GameServer.Program.Create(8787, Path.Combine(data, "server"));
+            server.StartAsync().Wait();
+        }
+        Start(Path.Combine(data, "game"));
+        string line;
+        while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            Command(line.Trim());
+        }
+        if (server != null)
+        {
+            server.StopAsync().Wait();
+        }
+    }
+
+    // The engine's start: the first level, its first frame (Awake, Start), then the scene change of Main.Start.
+    public static void Start(string persistentDataPath)
+    {
+        Directory.CreateDirectory(persistentDataPath);
+        Application.persistentDataPath = persistentDataPath;
+        Application.levelLoader = LoadLevel;
+        WWW.completed = w => Out.WriteLine("request: " + w.url + "\nanswer: " + (w.error ?? Shorten(w.text)));
+
+        GameObject root = new GameObject("Main");
+        root.active = false;
+        root.AddComponent<Main>();
+        GameObject manager = Make(root, "SceneManager", typeof(SceneManager), typeof(NGUISceneInfo));
+        Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/SellController", typeof(NGUISellController));
+        Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/StrongController", typeof(NGUISellController));
+        Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager/Grid", typeof(NGUIBoxListBase));
+        Make(manager, "SceneOverLayer/UICamera/Anchor/UIEvent/MiniLoadingWindow", typeof(NGUILoadingMiniWindow));
+        Make(manager, "SceneLayout/UICamera/Anchor/UIEvent/ShortCut");
+        GameObject userInfo = Make(manager, "SceneUserInfo", typeof(SceneUserInfo));
+        Make(userInfo, "playerIcon");
+        Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/UserRankFont", typeof(UILabel));
+        foreach (string font in new[] { "ActionPointFont", "StaminaFont", "MonsterStoneFont", "RupyFont", "FriendPoint" })
+        {
+            Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/TextField/" + font, typeof(UILabel));
+        }
+        Make(root, "SocialHelper", typeof(SocialHelper));
+        Make(null, "CameraMain", typeof(Camera));
+        UnityEngine.Object.FillPlaceholders(root);
+        root.active = true;
+        s_SceneManager = manager.GetComponent<SceneManager>();
+
+        // Main.Start stops at the purchase check (no Google Play key ships); the start goes on behind it.
+        Run(1);
+        s_SceneManager.OnSceneChangeCallBack(e_Scene.SceneLogo);
+    }
+
+    // A level loaded by name: its scene is missing art, a blank placeholder carrying the scene script of that name.
+    static void LoadLevel(string name)
+    {
+        GameObject level = UnityEngine.Object.Instantiate(Resources.Load("Levels/" + name)) as GameObject;
+        level.name = name;
+        level.active = false;
+        Component scene = level.AddComponent(typeof(Main).Assembly.GetType(name));
+        if (scene is SceneBase)
+        {
+            ((SceneBase)scene).m_Scene = (e_Scene)Enum.Parse(typeof(e_Scene), name);
+        }
+        UnityEngine.Object.FillPlaceholders(level);
+        level.active = true;
+    }
+
+    // An object at a path under parent (made along the way), holding the given components.
+    static GameObject Make(GameObject parent, string path, params Type[] components)
+    {
+        Transform at = parent == null ? null : parent.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = at == null ? null : at.Find(part);
+            if (next == null)
+            {
+                next = new GameObject(part).transform;
+                next.parent = at;
+            }
+            at = next;
+        }
+        foreach (Type type in components)
+        {
+            at.gameObject.AddComponent(type);
+        }
+        return at.gameObject;
+    }
+
+    public static void Command(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return;
+        }
+        if (words[0] == "wait")
+        {
+            Run(words.Length > 1 ? int.Parse(words[1]) : 30);
+        }
+        else if (words[0] == "quit")
+        {
+            Application.Quit();
+        }
+        else if (words.Length == 2 && GameObject.Find(words[0]) != null)
+        {
+            GameObject.Find(words[0]).SendMessage(words[1]);
+        }
+        else
+        {
+            Out.WriteLine("no such button: " + line);
+        }
+    }
+
+    public static void Run(int frames)
+    {
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)
+        {
+            EngineLoop.Frame();
+            if (s_SceneManager != null && s_SceneManager.m_PlayScene != s_Scene)
+            {
+                s_Scene = s_SceneManager.m_PlayScene;
+                Out.WriteLine("scene: " + s_Scene);
+            }
+        }
+    }
+
+    static string Shorten(string text)
+    {
+        return text.Length > 300 ? text.Substring(0, 300) + "..." : text;
+    }
+}

@@ -1,0 +1,409 @@
+// Stand-in for the game's server: the endpoint table and what each endpoint answers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public class Api
+    {
+        private class Route
+        {
+            public bool Open; // answered without a logged-in user
+            public Func<Request, Reply> Run;
+        }
+
+        // Starter team per monster_type_id 1..3 (the monsters the tutorial shows), its formations and positions
+        // (per formation: members 1..4, then the helper slot), and the formations a new player owns.
+        private static readonly int[][] Starters = { new[] { 1, 28, 271, 64 }, new[] { 4, 31, 265, 64 }, new[] { 7, 25, 268, 64 } };
+        private static readonly int[] StartFormations = { 25, 8, 23 };
+        private static readonly int[][] StartPositions = { new[] { 1, 1, 12 }, new[] { 15, 12, 3 }, new[] { 7, 2, 9 }, new[] { 9, 4, 7 }, new[] { 3, 5, 14 } };
+        private static readonly int[] OwnedFormations = { 25, 8, 23, 21 };
+        // Tutorial battles by the step that reports them: quest id, exp, rupee, friend points (as the tutorial shows).
+        private static readonly Dictionary<int, int[]> TutorialQuests = new Dictionary<int, int[]>
+        {
+            [2] = new[] { 1, 1090, 1600, 5 }, [5] = new[] { 2, 1760, 1100, 0 }, [6] = new[] { 3, 1570, 1950, 0 },
+        };
+        private const int TutorialLastStep = 7;
+        private const int CodeSession = 49000, CodeTutorial = 40035, CodeAppVersion = 49009, CodeMasterVersion = 49011;
+        private const int CodeCannotPay = 40020, CodeGachaClosed = 40021;
+
+        private readonly UserStore store;
+        private readonly MasterDatabase master;
+        private readonly Dictionary<string, Route> routes = new Dictionary<string, Route>();
+
+        public Api(UserStore store, MasterDatabase master)
+        {
+            this.store = store;
+            this.master = master;
+            Open("user/setUser", r => Reply.Ok(store.Create(store.NextUserId())["user"]["user_id"].DeepClone()));
+            Open("download/dbMonsterMaster", r => Reply.Raw(master.Zip, "application/zip"));
+            Open("debug/bugTracker", BugTracker);
+            User("user/get", UserGet);
+            User("user/getInit", UserGetInit);
+            User("tutorial/getCurrentProgress", r => Reply.Ok(new JsonObject { ["progress"] = (int)r.State["tutorial"], ["user"] = UserValue(r.State) }));
+            User("tutorial/count", TutorialCount);
+            User("tutorial/end", TutorialEnd);
+            User("gacha/play", r => GachaPlay(r, r.PathNumber(2)));
+            User("present/get", r => Reply.Ok(r.State["presents"].DeepClone()));
+            User("present/pickup", PresentPickup);
+            User("monster/get", r => Reply.Ok(r.State["monsters"].DeepClone()));
+            User("monster/getBook", r => Reply.Ok(r.State["book"].DeepClone()));
+            User("item/get", r => Reply.Ok(r.State["items"].DeepClone()));
+            User("monsterDeck/update", DeckUpdate);
+            User("monster/updateFavorite", r => Favorite(r, "monsters", "user_monster_id"));
+            User("item/updateFavorite", r => Favorite(r, "items", "user_item_id"));
+            User("user/editName", r => SetUserField(r, "name"));
+            User("user/editComment", r => SetUserField(r, "comment"));
+            User("user/setRegistrationId", r => SetUserField(r, "registration_id"));
+            User("user/editPushFlag", r => { r.State["push_flag"] = r.DataInt("push_flag"); return Reply.Ok(); });
+            User("event/getMyInfo", r => Reply.Ok(new JsonObject { ["rank"] = 0, ["point"] = 0, ["total_point"] = 0, ["total_defeat_count"] = 0 }));
+            foreach (string empty in new[] { "friend/pending", "friend/getMail", "friend/getGuest", "raid/getList", "gacha/getGachaNews" })
+            {
+                User(empty, r => Reply.Ok(new JsonArray()));
+            }
+        }
+
+        private void Open(string key, Func<Request, Reply> run)
+        {
+            routes[key] = new Route { Open = true, Run = run };
+        }
+
+        private void User(string key, Func<Request, Reply> run)
+        {
+            routes[key] = new Route { Run = run };
+        }
+
+        public Reply Dispatch(Request request)
+        {
+            if (request.Parts[0] == "webview")
+            {
+                return WebPage(request);
+            }
+            // Key = first two path parts without a trailing number: tutorial/count03 -> tutorial/count.
+            string key = request.Parts.Length > 1 ? request.Parts[0] + "/" + request.Parts[1].TrimEnd("0123456789".ToCharArray()) : request.Parts[0];
+            routes.TryGetValue(key, out Route route);
+            if (route != null && route.Open)
+            {
+                return route.Run(request);
+            }
+            // Everything else is a player's request: no token -> session error, which makes the game log in and resend.
+            if (request.TokenUserId <= 0)
+            {
+                return Reply.Fail(CodeSession);
+            }
+            request.State = store.Load(request.TokenUserId) ?? store.Create(request.TokenUserId);
+            if (Version.TryParse(request.Field("version"), out Version app) && Version.TryParse(master.AppVersion, out Version need) && app < need)
+            {
+                return Reply.Fail(CodeAppVersion);
+            }
+            string serverVersion = request.Field("serv_version");
+            if (serverVersion.Length > 0 && serverVersion != master.ServerVersion)
+            {
+                return Reply.Fail(CodeMasterVersion);
+            }
+            Reply reply;
+            if (route == null)
+            {
+                Console.WriteLine("  unknown endpoint /" + request.Path + " data " + request.Data.ToJsonString());
+                reply = Reply.Ok();
+            }
+            else
+            {
+                reply = route.Run(request);
+            }
+            store.Save(request.State);
+            return reply;
+        }
+
+        private static Reply BugTracker(Request r)
+        {
+            string log = r.Form == null ? string.Empty : (string)r.Form["debug_log"];
+            Console.WriteLine("  bug report " + (r.Form == null ? string.Empty : (string)r.Form["category_key"]) + ": " + (log ?? string.Empty).Split('\n')[0]);
+            return Reply.Ok();
+        }
+
+        // Pages under web_root: the agreement page links to webview/true (accept) and webview/false (decline).
+        private static Reply WebPage(Request r)
+        {
+            string root = r.Host;
+            string page = r.Parts.Length > 1 ? r.Parts[1] : string.Empty;
+            string body = page == "agreement"
+                ? "<p>Terms of use.</p><p><a href=\"" + root + "webview/true\">Agree</a> <a href=\"" + root + "webview/false\">Decline</a></p>"
+                : "<p>" + page + "</p>";
+            return Reply.Raw(Encoding.UTF8.GetBytes("<html><body>" + body + "</body></html>"), "text/html; charset=utf-8");
+        }
+
+        // The SocialUserData the game reads: the stored user with level and leader worked out.
+        private JsonObject UserValue(JsonObject state)
+        {
+            JsonObject user = state["user"].DeepClone().AsObject();
+            user["level"] = Math.Max(1, master.Int("SELECT level FROM level WHERE exp <= @p0 ORDER BY level DESC LIMIT 1", (int)user["exp"]));
+            JsonNode deck = state["decks"].AsArray().FirstOrDefault(d => (int)d["deck_number"] == 0);
+            JsonObject leader = deck == null ? null : UserStore.Find(state, "monsters", "user_monster_id", (int)deck["leader_user_monster_id"]);
+            user["leader_monster"] = leader == null ? null : new JsonObject
+            {
+                ["user_monster_id"] = (int)leader["user_monster_id"], ["monster_id"] = (int)leader["monster_id"],
+                ["monster_exp"] = (int)leader["monster_exp"], ["ability_level"] = (int)leader["ability_level"],
+            };
+            return user;
+        }
+
+        private Reply UserGet(Request r)
+        {
+            if (!(bool)r.State["tutorial_end"])
+            {
+                return Reply.Fail(CodeTutorial);
+            }
+            r.User["last_login_date"] = UserStore.Now();
+            return Reply.Ok(UserValue(r.State));
+        }
+
+        private Reply UserGetInit(Request r)
+        {
+            if (!(bool)r.State["tutorial_end"])
+            {
+                return Reply.Fail(CodeTutorial);
+            }
+            JsonObject state = r.State;
+            return Reply.Ok(new JsonObject
+            {
+                ["player_body"] = state["player_body"].DeepClone(),
+                ["monster"] = state["monsters"].DeepClone(),
+                ["monster_book"] = new JsonArray(state["book"].AsArray().Select(id => (JsonNode)new JsonObject { ["monster_id"] = (int)id, ["get_flag"] = 1 }).ToArray()),
+                ["monster_deck_old"] = state["decks"].DeepClone(),
+                ["formation"] = state["formations"].DeepClone(),
+                ["formation_bonus"] = new JsonArray(),
+                ["item"] = state["items"].DeepClone(),
+                ["quest_history"] = state["quest_history"].DeepClone(),
+                ["quest_event_history"] = new JsonArray(),
+                ["quest_help_history"] = new JsonObject { ["friend_point"] = 0, ["help_user_count"] = 0 },
+                ["quest_guerrilla"] = new JsonArray(),
+                ["friend"] = new JsonArray(),
+                ["guest"] = new JsonArray(),
+                ["login_bonus"] = LoginBonus(state),
+            });
+        }
+
+        // One stamp per day (the day turns at 04:00); the stamp's reward, and the sheet's complete bonus, go to the present box.
+        private JsonObject LoginBonus(JsonObject state)
+        {
+            JsonNode login = state["login"];
+            int sheet = (int)login["login_stamp_id"];
+            string today = DateTime.Now.AddHours(-4).ToString("yyyy-MM-dd");
+            bool stamp = (string)login["day"] != today;
+            if (stamp)
+            {
+                int size = Math.Max(1, master.Int("SELECT COUNT(*) FROM login_stamp_bonus WHERE login_stamp_id = @p0", sheet));
+                int number = (int)login["now_stamp_number"] % size + 1;
+                login["now_stamp_number"] = number;
+                login["day"] = today;
+                UserStore.Add(state["user"], "total_login_count", 1);
+                GiveRows(state, "SELECT item_type, item_id, count, num FROM login_stamp_bonus WHERE login_stamp_id = @p0 AND stamp_number = @p1", sheet, number);
+                if (number == size)
+                {
+                    GiveRows(state, "SELECT item_type, item_id, count, num FROM login_stamp_complete_bonus WHERE login_stamp_id = @p0", sheet);
+                }
+            }
+            return new JsonObject
+            {
+                ["login_stamp_id"] = sheet, ["now_stamp_number"] = Math.Max(1, (int)login["now_stamp_number"]),
+                ["total_login_count"] = (int)state["user"]["total_login_count"], ["check_flag"] = stamp,
+            };
+        }
+
+        private void GiveRows(JsonObject state, string sql, params object[] args)
+        {
+            foreach (Dictionary<string, object> row in master.Rows(sql, args))
+            {
+                UserStore.AddPresent(state, 1, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
+            }
+        }
+
+        // tutorial/count0N: step 1 brings name, sex and starter type; battle steps add their rewards once.
+        private Reply TutorialCount(Request r)
+        {
+            int step = r.PathNumber(1);
+            JsonObject user = r.User;
+            if (step == 1)
+            {
+                user["name"] = r.DataString("name");
+                user["sex"] = r.DataInt("sex");
+                user["monster_type_id"] = Math.Clamp(r.DataInt("monster_type_id"), 1, Starters.Length);
+            }
+            if (step > (int)r.State["tutorial"])
+            {
+                if (TutorialQuests.TryGetValue(step, out int[] quest))
+                {
+                    r.State["quest_history"].AsArray().Add(new JsonObject { ["quest_id"] = quest[0], ["status"] = 1 });
+                    UserStore.Add(user, "clear_quest_count", 1);
+                    UserStore.Add(user, "exp", quest[1]);
+                    UserStore.Add(user, "rupee", quest[2]);
+                    UserStore.Add(user, "friend_point", quest[3]);
+                }
+                r.State["tutorial"] = step;
+            }
+            return Reply.Ok();
+        }
+
+        // tutorial/end is the tutorial's gacha draw: the player gets the starter team, decks and formations, and one
+        // rare monster; the tutorial is over from here on.
+        private Reply TutorialEnd(Request r)
+        {
+            JsonObject state = r.State;
+            JsonArray drawn = new JsonArray();
+            if (!(bool)state["tutorial_end"])
+            {
+                int[] team = Starters[Math.Clamp((int)r.User["monster_type_id"], 1, Starters.Length) - 1];
+                List<int> ids = team.Select(m => (int)UserStore.AddMonster(state, m)["user_monster_id"]).ToList();
+                string deck = string.Join(";", StartFormations.Select((formation, f) => formation + "=" + string.Join(",",
+                    ids.Select((id, k) => id + ":" + StartPositions[k][f] + ":" + id).Append("-1:" + StartPositions[4][f] + ":0"))));
+                JsonArray decks = state["decks"].AsArray();
+                for (int number = 0; number < 3; number++)
+                {
+                    decks.Add(new JsonObject
+                    {
+                        ["id"] = number + 1, ["deck_number"] = number, ["user_id"] = (int)r.User["user_id"], ["user_monsters"] = deck,
+                        ["leader_user_monster_id"] = ids[0], ["formation_id"] = 0, ["created"] = UserStore.Now(), ["updated"] = UserStore.Now(),
+                    });
+                }
+                state["formations"] = new JsonArray(OwnedFormations.Select(f => (JsonNode)f).ToArray());
+                drawn = Draw(state, 3, 5, 1);
+                state["tutorial"] = TutorialLastStep;
+                state["tutorial_end"] = true;
+            }
+            return Reply.Ok(new JsonObject { ["add_monster"] = drawn, ["formation_book_bonus"] = new JsonArray() });
+        }
+
+        // count monsters of a rarity range from the master's book monsters, added to the player.
+        private JsonArray Draw(JsonObject state, int lowRarity, int highRarity, int count)
+        {
+            List<int> pool = master.Rows("SELECT id FROM monster WHERE id > 0 AND monster_book_flag = 1 AND monster_rarity BETWEEN @p0 AND @p1", lowRarity, highRarity)
+                .Select(row => Convert.ToInt32(row["id"])).ToList();
+            JsonArray drawn = new JsonArray();
+            for (int i = 0; i < count && pool.Count > 0; i++)
+            {
+                drawn.Add(UserStore.AddMonster(state, pool[Random.Shared.Next(pool.Count)]).DeepClone());
+            }
+            return drawn;
+        }
+
+        // gacha/play/{id}: pays as the game's SceneGacha.ConsumePoint does (payment_type 0 ticket, 1 friend points,
+        // 2 coins or a free ticket for a single rare draw, 3 event points), then draws gacha_master.count monsters.
+        private Reply GachaPlay(Request r, int gachaId)
+        {
+            Dictionary<string, object> gacha = master.Rows("SELECT * FROM gacha_master WHERE gacha_id = @p0 AND @p1 BETWEEN enable_date AND disable_date",
+                gachaId, UserStore.Now()).FirstOrDefault();
+            if (gacha == null)
+            {
+                return Reply.Fail(CodeGachaClosed);
+            }
+            int type = Convert.ToInt32(gacha["gacha_type"]), count = Convert.ToInt32(gacha["count"]);
+            int payment = Convert.ToInt32(gacha["payment_type"]), price = Convert.ToInt32(gacha["value"]);
+            JsonObject user = r.User;
+            JsonNode tickets = user["gacha_ticket"], stones = user["stone_counts"];
+            int paid = (int)stones["beast_stone_count"], lite = (int)stones["beast_stone_lite_count"];
+            string freeTicket = master.Rows("SELECT type FROM gacha_ticket WHERE use_type = 1").Select(row => row["type"].ToString())
+                .FirstOrDefault(t => tickets[t] != null && (int)tickets[t] > 0);
+            switch (payment)
+            {
+                case 0:
+                    if (tickets[price.ToString()] == null || (int)tickets[price.ToString()] < 1) return Reply.Fail(CodeCannotPay);
+                    UserStore.Add(tickets, price.ToString(), -1);
+                    break;
+                case 1:
+                    if ((int)user["friend_point"] < price) return Reply.Fail(CodeCannotPay);
+                    UserStore.Add(user, "friend_point", -price);
+                    break;
+                case 2:
+                    if (type == 2 && count == 1 && freeTicket != null)
+                    {
+                        UserStore.Add(tickets, freeTicket, -1);
+                        break;
+                    }
+                    if (paid + lite < price) return Reply.Fail(CodeCannotPay);
+                    stones["beast_stone_count"] = Math.Max(0, paid - price);
+                    stones["beast_stone_lite_count"] = lite - Math.Max(0, price - paid);
+                    break;
+            }
+            bool friendGacha = payment == 1;
+            return Reply.Ok(new JsonObject
+            {
+                ["add_monster"] = Draw(r.State, friendGacha ? 1 : 3, friendGacha ? 2 : 5, count), ["formation_book_bonus"] = new JsonArray(),
+            });
+        }
+
+        // present/pickup {pickup_user_present_ids}: each present is applied by item_type (1 monster .. 10 costume) and removed.
+        private Reply PresentPickup(Request r)
+        {
+            JsonObject state = r.State, user = r.User;
+            JsonArray presents = state["presents"].AsArray(), picked = new JsonArray(), monsters = new JsonArray(), items = new JsonArray(), bodies = new JsonArray();
+            foreach (int id in r.DataInts("pickup_user_present_ids"))
+            {
+                JsonObject present = UserStore.Find(state, "presents", "id", id);
+                if (present == null)
+                {
+                    continue;
+                }
+                int itemId = (int)present["item_id"], amount = (int)present["count"] * Math.Max(1, (int)present["num"]);
+                switch ((int)present["item_type"])
+                {
+                    case 1: for (int i = 0; i < amount; i++) monsters.Add(UserStore.AddMonster(state, itemId).DeepClone()); break;
+                    case 2: for (int i = 0; i < amount; i++) items.Add(UserStore.AddItem(state, itemId).DeepClone()); break;
+                    case 3: user["rupee"] = Math.Min(999999999, (int)user["rupee"] + amount); break;
+                    case 4: user["friend_point"] = Math.Min(20000, (int)user["friend_point"] + amount); break;
+                    case 5: UserStore.Add(user["stone_counts"], "beast_stone_count", amount); break;
+                    case 6: user["gacha_ticket"][itemId.ToString()] = (user["gacha_ticket"][itemId.ToString()] == null ? 0 : (int)user["gacha_ticket"][itemId.ToString()]) + amount; break;
+                    case 7: UserStore.Add(user["stone_counts"], "beast_stone_lite_count", amount); break;
+                    case 8: UserStore.Add(user, "action_point_max", amount); UserStore.Add(user, "action_point", amount); break;
+                    case 9: UserStore.Add(user, "friend_limit", amount); break;
+                    case 10: if (!state["player_body"].AsArray().Any(b => (int)b == itemId)) { state["player_body"].AsArray().Add(itemId); bodies.Add(itemId); } break;
+                }
+                presents.Remove(present);
+                picked.Add(present);
+            }
+            return Reply.Ok(new JsonObject
+            {
+                ["rupee"] = (int)user["rupee"], ["friend_point"] = (int)user["friend_point"],
+                ["beast_stone"] = (int)user["stone_counts"]["beast_stone_count"], ["beast_stone_lite"] = (int)user["stone_counts"]["beast_stone_lite_count"],
+                ["gacha_ticket"] = 0, ["result_present"] = picked, ["user_monsters"] = monsters, ["user_items"] = items,
+                ["formation_book_bonus"] = new JsonArray(), ["player_body_ids"] = bodies,
+            });
+        }
+
+        // monsterDeck/update {deck_number, user_monsters, leader_user_monster_id, formation_id}.
+        private static Reply DeckUpdate(Request r)
+        {
+            int number = r.DataInt("deck_number");
+            JsonObject deck = UserStore.Find(r.State, "decks", "deck_number", number);
+            if (deck == null)
+            {
+                deck = new JsonObject { ["id"] = number + 1, ["deck_number"] = number, ["user_id"] = (int)r.User["user_id"], ["created"] = UserStore.Now() };
+                r.State["decks"].AsArray().Add(deck);
+            }
+            deck["user_monsters"] = r.DataString("user_monsters");
+            deck["leader_user_monster_id"] = r.DataInt("leader_user_monster_id");
+            deck["formation_id"] = r.DataInt("formation_id");
+            deck["updated"] = UserStore.Now();
+            return Reply.Ok();
+        }
+
+        private static Reply Favorite(Request r, string list, string key)
+        {
+            JsonObject entry = UserStore.Find(r.State, list, key, r.DataInt(key));
+            if (entry != null)
+            {
+                entry["favorite"] = r.DataInt("favorite");
+            }
+            return Reply.Ok();
+        }
+
+        private static Reply SetUserField(Request r, string key)
+        {
+            r.User[key] = r.DataString(key);
+            return Reply.Ok();
+        }
+    }
+}

@@ -1,0 +1,358 @@
+// Stand-in for the Unity engine (UnityEngine): Resources, TextAsset, AssetBundle, blank placeholders for missing content, serialized-field copying.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static string s_Root;
+
+        // The Resources folder; by default the one next to Assembly-CSharp.csproj above the program or the current directory.
+        public static string rootPath
+        {
+            get
+            {
+                if (s_Root == null)
+                {
+                    s_Root = FindRoot(AppContext.BaseDirectory) ?? FindRoot(Directory.GetCurrentDirectory())
+                             ?? Path.Combine(Directory.GetCurrentDirectory(), "Resources");
+                }
+                return s_Root;
+            }
+            set
+            {
+                s_Root = value;
+                s_Cache.Clear();
+            }
+        }
+
+        static string FindRoot(string start)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+            {
+                if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj")))
+                {
+                    return Path.Combine(d.FullName, "Resources");
+                }
+            }
+            return null;
+        }
+
+        internal static void ClearCache()
+        {
+            s_Cache.Clear();
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = systemTypeInstance.FullName + ":" + path;
+            Object found;
+            if (s_Cache.TryGetValue(key, out found) && found != null)
+            {
+                return found;
+            }
+            found = LoadUncached(path, systemTypeInstance);
+            s_Cache[key] = found;
+            return found;
+        }
+
+        static Object LoadUncached(string path, Type type)
+        {
+            string name = Path.GetFileName(path);
+            string file = FindFile(path);
+            if (file != null)
+            {
+                if (!type.IsAssignableFrom(typeof(TextAsset)))
+                {
+                    return null;
+                }
+                return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            }
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject go = Placeholders.CreatePrefab(name);
+                return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
+            }
+            if (type == typeof(TextAsset) || type.IsAbstract || !typeof(Object).IsAssignableFrom(type))
+            {
+                return null;
+            }
+            Object blank = (Object)Activator.CreateInstance(type, true);
+            blank.name = name;
+            return blank;
+        }
+
+        static string FindFile(string path)
+        {
+            string full = Path.Combine(rootPath, path);
+            if (File.Exists(full))
+            {
+                return full;
+            }
+            string dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir))
+            {
+                return null;
+            }
+            string[] files = Directory.GetFiles(dir, Path.GetFileName(full) + ".*");
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string f in files)
+            {
+                if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full))
+                {
+                    return f;
+                }
+            }
+            return null;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { m_Done = true };
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+
+        internal TextAsset(byte[] bytes)
+        {
+            m_Bytes = bytes;
+        }
+
+        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
+
+        public string text { get { return Decode(m_Bytes); } }
+
+        internal static string Decode(byte[] b)
+        {
+            int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+            return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+
+    public class AssetBundle : Object
+    {
+        readonly Object m_Main;
+
+        internal AssetBundle(string name)
+        {
+            this.name = name;
+            m_Main = Placeholders.CreatePrefab(name);
+        }
+
+        public Object mainAsset { get { return m_Main; } }
+
+        public Object[] LoadAll()
+        {
+            return new[] { m_Main };
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+        }
+    }
+
+    // Blank stand-ins for the scene and prefab content that is not part of the sources.
+    internal static class Placeholders
+    {
+        const int DepthLimit = 3;
+
+        internal static GameObject CreatePrefab(string name)
+        {
+            return new GameObject(name, true) { m_Placeholder = true };
+        }
+
+        internal static GameObject CreateChild(GameObject parent, string name)
+        {
+            var go = new GameObject(name, parent.m_Asset) { m_Placeholder = true, m_Layer = parent.m_Layer };
+            go.transform.LinkParent(parent.transform);
+            return go;
+        }
+
+        // What a placeholder answers to GetComponent for a component it does not hold.
+        internal static Component AddBlank(GameObject go, Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters)
+            {
+                return null;
+            }
+            return go.AddComponentInternal(type, c => FillComponent(c, 1, new HashSet<Type> { type }));
+        }
+
+        internal static void Fill(GameObject root)
+        {
+            var all = new List<GameObject>();
+            root.Collect(all);
+            foreach (GameObject go in all)
+            {
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    FillComponent(c, 0, new HashSet<Type> { c.GetType() });
+                }
+            }
+        }
+
+        static void FillComponent(Component c, int depth, HashSet<Type> path)
+        {
+            if (c is Transform || c.GetType().Assembly == typeof(Object).Assembly)
+            {
+                return;
+            }
+            foreach (FieldInfo f in Serialization.Fields(c.GetType()))
+            {
+                Type ft = f.FieldType;
+                if (f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                if (ft.IsArray)
+                {
+                    f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                }
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(c, Activator.CreateInstance(ft));
+                }
+                else if (f.IsDefined(typeof(HideInInspector), true))
+                {
+                    continue;
+                }
+                else if (ft == typeof(GameObject))
+                {
+                    f.SetValue(c, CreateChild(c.gameObject, f.Name));
+                }
+                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)
+                {
+                    GameObject go = CreateChild(c.gameObject, f.Name);
+                    bool fill = depth + 1 < DepthLimit && !path.Contains(ft);
+                    f.SetValue(c, go.AddComponentInternal(ft, added =>
+                    {
+                        if (fill)
+                        {
+                            path.Add(ft);
+                            FillComponent(added, depth + 1, path);
+                            path.Remove(ft);
+                        }
+                    }));
+                }
+            }
+        }
+    }
+
+    // The fields the engine would save with a scene or prefab: public or [SerializeField], of a serializable type.
+    internal static class Serialization
+    {
+        static readonly Dictionary<Type, List<FieldInfo>> s_Fields = new Dictionary<Type, List<FieldInfo>>();
+
+        internal static List<FieldInfo> Fields(Type type)
+        {
+            List<FieldInfo> list;
+            if (s_Fields.TryGetValue(type, out list))
+            {
+                return list;
+            }
+            list = new List<FieldInfo>();
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool saved = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), true);
+                    if (saved && !f.IsInitOnly && IsSerializable(f.FieldType))
+                    {
+                        list.Add(f);
+                    }
+                }
+            }
+            s_Fields[type] = list;
+            return list;
+        }
+
+        static bool IsSerializable(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+            {
+                return true;
+            }
+            if (t.IsArray)
+            {
+                return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializable(t.GetElementType());
+            }
+            if (t.IsGenericType)
+            {
+                return t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]);
+            }
+            if (t.Assembly == typeof(Object).Assembly)
+            {
+                return t.IsValueType;
+            }
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsInterface && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+        }
+
+        internal static void CopyFields(Component from, Component to, Dictionary<object, object> map)
+        {
+            if (from.GetType().Assembly == typeof(Object).Assembly)
+            {
+                return;
+            }
+            foreach (FieldInfo f in Fields(from.GetType()))
+            {
+                f.SetValue(to, Remap(f.GetValue(from), map));
+            }
+            Behaviour b = from as Behaviour;
+            if (b != null)
+            {
+                ((Behaviour)to).m_Enabled = b.m_Enabled;
+            }
+        }
+
+        static object Remap(object value, Dictionary<object, object> map)
+        {
+            object mapped;
+            if (value is Object)
+            {
+                return map.TryGetValue(value, out mapped) ? mapped : value;
+            }
+            Array a = value as Array;
+            if (a != null)
+            {
+                Array copy = (Array)a.Clone();
+                if (!a.GetType().GetElementType().IsValueType)
+                {
+                    for (int i = 0; i < copy.Length; i++)
+                    {
+                        copy.SetValue(Remap(copy.GetValue(i), map), i);
+                    }
+                }
+                return copy;
+            }
+            if (value is IList && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in (IList)value)
+                {
+                    copy.Add(Remap(item, map));
+                }
+                return copy;
+            }
+            return value;
+        }
+    }
+}
