@@ -2,6 +2,7 @@
 // engine stand-in's frame loop, prints each scene change and each request to and answer from the server, and reads
 // typed commands, one a line, for what a player's touch does:
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
+//   <object> <function> <value>   the same with a value: a scene name, a number or a word
 //   wait [frames]         runs frames (30 when not given)
 //   quit
 // Run: dotnet run --project Player -- [--data DIR] [--server]   (--server runs stubs/GameServer in this process)
@@ -44,7 +45,7 @@ public static class Player
         Directory.CreateDirectory(persistentDataPath);
         Application.persistentDataPath = persistentDataPath;
         Application.levelLoader = LoadLevel;
-        WWW.completed = w => Out.WriteLine("request: " + w.url + "\nanswer: " + (w.error ?? Shorten(w.text)));
+        WWW.completed = w => Out.WriteLine("request: " + w.url + "\nanswer: " + (w.error ?? (w.text.StartsWith("{") ? Shorten(w.text) : w.bytes.Length + " bytes")));
 
         GameObject root = new GameObject("Main");
         root.active = false;
@@ -128,10 +129,25 @@ public static class Player
         {
             GameObject.Find(words[0]).SendMessage(words[1]);
         }
+        else if (words.Length == 3 && GameObject.Find(words[0]) != null)
+        {
+            GameObject.Find(words[0]).SendMessage(words[1], Argument(words[2]));
+        }
         else
         {
             Out.WriteLine("no such button: " + line);
         }
+    }
+
+    // A message's value: a scene name as e_Scene, a number as int, else the word itself.
+    static object Argument(string word)
+    {
+        int number;
+        if (Enum.IsDefined(typeof(e_Scene), word))
+        {
+            return Enum.Parse(typeof(e_Scene), word);
+        }
+        return int.TryParse(word, out number) ? (object)number : word;
     }
 
     public static void Run(int frames)
