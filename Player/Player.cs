@@ -42,6 +42,7 @@ public static class Player
     // The engine's start: the first level, its first frame (Awake, Start), then the scene change of Main.Start.
     public static void Start(string persistentDataPath)
     {
+        s_Scene = e_Scene.SceneNone;
         Directory.CreateDirectory(persistentDataPath);
         Application.persistentDataPath = persistentDataPath;
         Application.levelLoader = LoadLevel;
@@ -63,6 +64,8 @@ public static class Player
         {
             Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/TextField/" + font, typeof(UILabel));
         }
+        // The header the manager links in the inspector is the SceneUserInfo object under it.
+        manager.GetComponent<SceneManager>().m_SceneUserInfo = userInfo.GetComponent<SceneUserInfo>();
         Make(root, "SocialHelper", typeof(SocialHelper));
         Make(null, "CameraMain", typeof(Camera));
         UnityEngine.Object.FillPlaceholders(root);

@@ -203,6 +203,11 @@ public class UIAtlas : MonoBehaviour
 
     public Sprite GetSprite(string name)
     {
+        // An atlas without any sprite is missing art: it answers with a blank sprite.
+        if (sprites.Count == 0)
+        {
+            return new Sprite { name = name ?? string.Empty };
+        }
         if (string.IsNullOrEmpty(name))
         {
             return null;
@@ -235,7 +240,7 @@ public class UISprite : UIWidget
         set { if (mSpriteName != value) { mSpriteName = value; MarkAsChanged(); } }
     }
 
-    // The atlas entry named by spriteName; null without an atlas or when the atlas has no such entry.
+    // The atlas entry named by spriteName; null without an atlas or when the atlas has no such entry (see GetSprite).
     public UIAtlas.Sprite sprite
     {
         get { return (mAtlas != null) ? mAtlas.GetSprite(mSpriteName) : null; }
