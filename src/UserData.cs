@@ -85,7 +85,7 @@ public class UserData : SingleObject<UserData>
 	private Dictionary<int, List<int>> 			m_LocationDeckDic = new Dictionary<int, List<int>>();						// データ.
 	private Dictionary<int, List<int>>			m_StockDeckDic = new Dictionary<int, List<int>>();						    // データ.(初期保存用)
 
-	public LocationDeck[]						              m_LocationDeck = new LocationDeck[3];		// 編成情報.
+	public LocationDeck[]						              m_LocationDeck = { new LocationDeck(), new LocationDeck(), new LocationDeck() };		// 編成情報.
 	public LocationDeck[]                                     m_StockDeck = new LocationDeck[3];		    // 編成情報.(初期保存用)
 
 	public int 									              m_CurrentMonsterBoxPage = 1;		            // 現在使用しているモンスターボックス最大ページ数.
@@ -2422,6 +2422,17 @@ public class UserData : SingleObject<UserData>
 	public class LocationDeck
 	{
 		public ManagerStatusProxy[]						m_Monsters				= new ManagerStatusProxy[6];
+
+        /// <summary>
+        /// 空のデッキ: every slot holds an empty status, as m_DeleteMonster leaves it.
+        /// </summary>
+        public LocationDeck()
+        {
+            for (int i = 0; i < m_Monsters.Length; i++)
+            {
+                m_Monsters[i] = new ManagerStatusProxy();
+            }
+        }
 
 		/// <summary>
         /// デッキ情報参照型コピー.

@@ -34,6 +34,8 @@ public class StartTests
             Assert.DoesNotContain("setUser00", second);
             Assert.Contains("request: http://127.0.0.1:8787/user/getInit/", second);
             Assert.EndsWith("scene: SceneLoginBonus", second.Trim());
+            // The game reports the exceptions it catches to the server: none on either way.
+            Assert.DoesNotContain("debug/bugTracker", first + second);
         }
         finally
         {
