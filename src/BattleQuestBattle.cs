@@ -379,7 +379,7 @@ public class BattleQuestBattle : BattleQuestBase
     /// Does nothing for the current location. Only living monsters clear their route, but every
     /// monster changes rank. Formation data changes only when LocationID is a valid index.
     /// </summary>
-    public override void ChangeLocationPoint(int LocationID)
+    public virtual void ChangeLocationPoint(int LocationID)
     {
         if (_NowLocationID == LocationID)
         {
