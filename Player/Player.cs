@@ -3,6 +3,7 @@
 // typed commands, one a line, for what a player's touch does:
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
 //   <object> <function> <value>   the same with a value: a scene name, a number or a word
+//   type <object> <text>  types text into the input field whose label is that object, as NGUI's UIInput does
 //   wait [frames]         runs frames (30 when not given)
 //   quit
 // Run: dotnet run --project Player -- [--data DIR] [--server]   (--server runs stubs/GameServer in this process)
@@ -46,6 +47,8 @@ public static class Player
         Directory.CreateDirectory(persistentDataPath);
         Application.persistentDataPath = persistentDataPath;
         Application.levelLoader = LoadLevel;
+        Resources.sceneScript = typeof(SceneBase).IsAssignableFrom;
+        Layout.Apply();
         WWW.completed = w => Out.WriteLine("request: " + w.url + "\nanswer: " + (w.error ?? (w.text.StartsWith("{") ? Shorten(w.text) : w.bytes.Length + " bytes")));
 
         GameObject root = new GameObject("Main");
@@ -80,20 +83,17 @@ public static class Player
     // A level loaded by name: its scene is missing art, a blank placeholder carrying the scene script of that name.
     static void LoadLevel(string name)
     {
-        GameObject level = UnityEngine.Object.Instantiate(Resources.Load("Levels/" + name)) as GameObject;
-        level.name = name;
-        level.active = false;
-        Component scene = level.AddComponent(typeof(Main).Assembly.GetType(name));
-        if (scene is SceneBase)
+        GameObject prefab = Resources.Load("Levels/" + name) as GameObject;
+        SceneBase scene = prefab.GetComponent(name) as SceneBase;
+        if (scene != null)
         {
-            ((SceneBase)scene).m_Scene = (e_Scene)Enum.Parse(typeof(e_Scene), name);
+            scene.m_Scene = (e_Scene)Enum.Parse(typeof(e_Scene), name);
         }
-        UnityEngine.Object.FillPlaceholders(level);
-        level.active = true;
+        UnityEngine.Object.Instantiate(prefab).name = name;
     }
 
     // An object at a path under parent (made along the way), holding the given components.
-    static GameObject Make(GameObject parent, string path, params Type[] components)
+    public static GameObject Make(GameObject parent, string path, params Type[] components)
     {
         Transform at = parent == null ? null : parent.transform;
         foreach (string part in path.Split('/'))
@@ -123,6 +123,21 @@ public static class Player
         if (words[0] == "wait")
         {
             Run(words.Length > 1 ? int.Parse(words[1]) : 30);
+        }
+        else if (words[0] == "type" && words.Length >= 2 && GameObject.Find(words[1]) != null)
+        {
+            string[] typed = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            GameObject.Find(words[1]).GetComponent<UILabel>().text = typed.Length > 2 ? typed[2] : string.Empty;
+        }
+        else if (words[0] == "field")
+        {
+            Component c = GameObject.Find(words[1]).GetComponent(words[2]);
+            var fi = c.GetType().GetField(words[3], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.FlattenHierarchy);
+            Out.WriteLine("FIELD " + words[3] + " = " + fi.GetValue(c));
+        }
+        else if (words[0] == "dump")
+        {
+            Dump(GameObject.Find(words[1]).transform, "", words.Length > 2 ? int.Parse(words[2]) : 3);
         }
         else if (words[0] == "quit")
         {
@@ -164,6 +179,14 @@ public static class Player
                 Out.WriteLine("scene: " + s_Scene);
             }
         }
+    }
+
+    static void Dump(Transform t, string indent, int depth)
+    {
+        var names = new System.Collections.Generic.List<string>();
+        foreach (Component c in t.GetComponentsInChildren<Component>(true)) if (c.gameObject == t.gameObject && !(c is Transform)) names.Add(c.GetType().Name);
+        Out.WriteLine("DUMP " + indent + t.name + (t.gameObject.active ? "" : " (off)") + " [" + string.Join(",", names) + "]");
+        if (depth > 0) foreach (Transform c in t) Dump(c, indent + "  ", depth - 1);
     }
 
     static string Shorten(string text)

@@ -147,6 +147,10 @@ namespace UnityEngine
             if (clone.m_Placeholder)
             {
                 Placeholders.Fill(clone);
+                if (Resources.placeholderLayout != null)
+                {
+                    Resources.placeholderLayout(clone);
+                }
             }
             clone.GoLive();
             return comp != null ? (Object)map[comp] : clone;

@@ -13,6 +13,15 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static string s_Root;
 
+        // The game's scene scripts, set by the start: a level's root carries one, and no prefab can reference it.
+        public static Predicate<Type> sceneScript;
+
+        // The length of an inspector list of the missing art ("Tutorial1.scene" -> 4), set by the start; others are empty.
+        public static readonly Dictionary<string, int> listLengths = new Dictionary<string, int>();
+
+        // Called with a copy of the missing art, blanks filled, before it wakes: the start sets there what the code needs of it.
+        public static Action<GameObject> placeholderLayout;
+
         // The Resources folder; by default the one next to Assembly-CSharp.csproj above the program or the current directory.
         public static string rootPath
         {
@@ -175,9 +184,21 @@ namespace UnityEngine
     {
         const int DepthLimit = 3;
 
+        // A missing prefab carries the game's script of its own name (Tutorial1), or of the game's name for a UI
+        // prefab's script (NGUIOption for Option, NGUIOpeningManager for Opening), where the game has one.
         internal static GameObject CreatePrefab(string name)
         {
-            return new GameObject(name, true) { m_Placeholder = true };
+            GameObject go = new GameObject(name, true) { m_Placeholder = true };
+            foreach (string scriptName in new[] { name, "NGUI" + name, "NGUI" + name + "Manager" })
+            {
+                Type script = name.Length == 0 ? null : GameObject.TypeByName(scriptName);
+                if (script != null && typeof(MonoBehaviour).IsAssignableFrom(script) && script.Assembly != typeof(Object).Assembly)
+                {
+                    go.AddComponent(script);
+                    break;
+                }
+            }
+            return go;
         }
 
         internal static GameObject CreateChild(GameObject parent, string name)
@@ -223,37 +244,57 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (ft.IsArray)
+                if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
                 {
-                    f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                }
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    f.SetValue(c, Activator.CreateInstance(ft));
-                }
-                else if (f.IsDefined(typeof(HideInInspector), true))
-                {
-                    continue;
-                }
-                else if (ft == typeof(GameObject))
-                {
-                    f.SetValue(c, CreateChild(c.gameObject, f.Name));
-                }
-                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters)
-                {
-                    GameObject go = CreateChild(c.gameObject, f.Name);
-                    bool fill = depth + 1 < DepthLimit && !path.Contains(ft);
-                    f.SetValue(c, go.AddComponentInternal(ft, added =>
+                    // An unset list of a placeholder is empty, or holds the blank elements its layout gives it.
+                    Type element = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                    int length;
+                    Resources.listLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out length);
+                    Array items = Array.CreateInstance(element, length);
+                    for (int i = 0; i < length; i++)
                     {
-                        if (fill)
-                        {
-                            path.Add(ft);
-                            FillComponent(added, depth + 1, path);
-                            path.Remove(ft);
-                        }
-                    }));
+                        items.SetValue(element.IsValueType ? Activator.CreateInstance(element) : Blank(c, element, f.Name + i, depth, path), i);
+                    }
+                    f.SetValue(c, ft.IsArray ? items : Activator.CreateInstance(ft, items));
+                }
+                else if (!f.IsDefined(typeof(HideInInspector), true))
+                {
+                    object blank = Blank(c, ft, f.Name, depth, path);
+                    if (blank != null)
+                    {
+                        f.SetValue(c, blank);
+                    }
                 }
             }
+        }
+
+        // A blank object for a reference of the given type: a placeholder child, with the component where one is asked for.
+        static object Blank(Component c, Type ft, string name, int depth, HashSet<Type> path)
+        {
+            if (ft == typeof(string))
+            {
+                return string.Empty;
+            }
+            if (ft == typeof(GameObject))
+            {
+                return CreateChild(c.gameObject, name);
+            }
+            if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters
+                || (Resources.sceneScript != null && Resources.sceneScript(ft)))
+            {
+                return null;
+            }
+            GameObject go = CreateChild(c.gameObject, name);
+            bool fill = depth + 1 < DepthLimit && !path.Contains(ft);
+            return go.AddComponentInternal(ft, added =>
+            {
+                if (fill)
+                {
+                    path.Add(ft);
+                    FillComponent(added, depth + 1, path);
+                    path.Remove(ft);
+                }
+            });
         }
     }
 
