@@ -11,6 +11,9 @@ static class Layout
         // Lesson 1: four sections, three starters, the two sub monsters shown, the lesson's eight texts.
         "Tutorial1.scene 4", "Tutorial1.firstMonsters 3", "Tutorial1.firstMonsterIcons 3", "Tutorial1.firstMonsterRotation 3",
         "Tutorial1.noChangeMonsterLabel 3", "Tutorial1.noChangeLabel 8", "Tutorial1.selectMonsters 2", "Tutorial1.selectMonsterAttribute 2",
+        // The gacha screen: its three detail texts and three detail buttons; a banner row's up to three draw buttons.
+        "SceneGacha.m_GachaInfoText 3", "SceneGacha.m_gachaButtonList 3",
+        "NGUIGachaListItem.m_GachaSprite 3", "NGUIGachaListItem.m_GachaButtonColliders 3",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -22,6 +25,8 @@ static class Layout
             string[] parts = entry.Split(' ');
             Resources.listLengths[parts[0]] = int.Parse(parts[1]);
         }
+        // The gacha screen builds its list in its Awake, from a list manager woken before it.
+        Resources.lateScripts.Add("SceneGacha");
         Resources.placeholderLayout = Placeholder;
     }
 
@@ -45,6 +50,22 @@ static class Layout
         {
             opening.textFadeSpeed = 1f;
             opening.skipMask.color = Color.clear;
+        }
+        // A banner row (Prefab/Gacha/GachaBannerItem, the gacha list's item): its draw button holds its collider and
+        // message, its sprite under it (the code climbs sprite -> button -> row).
+        NGUIGachaListItem row = go.name == "GachaBannerItem(Clone)" ? go.GetComponent<NGUIGachaListItem>() : null;
+        if (row != null)
+        {
+            for (int i = 0; i < row.m_GachaSprite.Length; i++)
+            {
+                row.m_GachaSprite[i].transform.parent = row.m_GachaButtonColliders[i].transform;
+            }
+        }
+        // The gacha list's buttons message the gacha screen.
+        SceneGacha gacha = Script<SceneGacha>(go);
+        if (gacha != null)
+        {
+            gacha.m_GachaListManager.sceneGacha = gacha;
         }
     }
 }

@@ -169,7 +169,7 @@ CREATE TABLE gacha_master (gacha_id INTEGER PRIMARY KEY, gacha_type INTEGER, det
 INSERT INTO gacha_master VALUES (1, 1, 'Friend gacha', 1, 0, 'gacha_friend', 'button_friend', 'webview/help', 1, 200, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 2),
     (2, 2, 'Rare gacha', 1, 0, 'gacha_rare', 'button_rare', 'webview/help', 2, 5, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 1),
     (3, 2, 'Rare gacha x10', 10, 0, 'gacha_rare', 'button_rare10', 'webview/help', 2, 50, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 1),
-    (4, 6, 'Tutorial gacha', 1, 0, 'gacha_tutorial', 'button_rare', 'webview/help', 1, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0);
+    (4, 0, 'Tutorial gacha', 1, 0, 'gacha_tutorial', 'button_rare', 'webview/help', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0);
 CREATE TABLE gacha_ticket (type INTEGER PRIMARY KEY, use_type INTEGER, resource_id INTEGER, name TEXT);
 INSERT INTO gacha_ticket VALUES (1, 1, 1, 'Free rare ticket'), (2, 0, 2, 'Premium ticket');
 CREATE TABLE gacha_pick_up_monster (monster_id INTEGER, open_date TEXT, end_date TEXT);

@@ -48,6 +48,8 @@ public class UIButtonMessage : MonoBehaviour
             return;
         }
         GameObject go = (target != null) ? target : gameObject;
+        // The game's NGUI notes the button touched; the screens' callbacks read it from there.
+        SceneManager.g_ActiveButton = gameObject;
         go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }

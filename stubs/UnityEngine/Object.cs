@@ -327,7 +327,7 @@ namespace UnityEngine
             }
         }
 
-        internal void RefreshTree()
+        internal void RefreshTree(List<MonoBehaviour> late = null)
         {
             if (m_Destroyed)
             {
@@ -336,21 +336,31 @@ namespace UnityEngine
             foreach (Component c in m_Components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null)
+                if (mb != null && late != null && Resources.lateScripts.Contains(mb.GetType().Name))
+                {
+                    late.Add(mb);
+                }
+                else if (mb != null)
                 {
                     mb.RefreshState();
                 }
             }
             foreach (Transform t in m_Transform.m_Children.ToArray())
             {
-                t.m_GameObject.RefreshTree();
+                t.m_GameObject.RefreshTree(late);
             }
         }
 
+        // A new copy wakes parent first, except the scripts the project runs late (its script execution order).
         internal void GoLive()
         {
             MarkLive();
-            RefreshTree();
+            var late = new List<MonoBehaviour>();
+            RefreshTree(late);
+            foreach (MonoBehaviour mb in late)
+            {
+                mb.RefreshState();
+            }
         }
 
         void MarkLive()

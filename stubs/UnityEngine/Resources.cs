@@ -19,6 +19,9 @@ namespace UnityEngine
         // The length of an inspector list of the missing art ("Tutorial1.scene" -> 4), set by the start; others are empty.
         public static readonly Dictionary<string, int> listLengths = new Dictionary<string, int>();
 
+        // The scripts that wake after the rest of a new copy (the project's script execution order), set by the start.
+        public static readonly HashSet<string> lateScripts = new HashSet<string>();
+
         // Called with a copy of the missing art, blanks filled, before it wakes: the start sets there what the code needs of it.
         public static Action<GameObject> placeholderLayout;
 
