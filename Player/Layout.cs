@@ -14,6 +14,8 @@ static class Layout
         // The gacha screen: its three detail texts and three detail buttons; a banner row's up to three draw buttons.
         "SceneGacha.m_GachaInfoText 3", "SceneGacha.m_gachaButtonList 3",
         "NGUIGachaListItem.m_GachaSprite 3", "NGUIGachaListItem.m_GachaButtonColliders 3",
+        // The gacha's direction: six effects, the two effect points and two crystals, a crystal texture per rarity step.
+        "NGUIGachaAnimater.effectPrefab 6", "NGUIGachaAnimater.fxDummy 2", "NGUIGachaAnimater.crystalObj 2", "NGUIGachaAnimater.crystalTex 4",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -61,11 +63,22 @@ static class Layout
                 row.m_GachaSprite[i].transform.parent = row.m_GachaButtonColliders[i].transform;
             }
         }
+        // The gacha's direction (Prefab/Gacha/GachaDirection): its rarity sprites draw from the direction's atlas.
+        NGUIGachaAnimater direction = go.name == "GachaDirection(Clone)" ? go.GetComponent<NGUIGachaAnimater>() : null;
+        if (direction != null)
+        {
+            direction.UIScript.baseSprite.atlas = direction.UIScript.addSprite.atlas = direction.m_Base.atlas;
+        }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
         if (gacha != null)
         {
             gacha.m_GachaListManager.sceneGacha = gacha;
+            // The direction, put under the over layer, finds the direction camera four levels up and the back button beside it.
+            gacha.overLayerEvent = Player.Make(go, "OverLayerCamera/Anchor/UIEvent").transform;
+            Player.Make(go, "DirectionCamera", typeof(Camera));
+            gacha.m_BackButton.parent = gacha.overLayerEvent;
+            gacha.m_BackButton.name = "BackButton";
         }
     }
 }

@@ -243,7 +243,9 @@ namespace UnityEngine
             foreach (FieldInfo f in Serialization.Fields(c.GetType()))
             {
                 Type ft = f.FieldType;
-                if (f.GetValue(c) != null)
+                object value = f.GetValue(c);
+                if (value != null && !(value is ICollection && ((ICollection)value).Count == 0
+                    && Resources.listLengths.ContainsKey(f.DeclaringType.Name + "." + f.Name)))
                 {
                     continue;
                 }
