@@ -16,6 +16,8 @@ static class Layout
         "NGUIGachaListItem.m_GachaSprite 3", "NGUIGachaListItem.m_GachaButtonColliders 3",
         // The gacha's direction: six effects, the two effect points and two crystals, a crystal texture per rarity step.
         "NGUIGachaAnimater.effectPrefab 6", "NGUIGachaAnimater.fxDummy 2", "NGUIGachaAnimater.crystalObj 2", "NGUIGachaAnimater.crystalTex 4",
+        // The monster detail: the ability's 15-cell range map (BM_Common.GetAbilityTargetRangeColors).
+        "NGUIMonsterDetail.m_abilityScope 15",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
