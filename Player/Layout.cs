@@ -11,6 +11,15 @@ static class Layout
         // Lesson 1: four sections, three starters, the two sub monsters shown, the lesson's eight texts.
         "Tutorial1.scene 4", "Tutorial1.firstMonsters 3", "Tutorial1.firstMonsterIcons 3", "Tutorial1.firstMonsterRotation 3",
         "Tutorial1.noChangeMonsterLabel 3", "Tutorial1.noChangeLabel 8", "Tutorial1.selectMonsters 2", "Tutorial1.selectMonsterAttribute 2",
+        // Lesson 3: the three team monsters' icons, blocks and attributes; the target icon highlighted first.
+        "Tutorial3.iconParent 3", "Tutorial3.boxMonsterBlock 3", "Tutorial3.boxMonsterAttribute 3", "Tutorial3.spriteList01 1",
+        // Lesson 3's power-up: four timed effects (FxFlg/FxStartTime 0..3), three closing effects, the one model's effect
+        // at its dummy, two sounds.
+        "TutorialStrongDirection.FxFlg 4", "TutorialStrongDirection.FxStartTime 4", "TutorialStrongDirection.fxCenter 3",
+        "TutorialStrongDirection.fxOne 1", "TutorialStrongDirection.fxOneDummy 1",
+        "TutorialStrongDirection.effectSETime 2", "TutorialStrongDirection.effectSEFlag 2",
+        // A monster's detail: the 15 cells of its ability's range (BM_Common.GetAbilityTargetRangeColors).
+        "NGUIMonsterDetail.m_abilityScope 15",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -38,6 +47,12 @@ static class Layout
         if (tutorial != null)
         {
             tutorial.tutorialRootEvent = Player.Make(go, "ObjectCamera/Anchor/UIEvent").transform;
+        }
+        // Lesson 3's evolution picture shrinks away when touched, then the lesson goes on (in a fifth of a second).
+        Tutorial3 lesson3 = Script<Tutorial3>(go);
+        if (lesson3 != null)
+        {
+            lesson3.evolutionDirection.scalingSpeed = 5f;
         }
         // The opening fades in a second, from a clear skip mask (the lesson starts while it fades).
         NGUIOpeningManager opening = Script<NGUIOpeningManager>(go);
