@@ -20,6 +20,15 @@ static class Layout
         "TutorialStrongDirection.effectSETime 2", "TutorialStrongDirection.effectSEFlag 2",
         // A monster's detail: the 15 cells of its ability's range (BM_Common.GetAbilityTargetRangeColors).
         "NGUIMonsterDetail.m_abilityScope 15",
+        // Lesson 4: the three team monsters' blocks and attributes in the team and in the box, and their box icons.
+        "Tutorial4.boxMonsterIconParent 3", "Tutorial4.boxMonsterBlock 3", "Tutorial4.boxMonsterAttribute 3",
+        "Tutorial4.memberMonsterBlock 3", "Tutorial4.memberMonsterAttribute 3",
+        // A formation's picture and a team's formation: the 15 places of the formation grid (positions 1..15 of the master rows).
+        "NGUIFormationImage.m_FormationObject 15", "NGUITeamFormation.LocationBaseList 15",
+        // A team's five member boards (four monsters and the helper).
+        "NGUITeamManager.m_BoxDetailBaseList 5",
+        // The player's stat rates, by the number of team members averaged (up to four monsters and the helper).
+        "ProjectData.m_PlayerHpRate 5", "ProjectData.m_PlayerAttackRate 5", "ProjectData.m_PlayerDefenseRate 5",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -53,6 +62,13 @@ static class Layout
         if (lesson3 != null)
         {
             lesson3.evolutionDirection.scalingSpeed = 5f;
+        }
+        // The formation list: its list manager is its first child, and the list's items go under the manager's
+        // Grid/Contents (the lessons find "FormationListManager/Grid/Contents/Parent0/OKButton").
+        if (go.name == "FormationSelect(Clone)")
+        {
+            Transform manager = go.transform.Find("FormationListManager");
+            manager.GetComponentInChildren<NGUIFormationSubList>().m_Contens = manager.Find("Grid/Contents");
         }
         // The opening fades in a second, from a clear skip mask (the lesson starts while it fades).
         NGUIOpeningManager opening = Script<NGUIOpeningManager>(go);

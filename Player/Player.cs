@@ -70,6 +70,8 @@ public static class Player
         // The header the manager links in the inspector is the SceneUserInfo object under it.
         manager.GetComponent<SceneManager>().m_SceneUserInfo = userInfo.GetComponent<SceneUserInfo>();
         Make(root, "SocialHelper", typeof(SocialHelper));
+        // The project's settings (a SingleObject the code finds): the player's stat rates are its inspector lists.
+        Make(root, "ProjectData", typeof(ProjectData));
         Make(null, "CameraMain", typeof(Camera));
         UnityEngine.Object.FillPlaceholders(root);
         root.active = true;

@@ -182,7 +182,7 @@ namespace UnityEngine
     // Blank stand-ins for the scene and prefab content that is not part of the sources.
     internal static class Placeholders
     {
-        const int DepthLimit = 3;
+        const int DepthLimit = 5;
 
         // A missing prefab carries the game's script of its own name (Tutorial1), or of the game's name for a UI
         // prefab's script (NGUIOption for Option, NGUIOpeningManager for Opening), where the game has one.
@@ -240,16 +240,19 @@ namespace UnityEngine
             foreach (FieldInfo f in Serialization.Fields(c.GetType()))
             {
                 Type ft = f.FieldType;
-                if (f.GetValue(c) != null)
+                bool list = ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>));
+                int length;
+                Resources.listLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out length);
+                object value = f.GetValue(c);
+                // A list the script starts empty (= new List<...>()) is unset too: the art's list replaces it.
+                if (value != null && !(list && length > 0 && ((System.Collections.ICollection)value).Count == 0))
                 {
                     continue;
                 }
-                if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                if (list)
                 {
                     // An unset list of a placeholder is empty, or holds the blank elements its layout gives it.
                     Type element = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-                    int length;
-                    Resources.listLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out length);
                     Array items = Array.CreateInstance(element, length);
                     for (int i = 0; i < length; i++)
                     {
