@@ -282,6 +282,11 @@ namespace UnityEngine
             {
                 return CreateChild(c.gameObject, name);
             }
+            // A field of a plain [Serializable] class is saved in place: the engine never leaves it null.
+            if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+            {
+                return Activator.CreateInstance(ft);
+            }
             if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters
                 || (Resources.sceneScript != null && Resources.sceneScript(ft)))
             {
