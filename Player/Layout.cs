@@ -11,6 +11,8 @@ static class Layout
         // Lesson 1: four sections, three starters, the two sub monsters shown, the lesson's eight texts.
         "Tutorial1.scene 4", "Tutorial1.firstMonsters 3", "Tutorial1.firstMonsterIcons 3", "Tutorial1.firstMonsterRotation 3",
         "Tutorial1.noChangeMonsterLabel 3", "Tutorial1.noChangeLabel 8", "Tutorial1.selectMonsters 2", "Tutorial1.selectMonsterAttribute 2",
+        // A formation picture: one slot per position 1..15 (NGUIFormationImage.m_SetData).
+        "NGUIFormationImage.m_FormationObject 15",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -38,6 +40,26 @@ static class Layout
         if (tutorial != null)
         {
             tutorial.tutorialRootEvent = Player.Make(go, "ObjectCamera/Anchor/UIEvent").transform;
+        }
+        // The player's stats in a tutorial deck are the team's average times the rate for the team's size, 1 to 5
+        // (UserData.m_GetActiveMonsterAttack): the plain average.
+        ProjectData project = Script<ProjectData>(go);
+        if (project != null)
+        {
+            project.m_PlayerHpRate = new System.Collections.Generic.List<float> { 1f, 1f, 1f, 1f, 1f };
+            project.m_PlayerAttackRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
+            project.m_PlayerDefenseRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
+        }
+        // The battle level holds its UI effect manager (SingleObject<BattleUIEffectManager>, found by type).
+        if (Script<SceneBattleQuest>(go) != null)
+        {
+            UnityEngine.Object.FillPlaceholders(Player.Make(go, "BattleUIEffectManager", typeof(BattleUIEffectManager)));
+        }
+        // A battle stage (map bundle MAPnnn) holds its parts named "name_order_view_rot"; the background of rotation
+        // group 2 turns slowly (BattleQuestFloor.Initialize makes SlowRotObject for it, which LocalUpdate turns).
+        if (go.name.StartsWith("MAP"))
+        {
+            Player.Make(go, "background_0_1_2");
         }
         // The opening fades in a second, from a clear skip mask (the lesson starts while it fades).
         NGUIOpeningManager opening = Script<NGUIOpeningManager>(go);

@@ -70,8 +70,11 @@ public static class Player
         // The header the manager links in the inspector is the SceneUserInfo object under it.
         manager.GetComponent<SceneManager>().m_SceneUserInfo = userInfo.GetComponent<SceneUserInfo>();
         Make(root, "SocialHelper", typeof(SocialHelper));
+        // The project's settings object of the first level (SingleObject<ProjectData>), with its inspector rates.
+        GameObject project = Make(root, "ProjectData", typeof(ProjectData));
         Make(null, "CameraMain", typeof(Camera));
         UnityEngine.Object.FillPlaceholders(root);
+        Resources.placeholderLayout(project);
         root.active = true;
         s_SceneManager = manager.GetComponent<SceneManager>();
 

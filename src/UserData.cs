@@ -1333,7 +1333,7 @@ public class UserData : SingleObject<UserData>
             {
                 // The pre-raid decks are stored only once: an existing stock deck is not
                 // overwritten by later raid calls.
-                if (m_StockDeck[i].m_Monsters == null || m_StockDeck[i].m_Monsters.Length < 1)
+                if (m_StockDeck[i] == null || m_StockDeck[i].m_Monsters == null || m_StockDeck[i].m_Monsters.Length < 1)
                 {
                     m_StockDeck[i] = new LocationDeck(m_LocationDeck[i]);
                 }

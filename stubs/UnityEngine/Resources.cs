@@ -240,16 +240,19 @@ namespace UnityEngine
             foreach (FieldInfo f in Serialization.Fields(c.GetType()))
             {
                 Type ft = f.FieldType;
-                if (f.GetValue(c) != null)
+                bool isList = ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>));
+                int length;
+                Resources.listLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out length);
+                // A list the script starts empty is as unset as a null one: the inspector fills both.
+                object value = f.GetValue(c);
+                if (value != null && !(isList && length > 0 && ((System.Collections.ICollection)value).Count == 0))
                 {
                     continue;
                 }
-                if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                if (isList)
                 {
                     // An unset list of a placeholder is empty, or holds the blank elements its layout gives it.
                     Type element = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-                    int length;
-                    Resources.listLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out length);
                     Array items = Array.CreateInstance(element, length);
                     for (int i = 0; i < length; i++)
                     {
@@ -279,8 +282,12 @@ namespace UnityEngine
             {
                 return CreateChild(c.gameObject, name);
             }
-            if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters
-                || (Resources.sceneScript != null && Resources.sceneScript(ft)))
+            if (Resources.sceneScript != null && Resources.sceneScript(ft))
+            {
+                // A part of a level refers to the level's own scene script, where the level carries it.
+                return c.transform.root.gameObject.m_Components.Find(ft.IsInstanceOfType);
+            }
+            if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)
             {
                 return null;
             }
