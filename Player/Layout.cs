@@ -11,8 +11,16 @@ static class Layout
         // Lesson 1: four sections, three starters, the two sub monsters shown, the lesson's eight texts.
         "Tutorial1.scene 4", "Tutorial1.firstMonsters 3", "Tutorial1.firstMonsterIcons 3", "Tutorial1.firstMonsterRotation 3",
         "Tutorial1.noChangeMonsterLabel 3", "Tutorial1.noChangeLabel 8", "Tutorial1.selectMonsters 2", "Tutorial1.selectMonsterAttribute 2",
+        // Lesson 2: the team tabs normal, attack, defense (TutorialBase.m_SetTeamTabDepth).
+        "Tutorial2.locationTabs 3",
         // A formation picture: one slot per position 1..15 (NGUIFormationImage.m_SetData).
-        "NGUIFormationImage.m_FormationObject 15",
+        "NGUIFormationImage.m_FormationObject 15", "NGUITeamFormation.LocationBaseList 15",
+        // The battle's progress bar: battle points 0..10 and the boss point 11 (ProgressCtrl.Setup).
+        "ProgressCtrl.m_BattlePoint 12",
+        // The battle: a button per formation of the deck (3), a unit per deck slot 0..5 on either side, the awake
+        // gauge's five segments and its blinking last one (AwakeCtrl.MoralUp).
+        "FormationViewCtrl.m_FormButton 3", "FormationViewCtrl.m_ButtonName 3", "FormationViewCtrl.m_NumberList 3",
+        "FormationCtrl.m_UnitArray 6", "AwakeCtrl.m_GaugeList 6",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -60,6 +68,11 @@ static class Layout
         if (go.name.StartsWith("MAP"))
         {
             Player.Make(go, "background_0_1_2");
+        }
+        // A unit's shadow (Shadow/OBJ000_SD*) is a mesh; BattleQuestArrangeBase.AttachShadow sets its material.
+        if (go.name.StartsWith("OBJ000_SD"))
+        {
+            go.AddComponent<MeshRenderer>();
         }
         // The opening fades in a second, from a clear skip mask (the lesson starts while it fades).
         NGUIOpeningManager opening = Script<NGUIOpeningManager>(go);

@@ -182,7 +182,7 @@ namespace UnityEngine
     // Blank stand-ins for the scene and prefab content that is not part of the sources.
     internal static class Placeholders
     {
-        const int DepthLimit = 3;
+        const int DepthLimit = 4;
 
         // A missing prefab carries the game's script of its own name (Tutorial1), or of the game's name for a UI
         // prefab's script (NGUIOption for Option, NGUIOpeningManager for Opening), where the game has one.
