@@ -91,10 +91,9 @@ public class BattleQuestTreasure : BattleQuestBase
                 Mathf.Clamp(DropID, 1, 4),
                 DropCount);
 
-            Item._Trans.localRotation = Quaternion.AngleAxis(-90, Vector3.up);
-
             if (Item != null)
             {
+                Item._Trans.localRotation = Quaternion.AngleAxis(-90, Vector3.up);
                 // The new box is placed at a fixed local offset, and the rotation above turns it
                 // -90 degrees about the up axis.
                 Item._LocalPosition = new Vector3(2, 0, 3);
