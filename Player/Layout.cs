@@ -32,8 +32,14 @@ static class Layout
         "NGUIFormationImage.m_FormationObject 15", "NGUITeamFormation.LocationBaseList 15",
         // A team's five member boards (four monsters and the helper).
         "NGUITeamManager.m_BoxDetailBaseList 5",
-        // The player's stat rates, by the number of team members averaged (up to four monsters and the helper).
-        "ProjectData.m_PlayerHpRate 5", "ProjectData.m_PlayerAttackRate 5", "ProjectData.m_PlayerDefenseRate 5",
+        // Lesson 2: the team tabs normal, attack, defense (TutorialBase.m_SetTeamTabDepth).
+        "Tutorial2.locationTabs 3",
+        // The battle's progress bar: battle points 0..10 and the boss point 11 (ProgressCtrl.Setup).
+        "ProgressCtrl.m_BattlePoint 12",
+        // The battle: a button per formation of the deck (3), a unit per deck slot 0..5 on either side, the awake
+        // gauge's five segments and its blinking last one (AwakeCtrl.MoralUp).
+        "FormationViewCtrl.m_FormButton 3", "FormationViewCtrl.m_ButtonName 3", "FormationViewCtrl.m_NumberList 3",
+        "FormationCtrl.m_UnitArray 6", "AwakeCtrl.m_GaugeList 6",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
     };
@@ -76,6 +82,31 @@ static class Layout
         {
             Transform manager = go.transform.Find("FormationListManager");
             manager.GetComponentInChildren<NGUIFormationSubList>().m_Contens = manager.Find("Grid/Contents");
+        }
+        // The player's stats in a tutorial deck are the team's average times the rate for the team's size, 1 to 5
+        // (UserData.m_GetActiveMonsterAttack): the plain average.
+        ProjectData project = Script<ProjectData>(go);
+        if (project != null)
+        {
+            project.m_PlayerHpRate = new System.Collections.Generic.List<float> { 1f, 1f, 1f, 1f, 1f };
+            project.m_PlayerAttackRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
+            project.m_PlayerDefenseRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
+        }
+        // The battle level holds its UI effect manager (SingleObject<BattleUIEffectManager>, found by type).
+        if (Script<SceneBattleQuest>(go) != null)
+        {
+            UnityEngine.Object.FillPlaceholders(Player.Make(go, "BattleUIEffectManager", typeof(BattleUIEffectManager)));
+        }
+        // A battle stage (map bundle MAPnnn) holds its parts named "name_order_view_rot"; the background of rotation
+        // group 2 turns slowly (BattleQuestFloor.Initialize makes SlowRotObject for it, which LocalUpdate turns).
+        if (go.name.StartsWith("MAP"))
+        {
+            Player.Make(go, "background_0_1_2");
+        }
+        // A unit's shadow (Shadow/OBJ000_SD*) is a mesh; BattleQuestArrangeBase.AttachShadow sets its material.
+        if (go.name.StartsWith("OBJ000_SD"))
+        {
+            go.AddComponent<MeshRenderer>();
         }
         // The opening fades in a second, from a clear skip mask (the lesson starts while it fades).
         NGUIOpeningManager opening = Script<NGUIOpeningManager>(go);

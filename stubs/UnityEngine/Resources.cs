@@ -285,13 +285,17 @@ namespace UnityEngine
             {
                 return CreateChild(c.gameObject, name);
             }
+            if (Resources.sceneScript != null && Resources.sceneScript(ft))
+            {
+                // A part of a level refers to the level's own scene script, where the level carries it.
+                return c.transform.root.gameObject.m_Components.Find(ft.IsInstanceOfType);
+            }
             // A field of a plain [Serializable] class is saved in place: the engine never leaves it null.
             if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
             {
                 return Activator.CreateInstance(ft);
             }
-            if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters
-                || (Resources.sceneScript != null && Resources.sceneScript(ft)))
+            if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)
             {
                 return null;
             }
