@@ -32,8 +32,8 @@ static class Layout
         "NGUIFormationImage.m_FormationObject 15", "NGUITeamFormation.LocationBaseList 15",
         // A team's five member boards (four monsters and the helper).
         "NGUITeamManager.m_BoxDetailBaseList 5",
-        // Lesson 2: the team tabs normal, attack, defense (TutorialBase.m_SetTeamTabDepth).
-        "Tutorial2.locationTabs 3",
+        // Lessons 2, 5, 6: the team tabs normal, attack, defense (TutorialBase.m_SetTeamTabDepth).
+        "Tutorial2.locationTabs 3", "Tutorial5.locationTabs 3", "Tutorial6.locationTabs 3",
         // The battle's progress bar: battle points 0..10 and the boss point 11 (ProgressCtrl.Setup).
         "ProgressCtrl.m_BattlePoint 12",
         // The battle: a button per formation of the deck (3), a unit per deck slot 0..5 on either side, the awake

@@ -3,6 +3,7 @@
 // typed commands, one a line, for what a player's touch does:
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
 //   <object> <function> <value>   the same with a value: a scene name, a number or a word
+//   touch                 a touch anywhere on the screen (to go on), one frame long
 //   type <object> <text>  types text into the input field whose label is that object, as NGUI's UIInput does
 //   wait [frames]         runs frames (30 when not given)
 //   quit
@@ -118,6 +119,7 @@ public static class Player
 
     public static void Command(string line)
     {
+        if (Environment.GetEnvironmentVariable("ECHO") != null) Out.WriteLine("CMD " + line);
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
@@ -141,6 +143,11 @@ public static class Player
         else if (words[0] == "dump")
         {
             Dump(GameObject.Find(words[1]).transform, "", words.Length > 2 ? int.Parse(words[2]) : 3);
+        }
+        else if (words[0] == "touch")
+        {
+            Input.Press();
+            Run(2);
         }
         else if (words[0] == "quit")
         {

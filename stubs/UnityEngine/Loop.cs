@@ -118,6 +118,7 @@ namespace UnityEngine
             WWW.ClearInFlight();
             PlayerPrefs.Unload();
             Time.ResetState();
+            Input.ResetState();
             Random.ResetState();
             Screen.ResetState();
             LayerMask.ResetState();

@@ -23,11 +23,24 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    // No touch screen, mouse or keyboard is attached.
+    // No touch screen or keyboard is attached; the mouse is pressed by the start (Press), a click at the screen's origin.
     public static class Input
     {
+        static int s_PressFrame = -1;
+
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
+
+        // Holds the left button down for the next frame; it is up again the frame after.
+        public static void Press()
+        {
+            s_PressFrame = Time.frameCount + 1;
+        }
+
+        internal static void ResetState()
+        {
+            s_PressFrame = -1;
+        }
 
         public static bool GetKey(KeyCode key)
         {
@@ -36,17 +49,17 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button)
         {
-            return false;
+            return button == 0 && Time.frameCount == s_PressFrame;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && Time.frameCount == s_PressFrame;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && Time.frameCount == s_PressFrame + 1;
         }
 
         public static Touch GetTouch(int index)
