@@ -3,7 +3,7 @@
 // typed commands, one a line, for what a player's touch does:
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
 //   <object> <function> <value>   the same with a value: a scene name, a number or a word
-//   touch                 a touch anywhere on the screen (to go on), one frame long
+//   touch                 a touch on the screen (to go on): pressed for a frame, released the next
 //   type <object> <text>  types text into the input field whose label is that object, as NGUI's UIInput does
 //   wait [frames]         runs frames (30 when not given)
 //   quit
@@ -119,7 +119,6 @@ public static class Player
 
     public static void Command(string line)
     {
-        if (Environment.GetEnvironmentVariable("ECHO") != null) Out.WriteLine("CMD " + line);
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
@@ -133,16 +132,6 @@ public static class Player
         {
             string[] typed = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             GameObject.Find(words[1]).GetComponent<UILabel>().text = typed.Length > 2 ? typed[2] : string.Empty;
-        }
-        else if (words[0] == "field")
-        {
-            Component c = GameObject.Find(words[1]).GetComponent(words[2]);
-            var fi = c.GetType().GetField(words[3], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.FlattenHierarchy);
-            Out.WriteLine("FIELD " + words[3] + " = " + fi.GetValue(c));
-        }
-        else if (words[0] == "dump")
-        {
-            Dump(GameObject.Find(words[1]).transform, "", words.Length > 2 ? int.Parse(words[2]) : 3);
         }
         else if (words[0] == "touch")
         {
@@ -189,14 +178,6 @@ public static class Player
                 Out.WriteLine("scene: " + s_Scene);
             }
         }
-    }
-
-    static void Dump(Transform t, string indent, int depth)
-    {
-        var names = new System.Collections.Generic.List<string>();
-        foreach (Component c in t.GetComponentsInChildren<Component>(true)) if (c.gameObject == t.gameObject && !(c is Transform)) names.Add(c.GetType().Name);
-        Out.WriteLine("DUMP " + indent + t.name + (t.gameObject.active ? "" : " (off)") + " [" + string.Join(",", names) + "]");
-        if (depth > 0) foreach (Transform c in t) Dump(c, indent + "  ", depth - 1);
     }
 
     static string Shorten(string text)

@@ -43,9 +43,57 @@ public class TutorialTests : IDisposable
         return output.ToString();
     }
 
+    // The commands of a run as the README gives them (tests/tutorial-N.txt), up to its quit.
+    static string[] Commands(string file)
+    {
+        string path = Path.Combine(Resources.rootPath, "..", "tests", file);
+        return Array.FindAll(File.ReadAllLines(path), line => line.Trim() != "quit");
+    }
+
     JsonObject ServerUser()
     {
         return JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "server", "user_1.json"))).AsObject();
+    }
+
+    // The whole tutorial as the README's example run: lessons 1 and 2, a quit, a new start that resumes at lesson 3,
+    // lessons 3 to 7 (the tutorial gacha ends it), then the returning user's way to the login bonus.
+    [Fact]
+    public void NewPlayerPlaysTheTutorialToTheLoginBonus()
+    {
+        string[] first = Commands("tutorial-1.txt");
+        string log = Play(first[5..]);
+        Assert.Contains("scene: SceneBattleQuest", log);
+        Assert.Contains("scene: SceneQuestResult", log);
+        Assert.Contains("request: http://127.0.0.1:8787/tutorial/count02/", log);
+        Assert.Equal(2, (int)ServerUser()["tutorial"]);
+
+        string[] second = Commands("tutorial-2.txt");
+        Play();
+        Assert.NotNull(GameObject.Find("Tutorial3(Clone)"));
+        foreach (string command in second[5..])
+        {
+            Player.Command(command);
+        }
+        log = output.ToString();
+        foreach (int step in new[] { 3, 4, 5, 6 })
+        {
+            Assert.Contains("request: http://127.0.0.1:8787/tutorial/count0" + step + "/", log);
+        }
+        Assert.Contains("request: http://127.0.0.1:8787/tutorial/end/", log);
+        Assert.Contains("request: http://127.0.0.1:8787/user/getInit/", log);
+        Assert.EndsWith("scene: SceneLoginBonus", string.Join("\n", Array.FindAll(log.Split('\n'), l => l.StartsWith("scene: "))));
+
+        JsonObject state = ServerUser();
+        Assert.True((bool)state["tutorial_end"]);
+        Assert.Equal("Taro", (string)state["user"]["name"]);
+        Assert.Equal(2, (int)state["user"]["sex"]);
+        Assert.Equal(2, (int)state["user"]["monster_type_id"]);
+        // The starter team of type 2 and the monster the tutorial gacha drew, as the game now holds them from user/getInit.
+        Assert.Equal(5, state["monsters"].AsArray().Count);
+        Assert.Equal(4, (int)state["monsters"][0]["monster_id"]);
+        SocialHelper social = SingleObject<SocialHelper>.instance;
+        Assert.Equal("Taro", social.m_SocialUserData.name);
+        Assert.Equal(5, social.m_UserMonsterContainer.Count);
     }
 
     // Lesson 1: a name holding a word of Data/no_word is refused (the ban label shows, nothing is sent), an empty name

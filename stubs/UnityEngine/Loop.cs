@@ -285,8 +285,6 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                string path = ""; for (Transform t = mb.transform; t != null; t = t.parent) path = t.name + "/" + path;
-                Console.Error.WriteLine("DBG in " + path);
                 EngineLoop.Report(e);
             }
         }
