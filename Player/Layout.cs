@@ -93,9 +93,17 @@ static class Layout
             project.m_PlayerDefenseRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
         }
         // The battle level holds its UI effect manager (SingleObject<BattleUIEffectManager>, found by type).
-        if (Script<SceneBattleQuest>(go) != null)
+        SceneBattleQuest battle = Script<SceneBattleQuest>(go);
+        if (battle != null)
         {
             UnityEngine.Object.FillPlaceholders(Player.Make(go, "BattleUIEffectManager", typeof(BattleUIEffectManager)));
+            // The enemy side's formation and its units are the enemy's (an ability's target must be an enemy unit,
+            // AbilityInputCtrl.SetTarget).
+            battle.m_EnemryFormationCtrl.m_nType = FormationCtrl.TYPE.ENEMY;
+            foreach (UnitCtrl unit in battle.m_EnemryFormationCtrl.m_UnitArray)
+            {
+                unit.m_nType = UnitCtrl.TYPE.ENEMY;
+            }
         }
         // A battle stage (map bundle MAPnnn) holds its parts named "name_order_view_rot"; the background of rotation
         // group 2 turns slowly (BattleQuestFloor.Initialize makes SlowRotObject for it, which LocalUpdate turns).

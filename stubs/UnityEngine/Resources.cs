@@ -287,8 +287,17 @@ namespace UnityEngine
             }
             if (Resources.sceneScript != null && Resources.sceneScript(ft))
             {
-                // A part of a level refers to the level's own scene script, where the level carries it.
-                return c.transform.root.gameObject.m_Components.Find(ft.IsInstanceOfType);
+                // A part of a level refers to the level's own scene script, where the level (the part or one of its
+                // parents: the level may already be put under the scene manager) carries it.
+                for (Transform t = c.transform; t != null; t = t.parent)
+                {
+                    Component scene = t.gameObject.m_Components.Find(ft.IsInstanceOfType);
+                    if (scene != null)
+                    {
+                        return scene;
+                    }
+                }
+                return null;
             }
             // A field of a plain [Serializable] class is saved in place: the engine never leaves it null.
             if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
