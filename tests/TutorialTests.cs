@@ -29,6 +29,11 @@ public class TutorialTests : IDisposable
     string Play(params string[] commands)
     {
         EngineLoop.Reset();
+        // A new start is a new process: the game's icon sheets, kept in statics, aren't loaded yet.
+        SceneManager.g_MonsterSheet.Clear();
+        SceneManager.g_PlayerSheet.Clear();
+        SceneManager.g_mPlayerSheet.Clear();
+        SceneManager.g_ItemSheet = SceneManager.g_CostumeSheet = SceneManager.g_RaidSheet = null;
         output.GetStringBuilder().Clear();
         Player.Out = output;
         Player.Start(Path.Combine(dir, "game"));
@@ -69,8 +74,11 @@ public class TutorialTests : IDisposable
 
         string[] second = Commands("tutorial-2.txt");
         Play();
+        // The new start resumes at lesson 3: its first message and wait, then the lesson is there.
+        Player.Command(second[5]);
+        Player.Command(second[6]);
         Assert.NotNull(GameObject.Find("Tutorial3(Clone)"));
-        foreach (string command in second[5..])
+        foreach (string command in second[7..])
         {
             Player.Command(command);
         }
