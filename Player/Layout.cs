@@ -51,8 +51,10 @@ static class Layout
             string[] parts = entry.Split(' ');
             Resources.listLengths[parts[0]] = int.Parse(parts[1]);
         }
-        // The gacha screen builds its list in its Awake, from a list manager woken before it.
+        // The gacha screen builds its list in its Awake, from a list manager woken before it; the battle sets up its
+        // top menu in its Awake, from the menu's own Awake.
         Resources.lateScripts.Add("SceneGacha");
+        Resources.lateScripts.Add("SceneBattleQuest");
         Resources.placeholderLayout = Placeholder;
     }
 
