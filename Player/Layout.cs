@@ -42,6 +42,8 @@ static class Layout
         "FormationCtrl.m_UnitArray 6", "AwakeCtrl.m_GaugeList 6",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
+        // The login bonus: a board per stamp of the sheet, seven days (the sheet is complete at stamp 7).
+        "SceneLoginBonus.m_UILoginBoard 7",
     };
 
     public static void Apply()
@@ -93,6 +95,16 @@ static class Layout
             project.m_PlayerHpRate = new System.Collections.Generic.List<float> { 1f, 1f, 1f, 1f, 1f };
             project.m_PlayerAttackRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
             project.m_PlayerDefenseRate = new System.Collections.Generic.List<float>(project.m_PlayerHpRate);
+        }
+        // The dialog of the first level (SceneManager.m_DialogWindow): each of its three buttons holds its sprite as its
+        // first child (NGUIPopUpWindow.TypeSelect).
+        SceneManager main = Script<SceneManager>(go);
+        if (main != null)
+        {
+            foreach (Transform button in new[] { main.m_DialogWindow.m_button00, main.m_DialogWindow.m_button01, main.m_DialogWindow.m_button02 })
+            {
+                Player.Make(button.gameObject, "Sprite", typeof(UISprite));
+            }
         }
         // The battle level holds its UI effect manager (SingleObject<BattleUIEffectManager>, found by type).
         SceneBattleQuest battle = Script<SceneBattleQuest>(go);
