@@ -106,6 +106,12 @@ static class Layout
                 Player.Make(button.gameObject, "Sprite", typeof(UISprite));
             }
         }
+        // The banner bundle (ui/banner/banner): its sprite is a child of its object (CacheManager.m_SetMyPageBanner keeps
+        // the sprite as my page's banner and destroys the rest).
+        if (go.name == "banner(Clone)")
+        {
+            Player.Make(go, "Sprite", typeof(UISprite));
+        }
         // The battle level holds its UI effect manager (SingleObject<BattleUIEffectManager>, found by type).
         SceneBattleQuest battle = Script<SceneBattleQuest>(go);
         if (battle != null)

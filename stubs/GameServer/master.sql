@@ -178,7 +178,9 @@ CREATE TABLE shop (id INTEGER PRIMARY KEY, shop_type INTEGER, product_id TEXT, b
 INSERT INTO shop VALUES (1, 0, 'stone_001', 1, 100, 30), (2, 0, 'stone_006', 6, 500, 150), (3, 1, 'stone_001', 1, 100, 30), (4, 1, 'stone_006', 6, 500, 150);
 CREATE TABLE banner (id INTEGER PRIMARY KEY, sprite_name TEXT, link_url TEXT, banner_type INTEGER, type_id INTEGER,
     transitions_type INTEGER, open_date TEXT, end_date TEXT, os_type INTEGER);
-INSERT INTO banner VALUES (1, 'banner_old', 'webview/help', 0, 0, 1, '2000-01-01 00:00:00', '2000-01-02 00:00:00', -1);
+INSERT INTO banner VALUES (1, 'banner_old', 'webview/help', 0, 0, 1, '2000-01-01 00:00:00', '2000-01-02 00:00:00', -1),
+    (2, 'banner_event', 'webview/event', 1, 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', -1),
+    (3, 'banner_sub', 'SceneGacha', 2, 0, 2, '2000-01-01 00:00:00', '2099-12-31 23:59:59', -1);
 CREATE TABLE serial (id INTEGER PRIMARY KEY, os_type INTEGER, serial_type INTEGER, name TEXT, detail TEXT, detail2 TEXT,
     api_path TEXT, open_date TEXT, end_date TEXT);
 INSERT INTO serial VALUES (1, -1, 1, 'Invitation', 'Enter a friend''s ID.', 'Both get a gift.', 'invite/setId/', '2000-01-01', '2099-12-31');
