@@ -44,6 +44,8 @@ static class Layout
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
         // The login bonus: a board per stamp of the sheet, seven days (the sheet is complete at stamp 7).
         "SceneLoginBonus.m_UILoginBoard 7",
+        // A list's page change: its back and forward arrows, the page number and the page count.
+        "NGUIPageChange.m_Arrow 2", "NGUIPageChange.Numbers 2",
     };
 
     public static void Apply()
