@@ -106,7 +106,7 @@ INSERT INTO player_set SELECT (body - 1) * 10 + (sex - 1) * 5 + takt, body, sex,
 
 -- Quests
 CREATE TABLE quest_mainland (id INTEGER PRIMARY KEY, quest_mainland_name TEXT, quest_type INTEGER, quest_type_event_type INTEGER);
-INSERT INTO quest_mainland VALUES (1, 'Green Plains', 0, 0), (2, 'Blue Coast', 0, 0), (3, 'Weekday Ruins', 1, 0);
+INSERT INTO quest_mainland VALUES (1, 'Green Plains', 0, 0), (2, 'Blue Coast', 0, 0), (3, 'Weekday Ruins', 1, 0), (4, 'Festival Isle', 2, 0);
 CREATE TABLE quest_area (id INTEGER PRIMARY KEY, quest_mainland_id INTEGER, open_quest_sub_id INTEGER, quest_area_name TEXT,
     quest_area_detail TEXT, quest_map_id INTEGER, quest_teaser_id INTEGER, play_week TEXT,
     quest_map_background_angle INTEGER, quest_map_field_angle INTEGER, quest_random_ids TEXT, pos_x REAL, pos_y REAL,
