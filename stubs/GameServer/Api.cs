@@ -28,7 +28,12 @@ namespace GameServer
         };
         private const int TutorialLastStep = 7;
         private const int CodeSession = 49000, CodeTutorial = 40035, CodeAppVersion = 49009, CodeMasterVersion = 49011;
-        private const int CodeCannotPay = 40020, CodeGachaClosed = 40021;
+        private const int CodeCannotPay = 40020, CodeGachaClosed = 40021, CodeAchieveNotReady = 40022;
+        // Present action of an achievement's reward (present_text type).
+        private const int PresentAchieve = 4;
+        // The user's counter per achieve_type 1..8 (AchievementBase.m_GetParams); type 3 is a quest of the history instead.
+        private static readonly string[] AchieveCounters = { "clear_quest_count", "clear_quest_area_count", null, "get_monster_count",
+            "total_login_count", "monster_buildup_count", "monster_evolution_count", "monster_evolution_history_count" };
 
         private readonly UserStore store;
         private readonly MasterDatabase master;
@@ -49,6 +54,7 @@ namespace GameServer
             User("gacha/play", r => GachaPlay(r, r.PathNumber(2)));
             User("present/get", r => Reply.Ok(r.State["presents"].DeepClone()));
             User("present/pickup", PresentPickup);
+            User("achieve/setAchieve", SetAchieve);
             User("monster/get", r => Reply.Ok(r.State["monsters"].DeepClone()));
             User("monster/getBook", r => Reply.Ok(r.State["book"].DeepClone()));
             User("item/get", r => Reply.Ok(r.State["items"].DeepClone()));
@@ -371,6 +377,36 @@ namespace GameServer
                 ["gacha_ticket"] = 0, ["result_present"] = picked, ["user_monsters"] = monsters, ["user_items"] = items,
                 ["formation_book_bonus"] = new JsonArray(), ["player_body_ids"] = bodies,
             });
+        }
+
+        // achieve/setAchieve {achieve_id}: an achievement whose goal the user's counters reach, not claimed before, goes into
+        // the user's achieve history and its achieve_bonus rows into the present box; any other claim is refused.
+        private Reply SetAchieve(Request r)
+        {
+            int id = r.DataInt("achieve_id");
+            JsonObject state = r.State, user = r.User;
+            Dictionary<string, object> achieve = master.Rows("SELECT achieve_type, count, option_id FROM achieve WHERE id = @p0", id).FirstOrDefault();
+            if (achieve == null || user["achieve_history_ids"].AsArray().Any(n => (int)n == id)
+                || AchieveProgress(state, Convert.ToInt32(achieve["achieve_type"]), Convert.ToInt32(achieve["option_id"])) < Convert.ToInt32(achieve["count"]))
+            {
+                return Reply.Fail(CodeAchieveNotReady);
+            }
+            user["achieve_history_ids"].AsArray().Add(id);
+            user["achieve_history"].AsArray().Add(new JsonObject { ["achieve_id"] = id, ["created"] = UserStore.Now() });
+            foreach (Dictionary<string, object> row in master.Rows("SELECT item_type, item_id, count, num FROM achieve_bonus WHERE achieve_id = @p0", id))
+            {
+                UserStore.AddPresent(state, PresentAchieve, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
+            }
+            return Reply.Ok();
+        }
+
+        private static int AchieveProgress(JsonObject state, int type, int option)
+        {
+            if (type == 3)
+            {
+                return state["quest_history"].AsArray().Any(q => (int)q["quest_id"] == option && (int)q["status"] > 0) ? 1 : 0;
+            }
+            return type >= 1 && type <= AchieveCounters.Length ? (int)state["user"][AchieveCounters[type - 1]] : 0;
         }
 
         // monsterDeck/update {deck_number, user_monsters, leader_user_monster_id, formation_id}.

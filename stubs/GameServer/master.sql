@@ -194,10 +194,14 @@ CREATE TABLE event (event_id INTEGER PRIMARY KEY, type INTEGER, enable_date TEXT
 INSERT INTO event VALUES (1, 1, '2000-01-01 00:00:00', '2000-01-08 00:00:00');
 CREATE TABLE achieve (id INTEGER PRIMARY KEY, sub_id INTEGER, name TEXT, detail TEXT, achieve_type INTEGER, achieve_tab INTEGER,
     count INTEGER, option_id INTEGER);
-INSERT INTO achieve VALUES (1, 1, 'Explorer', 'Clear 3 quests.', 1, 0, 3, 0), (2, 2, 'Collector', 'Own 10 monsters.', 3, 1, 10, 0),
-    (3, 3, 'Regular', 'Log in 7 days.', 8, 2, 7, 0);
+INSERT INTO achieve VALUES (1, 1, 'Explorer', 'Clear 3 quests.', 1, 0, 3, 0), (2, 2, 'Collector', 'Get 10 monsters.', 4, 1, 10, 0),
+    (3, 3, 'Regular', 'Log in 7 days.', 5, 2, 7, 0), (4, 4, 'First steps', 'Clear quest 1.', 3, 0, 1, 1),
+    (5, 5, 'Keeper', 'Get 5 monsters.', 4, 1, 5, 0), (6, 6, 'Newcomer', 'Log in once.', 5, 2, 1, 0);
 CREATE TABLE achieve_bonus (id INTEGER PRIMARY KEY, achieve_id INTEGER, item_type INTEGER, item_id INTEGER, count INTEGER, num INTEGER);
-INSERT INTO achieve_bonus VALUES (1, 1, 3, 0, 1000, 1), (2, 2, 5, 0, 1, 1), (3, 3, 4, 0, 50, 1);
+INSERT INTO achieve_bonus VALUES (1, 1, 3, 0, 1000, 1), (2, 2, 5, 0, 1, 1), (3, 3, 4, 0, 50, 1), (4, 4, 2, 1, 1, 1),
+    (5, 5, 4, 0, 20, 1), (6, 6, 3, 0, 500, 1);
+INSERT INTO present_text VALUES (4, 'Achievement reward');
+INSERT INTO error_text VALUES (40022, 'This achievement is not reached yet, or already claimed.');
 CREATE TABLE quest_event_master (id INTEGER PRIMARY KEY, quest_event_name TEXT, quest_event_detail TEXT, quest_area_ids INTEGER,
     banner_id INTEGER, quest_event_get_open_date TEXT, quest_event_get_end_date TEXT);
 INSERT INTO quest_event_master VALUES (1, 'Spring Hunt', 'Old event.', 2, 1, '2000-01-01 00:00:00', '2000-01-08 00:00:00');
