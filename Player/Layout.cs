@@ -42,6 +42,10 @@ static class Layout
         "FormationCtrl.m_UnitArray 6", "AwakeCtrl.m_GaugeList 6",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
+        // The achievements: the tabs QUEST, MONSTER, OTHER (SceneAchievement.TAB_MODE), each with its tab sprite, list
+        // parent, list slide and new mark.
+        "SceneAchievement.tabButtonSpriteList 3", "SceneAchievement.itemParentList 3", "SceneAchievement.itemListSlide 3",
+        "SceneAchievement.newMarkList 3",
     };
 
     public static void Apply()
@@ -84,6 +88,18 @@ static class Layout
         {
             Transform manager = go.transform.Find("FormationListManager");
             manager.GetComponentInChildren<NGUIFormationSubList>().m_Contens = manager.Find("Grid/Contents");
+        }
+        // The scene manager's windows: a dialog button's first child is its sprite (NGUIPopUpWindow.TypeSelect); the
+        // over-capacity window holds its synthesis button (NGUIOverListWindow.m_SetParam).
+        SceneManager sceneManager = Script<SceneManager>(go);
+        if (sceneManager != null)
+        {
+            NGUIPopUpWindow dialog = sceneManager.m_DialogWindow;
+            foreach (Transform button in new[] { dialog.m_button00, dialog.m_button01, dialog.m_button02 })
+            {
+                Player.Make(button.gameObject, "Sprite", typeof(UISprite));
+            }
+            Player.Make(sceneManager.m_OverListWindow.gameObject, "SynthesisButton");
         }
         // The player's stats in a tutorial deck are the team's average times the rate for the team's size, 1 to 5
         // (UserData.m_GetActiveMonsterAttack): the plain average.
@@ -140,6 +156,17 @@ static class Layout
         if (direction != null)
         {
             direction.UIScript.baseSprite.atlas = direction.UIScript.addSprite.atlas = direction.m_Base.atlas;
+        }
+        // The achievements: each tab's list parent is the grid of its own draggable, clipped list panel (the scroll bar
+        // reads the panel two levels up from the list parent).
+        SceneAchievement achievement = Script<SceneAchievement>(go);
+        if (achievement != null)
+        {
+            for (int i = 0; i < achievement.itemParentList.Count; i++)
+            {
+                GameObject list = Player.Make(go, "AchieveList" + i, typeof(UIPanel), typeof(UIDraggablePanel));
+                achievement.itemParentList[i].parent = Player.Make(list, "Grid").transform;
+            }
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
