@@ -42,6 +42,10 @@ static class Layout
         "FormationCtrl.m_UnitArray 6", "AwakeCtrl.m_GaugeList 6",
         // The opening: three pictures, each with its mask fade in and out.
         "NGUIOpeningManager.picture 3", "NGUIOpeningManager.maskFadeInTime 3", "NGUIOpeningManager.maskFadeOutTime 3",
+        // A page changer: its back and next arrows, the page's and the last page's numbers (NGUIPageChange.m_ActiveArrow).
+        "NGUIPageChange.m_Arrow 2", "NGUIPageChange.Numbers 2",
+        // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
+        "NGUIPresentValue.valueList 5",
     };
 
     public static void Apply()
@@ -140,6 +144,26 @@ static class Layout
         if (direction != null)
         {
             direction.UIScript.baseSprite.atlas = direction.UIScript.addSprite.atlas = direction.m_Base.atlas;
+        }
+        // The dialog window (SceneManager.m_DialogWindow): each button's sprite is its first child (NGUIPopUpWindow.TypeSelect).
+        SceneManager sceneManager = Script<SceneManager>(go);
+        if (sceneManager != null)
+        {
+            foreach (Transform button in new[] { sceneManager.m_DialogWindow.m_button00, sceneManager.m_DialogWindow.m_button01, sceneManager.m_DialogWindow.m_button02 })
+            {
+                Player.Make(button.gameObject, "Sprite", typeof(UISprite));
+            }
+        }
+        // The present box: its list's rows message the box; a row's button takes its present (the code climbs button -> row).
+        ScenePresent present = Script<ScenePresent>(go);
+        if (present != null)
+        {
+            present.m_nguiPresentList.m_delegate = go;
+        }
+        NGUIPresentItem presentRow = go.name == "PresentListItem(Clone)" ? go.GetComponent<NGUIPresentItem>() : null;
+        if (presentRow != null)
+        {
+            presentRow.button.functionName = "m_PresentReceiveCallback";
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);

@@ -76,6 +76,7 @@ public static class Player
         Make(null, "CameraMain", typeof(Camera));
         UnityEngine.Object.FillPlaceholders(root);
         Resources.placeholderLayout(project);
+        Resources.placeholderLayout(manager);
         root.active = true;
         s_SceneManager = manager.GetComponent<SceneManager>();
 

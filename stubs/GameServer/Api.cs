@@ -335,11 +335,13 @@ namespace GameServer
             });
         }
 
-        // present/pickup {pickup_user_present_ids}: each present is applied by item_type (1 monster .. 10 costume) and removed.
+        // present/pickup {pickup_user_present_ids}: each present is applied by item_type (1 monster .. 10 costume) and removed;
+        // the answer names what was received (the box's receive list shows it: rupee, friend points, coins, tickets).
         private Reply PresentPickup(Request r)
         {
             JsonObject state = r.State, user = r.User;
             JsonArray presents = state["presents"].AsArray(), picked = new JsonArray(), monsters = new JsonArray(), items = new JsonArray(), bodies = new JsonArray();
+            int[] received = new int[11];
             foreach (int id in r.DataInts("pickup_user_present_ids"))
             {
                 JsonObject present = UserStore.Find(state, "presents", "id", id);
@@ -347,8 +349,8 @@ namespace GameServer
                 {
                     continue;
                 }
-                int itemId = (int)present["item_id"], amount = (int)present["count"] * Math.Max(1, (int)present["num"]);
-                switch ((int)present["item_type"])
+                int type = (int)present["item_type"], itemId = (int)present["item_id"], amount = (int)present["count"] * Math.Max(1, (int)present["num"]);
+                switch (type)
                 {
                     case 1: for (int i = 0; i < amount; i++) monsters.Add(UserStore.AddMonster(state, itemId).DeepClone()); break;
                     case 2: for (int i = 0; i < amount; i++) items.Add(UserStore.AddItem(state, itemId).DeepClone()); break;
@@ -361,14 +363,14 @@ namespace GameServer
                     case 9: UserStore.Add(user, "friend_limit", amount); break;
                     case 10: if (!state["player_body"].AsArray().Any(b => (int)b == itemId)) { state["player_body"].AsArray().Add(itemId); bodies.Add(itemId); } break;
                 }
+                received[Math.Clamp(type, 0, 10)] += amount;
                 presents.Remove(present);
                 picked.Add(present);
             }
             return Reply.Ok(new JsonObject
             {
-                ["rupee"] = (int)user["rupee"], ["friend_point"] = (int)user["friend_point"],
-                ["beast_stone"] = (int)user["stone_counts"]["beast_stone_count"], ["beast_stone_lite"] = (int)user["stone_counts"]["beast_stone_lite_count"],
-                ["gacha_ticket"] = 0, ["result_present"] = picked, ["user_monsters"] = monsters, ["user_items"] = items,
+                ["rupee"] = received[3], ["friend_point"] = received[4], ["beast_stone"] = received[5], ["beast_stone_lite"] = received[7],
+                ["gacha_ticket"] = received[6], ["result_present"] = picked, ["user_monsters"] = monsters, ["user_items"] = items,
                 ["formation_book_bonus"] = new JsonArray(), ["player_body_ids"] = bodies,
             });
         }
