@@ -50,6 +50,8 @@ static class Layout
         // parent, list slide and new mark.
         "SceneAchievement.tabButtonSpriteList 3", "SceneAchievement.itemParentList 3", "SceneAchievement.itemListSlide 3",
         "SceneAchievement.newMarkList 3",
+        // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
+        "NGUIPresentValue.valueList 5",
     };
 
     public static void Apply()
@@ -177,6 +179,17 @@ static class Layout
                 GameObject list = Player.Make(go, "AchieveList" + i, typeof(UIPanel), typeof(UIDraggablePanel));
                 achievement.itemParentList[i].parent = Player.Make(list, "Grid").transform;
             }
+        }
+        // The present box: its list's rows message the box; a row's button takes its present (the code climbs button -> row).
+        ScenePresent present = Script<ScenePresent>(go);
+        if (present != null)
+        {
+            present.m_nguiPresentList.m_delegate = go;
+        }
+        NGUIPresentItem presentRow = go.name == "PresentListItem(Clone)" ? go.GetComponent<NGUIPresentItem>() : null;
+        if (presentRow != null)
+        {
+            presentRow.button.functionName = "m_PresentReceiveCallback";
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
