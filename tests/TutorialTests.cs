@@ -9,43 +9,11 @@ using Xunit;
 [Collection("engine")]
 public class TutorialTests : IDisposable
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "tutorial-test-" + Guid.NewGuid().ToString("N"));
-    readonly Microsoft.AspNetCore.Builder.WebApplication server;
-    readonly StringWriter output = new StringWriter();
-
-    public TutorialTests()
-    {
-        server = GameServer.Program.Create(8787, Path.Combine(dir, "server"));
-        server.StartAsync().Wait();
-    }
+    readonly GameRun run = new GameRun();
 
     public void Dispose()
     {
-        server.StopAsync().Wait();
-        EngineLoop.Reset();
-    }
-
-    // The start up to the first lesson, then the given commands.
-    string Play(params string[] commands)
-    {
-        EngineLoop.Reset();
-        // A new start is a new process: the game's icon sheets, kept in statics, aren't loaded yet.
-        SceneManager.g_MonsterSheet.Clear();
-        SceneManager.g_PlayerSheet.Clear();
-        SceneManager.g_mPlayerSheet.Clear();
-        SceneManager.g_ItemSheet = SceneManager.g_CostumeSheet = SceneManager.g_RaidSheet = null;
-        output.GetStringBuilder().Clear();
-        Player.Out = output;
-        Player.Start(Path.Combine(dir, "game"));
-        foreach (string command in new[] { "wait 60", "SceneLogo m_SceneEnd SceneTitle", "wait 60", "SceneTitle StartCallBack", "wait 300" })
-        {
-            Player.Command(command);
-        }
-        foreach (string command in commands)
-        {
-            Player.Command(command);
-        }
-        return output.ToString();
+        run.Dispose();
     }
 
     // The commands of a run as the README gives them (tests/tutorial-N.txt), up to its quit.
@@ -55,25 +23,20 @@ public class TutorialTests : IDisposable
         return Array.FindAll(File.ReadAllLines(path), line => line.Trim() != "quit");
     }
 
-    JsonObject ServerUser()
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "server", "user_1.json"))).AsObject();
-    }
-
     // The whole tutorial as the README's example run: lessons 1 and 2, a quit, a new start that resumes at lesson 3,
     // lessons 3 to 7 (the tutorial gacha ends it), then the returning user's way to the login bonus.
     [Fact]
     public void NewPlayerPlaysTheTutorialToTheLoginBonus()
     {
         string[] first = Commands("tutorial-1.txt");
-        string log = Play(first[5..]);
+        string log = run.Play(first[5..]);
         Assert.Contains("scene: SceneBattleQuest", log);
         Assert.Contains("scene: SceneQuestResult", log);
         Assert.Contains("request: http://127.0.0.1:8787/tutorial/count02/", log);
-        Assert.Equal(2, (int)ServerUser()["tutorial"]);
+        Assert.Equal(2, (int)run.ServerUser()["tutorial"]);
 
         string[] second = Commands("tutorial-2.txt");
-        Play();
+        run.Play();
         // The new start resumes at lesson 3: its first message and wait, then the lesson is there.
         Player.Command(second[5]);
         Player.Command(second[6]);
@@ -82,16 +45,16 @@ public class TutorialTests : IDisposable
         {
             Player.Command(command);
         }
-        log = output.ToString();
+        log = run.output.ToString();
         foreach (int step in new[] { 3, 4, 5, 6 })
         {
             Assert.Contains("request: http://127.0.0.1:8787/tutorial/count0" + step + "/", log);
         }
         Assert.Contains("request: http://127.0.0.1:8787/tutorial/end/", log);
         Assert.Contains("request: http://127.0.0.1:8787/user/getInit/", log);
-        Assert.EndsWith("scene: SceneLoginBonus", string.Join("\n", Array.FindAll(log.Split('\n'), l => l.StartsWith("scene: "))));
+        Assert.EndsWith("SceneLoginBonus", run.Scenes());
 
-        JsonObject state = ServerUser();
+        JsonObject state = run.ServerUser();
         Assert.True((bool)state["tutorial_end"]);
         Assert.Equal("Taro", (string)state["user"]["name"]);
         Assert.Equal(2, (int)state["user"]["sex"]);
@@ -109,7 +72,7 @@ public class TutorialTests : IDisposable
     [Fact]
     public void LessonOneRefusesBadNamesAndSendsTheChosenPlayer()
     {
-        Play("Opening(Clone) SkipCallBack", "wait 60", "type inputPlayerName xadminx", "Tutorial1(Clone) OKCallBack", "wait 2");
+        run.Play("Opening(Clone) SkipCallBack", "wait 60", "type inputPlayerName xadminx", "Tutorial1(Clone) OKCallBack", "wait 2");
         Tutorial1 lesson = GameObject.Find("Tutorial1(Clone)").GetComponent<Tutorial1>();
         Assert.Equal(Tutorial1.MODE.SECTION102, lesson.mode);
         Assert.True(lesson.banLabel.enabled);
@@ -127,8 +90,8 @@ public class TutorialTests : IDisposable
         {
             Player.Command(command);
         }
-        Assert.Contains("request: http://127.0.0.1:8787/tutorial/count01/", output.ToString());
-        JsonObject state = ServerUser();
+        Assert.Contains("request: http://127.0.0.1:8787/tutorial/count01/", run.output.ToString());
+        JsonObject state = run.ServerUser();
         Assert.Equal("Taro", (string)state["user"]["name"]);
         Assert.Equal(2, (int)state["user"]["sex"]);
         Assert.Equal(3, (int)state["user"]["monster_type_id"]);

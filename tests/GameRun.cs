@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+
+// A game run from the Player's start against the server stand-in, in a folder of its own.
+public class GameRun : IDisposable
+{
+    public readonly string dir = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
+    public readonly StringWriter output = new StringWriter();
+    readonly Microsoft.AspNetCore.Builder.WebApplication server;
+
+    public GameRun()
+    {
+        server = GameServer.Program.Create(8787, Path.Combine(dir, "server"));
+        server.StartAsync().Wait();
+    }
+
+    public void Dispose()
+    {
+        server.StopAsync().Wait();
+        EngineLoop.Reset();
+    }
+
+    // The start up to the first screen after SceneLoading, then the given commands; the output of this start.
+    public string Play(params string[] commands)
+    {
+        EngineLoop.Reset();
+        // A new start is a new process: the game's icon sheets, kept in statics, aren't loaded yet.
+        SceneManager.g_MonsterSheet.Clear();
+        SceneManager.g_PlayerSheet.Clear();
+        SceneManager.g_mPlayerSheet.Clear();
+        SceneManager.g_ItemSheet = SceneManager.g_CostumeSheet = SceneManager.g_RaidSheet = null;
+        output.GetStringBuilder().Clear();
+        Player.Out = output;
+        Player.Start(Path.Combine(dir, "game"));
+        foreach (string command in new[] { "wait 60", "SceneLogo m_SceneEnd SceneTitle", "wait 60", "SceneTitle StartCallBack", "wait 300" })
+        {
+            Player.Command(command);
+        }
+        Command(commands);
+        return output.ToString();
+    }
+
+    public void Command(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Player.Command(command);
+        }
+    }
+
+    // A user whose tutorial has ended: registered by the game's start, the tutorial ended on the server.
+    public void ReturningUser()
+    {
+        Play();
+        using (var client = new HttpClient())
+        {
+            var token = new FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("token", "{\"user_id\":1,\"token\":\"debug\"}") });
+            client.PostAsync("http://127.0.0.1:8787/tutorial/end/", token).Result.EnsureSuccessStatusCode();
+        }
+    }
+
+    public JsonObject ServerUser()
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "server", "user_1.json"))).AsObject();
+    }
+
+    // Sets up the server's state for a run, between starts (the server reads the user's state file per request).
+    public void EditServerUser(Action<JsonObject> edit)
+    {
+        JsonObject state = ServerUser();
+        edit(state);
+        File.WriteAllText(Path.Combine(dir, "server", "user_1.json"), state.ToJsonString());
+    }
+
+    // The scenes the run went through, in order.
+    public string Scenes()
+    {
+        return string.Join(" ", Array.FindAll(output.ToString().Split('\n'), l => l.StartsWith("scene: ")).Select(l => l.Substring(7).Trim()));
+    }
+}
