@@ -29,6 +29,8 @@ namespace GameServer
         private const int TutorialLastStep = 7;
         private const int CodeSession = 49000, CodeTutorial = 40035, CodeAppVersion = 49009, CodeMasterVersion = 49011;
         private const int CodeCannotPay = 40020, CodeGachaClosed = 40021, CodeAchieveNotReady = 40022;
+        // An unknown user named by a friend request or mail: the game's general error window.
+        private const int CodeNoUser = 404;
         // Present action of an achievement's reward (present_text type).
         private const int PresentAchieve = 4;
         // The user's counter per achieve_type 1..8 (AchievementBase.m_GetParams); type 3 is a quest of the history instead.
@@ -66,7 +68,15 @@ namespace GameServer
             User("user/setRegistrationId", r => SetUserField(r, "registration_id"));
             User("user/editPushFlag", r => { r.State["push_flag"] = r.DataInt("push_flag"); return Reply.Ok(); });
             User("event/getMyInfo", r => Reply.Ok(new JsonObject { ["rank"] = 0, ["point"] = 0, ["total_point"] = 0, ["total_defeat_count"] = 0 }));
-            foreach (string empty in new[] { "friend/pending", "friend/getMail", "friend/getGuest", "raid/getList", "gacha/getGachaNews" })
+            User("friend/request", FriendRequest);
+            User("friend/pending", r => Reply.Ok(new JsonArray(r.State["friend_pending"].AsArray().Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray())));
+            User("friend/sendMail", SendMail);
+            User("friend/getMail", r => Reply.Ok(new JsonArray(r.State["mail"].AsArray().Select(m => (JsonNode)new JsonObject
+            {
+                ["mail"] = new JsonObject { ["id"] = (int)m["id"], ["detail"] = (string)m["detail"], ["created"] = (string)m["created"] },
+                ["user"] = FriendValue((int)m["user_id"]),
+            }).ToArray())));
+            foreach (string empty in new[] { "friend/getGuest", "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
             }
@@ -185,12 +195,81 @@ namespace GameServer
                 ["item"] = state["items"].DeepClone(),
                 ["quest_history"] = state["quest_history"].DeepClone(),
                 ["quest_event_history"] = new JsonArray(),
-                ["quest_help_history"] = new JsonObject { ["friend_point"] = 0, ["help_user_count"] = 0 },
+                ["quest_help_history"] = QuestHelpHistory(state),
                 ["quest_guerrilla"] = new JsonArray(),
                 ["friend"] = new JsonArray(),
                 ["guest"] = new JsonArray(),
                 ["login_bonus"] = LoginBonus(state),
             });
+        }
+
+        // The helper report since the last login: my page shows it once and adds its points to the friend points the
+        // user/get before it gave, so they are credited here and the report starts again from zero.
+        private static JsonObject QuestHelpHistory(JsonObject state)
+        {
+            JsonObject history = state["quest_help_history"].DeepClone().AsObject();
+            UserStore.Add(state["user"], "friend_point", (int)history["friend_point"]);
+            state["quest_help_history"] = new JsonObject { ["friend_point"] = 0, ["help_user_count"] = 0 };
+            return history;
+        }
+
+        // Another user as the game's SocialFriendData shows them (friend lists, requests, mail senders); null when unknown.
+        // user_friend_count counts a "friends" list once friend/allow keeps one (issue 15); quest_help_flag is per quest.
+        private JsonObject FriendValue(int userId)
+        {
+            JsonObject state = store.Load(userId);
+            if (state == null)
+            {
+                return null;
+            }
+            JsonObject user = UserValue(state);
+            return new JsonObject
+            {
+                ["user_id"] = userId, ["view_user_id"] = (int)user["view_user_id"], ["name"] = (string)user["name"],
+                ["comment"] = (string)user["comment"], ["user_friend_count"] = state["friends"] == null ? 0 : state["friends"].AsArray().Count,
+                ["level"] = (int)user["level"], ["leader_monster"] = user["leader_monster"]?.DeepClone(),
+                ["action_point_updated"] = (string)user["action_point_updated"], ["login_date"] = (string)user["last_login_date"],
+                ["sex"] = (int)user["sex"], ["player_body_id"] = (int)user["player_body_id"], ["quest_help_flag"] = false,
+                ["ban_user_flag"] = (bool)user["ban_user_flag"], ["player_set_id"] = 0,
+            };
+        }
+
+        // friend/request/{user_id}: the request waits at the other user (once) until they allow or deny it.
+        private Reply FriendRequest(Request r)
+        {
+            int target = r.PathNumber(2), self = (int)r.User["user_id"];
+            JsonObject other = target == self ? null : store.Load(target);
+            if (other == null)
+            {
+                return Reply.Fail(CodeNoUser);
+            }
+            JsonArray pending = other["friend_pending"].AsArray();
+            if (!pending.Any(id => (int)id == self))
+            {
+                pending.Add(self);
+                store.Save(other);
+            }
+            return Reply.Ok();
+        }
+
+        // friend/sendMail/ {get_mail_user_id, mail_body}: the mail goes into the receiver's mail list.
+        private Reply SendMail(Request r)
+        {
+            int target = r.DataInt("get_mail_user_id");
+            JsonObject other = target == (int)r.User["user_id"] ? r.State : store.Load(target);
+            if (other == null)
+            {
+                return Reply.Fail(CodeNoUser);
+            }
+            other["mail"].AsArray().Add(new JsonObject
+            {
+                ["id"] = UserStore.NextId(other), ["user_id"] = (int)r.User["user_id"], ["detail"] = r.DataString("mail_body"), ["created"] = UserStore.Now(),
+            });
+            if (other != r.State)
+            {
+                store.Save(other);
+            }
+            return Reply.Ok();
         }
 
         // One stamp per day (the day turns at 04:00); the stamp's reward, and the sheet's complete bonus, go to the present box.
