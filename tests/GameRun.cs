@@ -56,10 +56,23 @@ public class GameRun : IDisposable
     public void ReturningUser()
     {
         Play();
+        Post(1, "tutorial/end/");
+    }
+
+    // A request of another user to the server, as the game sends it: the token and the JSON of its params.
+    public static string Post(int userId, string path, string data = null)
+    {
+        var fields = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>
+        {
+            new System.Collections.Generic.KeyValuePair<string, string>("token", "{\"user_id\":" + userId + ",\"token\":\"debug\"}"),
+        };
+        if (data != null)
+        {
+            fields.Add(new System.Collections.Generic.KeyValuePair<string, string>("data", data));
+        }
         using (var client = new HttpClient())
         {
-            var token = new FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("token", "{\"user_id\":1,\"token\":\"debug\"}") });
-            client.PostAsync("http://127.0.0.1:8787/tutorial/end/", token).Result.EnsureSuccessStatusCode();
+            return client.PostAsync("http://127.0.0.1:8787/" + path, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
         }
     }
 

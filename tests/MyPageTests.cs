@@ -52,6 +52,41 @@ public class MyPageTests : IDisposable
         Assert.Equal(2, state["presents"].AsArray().Count);
     }
 
+    // My page lights its marks from what the server holds (a friend request and two mails from another user, a present),
+    // shows the help dialog once, and each of its buttons and its banner leads to its screen and back.
+    [Fact]
+    public void MyPageShowsWhatTheServerHoldsAndLeadsToEachScreen()
+    {
+        Assert.Contains("\"value\":2", GameRun.Post(0, "user/setUser00/"));
+        GameRun.Post(2, "tutorial/end/");
+        GameRun.Post(2, "friend/request/1");
+        GameRun.Post(2, "friend/sendMail/", "{\"get_mail_user_id\":1,\"mail_body\":\"Hello\"}");
+        GameRun.Post(2, "friend/sendMail/", "{\"get_mail_user_id\":1,\"mail_body\":\"Again\"}");
+        run.EditServerUser(s => s["quest_help_history"] = new JsonObject { ["friend_point"] = 250, ["help_user_count"] = 3 });
+
+        run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200");
+        SceneMyPage page = GameObject.Find("SceneMyPage").GetComponent<SceneMyPage>();
+        foreach (UISprite mark in new[] { page.PresentBlinkSprite, page.FriendBlinkSprite, page.MessageBlinkSprite })
+        {
+            Assert.True(mark.enabled && mark.transform.parent.GetComponent<BoxCollider>().enabled);
+        }
+        SocialHelper social = SingleObject<SocialHelper>.instance;
+        Assert.Equal(2, social.m_MailNoticeCount);
+        run.Command("SceneMyPage AddFriendPointForHelp", "wait 30");
+        Assert.Equal(250, social.m_SocialUserData.friend_point);
+        Assert.Equal(250, (int)run.ServerUser()["user"]["friend_point"]);
+        Assert.Equal(0, (int)run.ServerUser()["quest_help_history"]["friend_point"]);
+
+        foreach (string button in new[] { "OrganizationCallBack", "StrongCallBack", "MonsterBoxCallBack", "QuestCallBack", "PresentCallBack",
+            "FriendCallBack", "MessageCallBack", "AchieveCallBack" })
+        {
+            run.Command("SceneMyPage " + button, "wait 200", "SceneUserInfo ShortcutMyPageCallBack", "wait 200");
+        }
+        run.Command("m_SubBanner BannerCallBack", "wait 200", "SceneUserInfo ShortcutMyPageCallBack", "wait 200");
+        Assert.EndsWith("SceneMyPage SceneLocation SceneMyPage SceneStrong SceneMyPage SceneMonsterBox SceneMyPage SceneQuest SceneMyPage "
+            + "ScenePresent SceneMyPage SceneFriend SceneMyPage SceneMailBox SceneMyPage SceneAchievement SceneMyPage SceneGacha SceneMyPage", run.Scenes());
+    }
+
     // The present box takes one present, then all the others; the server moves each into the user's state and the
     // game holds the new amounts.
     [Fact]
