@@ -50,6 +50,8 @@ static class Layout
         // parent, list slide and new mark.
         "SceneAchievement.tabButtonSpriteList 3", "SceneAchievement.itemParentList 3", "SceneAchievement.itemListSlide 3",
         "SceneAchievement.newMarkList 3",
+        // A row of the box list: five slots (NGUIBoxListBase.CreateListItem, slot i * 5 + j).
+        "NGUIListItemParent.m_ChildItem 5",
         // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
         "NGUIPresentValue.valueList 5",
     };
@@ -190,6 +192,23 @@ static class Layout
         if (presentRow != null)
         {
             presentRow.button.functionName = "m_PresentReceiveCallback";
+        }
+        // A row of the box list (Prefab/NGUI/common/ListItemParent): a slot's block holds its overlay sprite as its first
+        // child (NGUIBoxItemBase.M_UpdateBoxItem: in use, in use and disabled).
+        NGUIListItemParent boxRow = go.name == "ListItemParent(Clone)" ? go.GetComponent<NGUIListItemParent>() : null;
+        if (boxRow != null)
+        {
+            foreach (NGUIBoxItemBase slot in boxRow.m_ChildItem)
+            {
+                UnityEngine.Object.FillPlaceholders(Player.Make(slot.M_Block, "Sprite", typeof(UISprite)));
+            }
+        }
+        // The team screen: no monster is picked when it opens (its picked monster is a reference the art leaves unset;
+        // SceneLocation.Update clears a pick on the team it left).
+        SceneLocation location = Script<SceneLocation>(go);
+        if (location != null)
+        {
+            location.SelectLocation = null;
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);

@@ -58,7 +58,10 @@ public static class Player
         GameObject manager = Make(root, "SceneManager", typeof(SceneManager), typeof(NGUISceneInfo));
         Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/SellController", typeof(NGUISellController));
         Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/StrongController", typeof(NGUISellController));
-        Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager/Grid", typeof(NGUIBoxListBase));
+        // The shared box list: its manager (a clipped, draggable panel) and its grid, whose rows go under Contents.
+        GameObject boxList = Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager", typeof(UIPanel), typeof(UIDraggablePanel), typeof(NGUIListManager));
+        GameObject boxGrid = Make(boxList, "Grid", typeof(UIGrid), typeof(NGUIBoxListBase));
+        Make(boxGrid, "Contents");
         Make(manager, "SceneOverLayer/UICamera/Anchor/UIEvent/MiniLoadingWindow", typeof(NGUILoadingMiniWindow));
         Make(manager, "SceneLayout/UICamera/Anchor/UIEvent/ShortCut");
         GameObject userInfo = Make(manager, "SceneUserInfo", typeof(SceneUserInfo));
@@ -70,6 +73,11 @@ public static class Player
         }
         // The header the manager links in the inspector is the SceneUserInfo object under it.
         manager.GetComponent<SceneManager>().m_SceneUserInfo = userInfo.GetComponent<SceneUserInfo>();
+        // The box list the manager links is that one (the screens reach the grid through the list manager).
+        manager.GetComponent<SceneManager>().m_MonsterBoxManager = boxList.transform;
+        manager.GetComponent<SceneManager>().m_BoxListGrid = boxGrid.GetComponent<NGUIBoxListBase>();
+        boxList.GetComponent<NGUIListManager>().M_Grid = boxGrid.transform;
+        boxGrid.GetComponent<NGUIBoxListBase>().M_ListFoundation = boxList.transform;
         Make(root, "SocialHelper", typeof(SocialHelper));
         // The project's settings object of the first level (SingleObject<ProjectData>), with its inspector rates.
         GameObject project = Make(root, "ProjectData", typeof(ProjectData));
