@@ -52,6 +52,8 @@ static class Layout
         "SceneAchievement.newMarkList 3",
         // A row of the box list: five slots (NGUIBoxListBase.CreateListItem, slot i * 5 + j).
         "NGUIListItemParent.m_ChildItem 5",
+        // The power-up's material slots: five (NGUIStrongCheck.m_SetMaterialMonster, "the limit of 5").
+        "NGUIStrongCheck.strong_monsters 5",
         // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
         "NGUIPresentValue.valueList 5",
     };
@@ -209,6 +211,13 @@ static class Layout
         if (location != null)
         {
             location.SelectLocation = null;
+        }
+        // The power-up screen: its held-coins label holds a number in the art (SceneStrong.m_SetFontView parses it when
+        // the screen opens; the code fills it once materials are picked).
+        SceneStrong strong = Script<SceneStrong>(go);
+        if (strong != null)
+        {
+            strong.m_NowRupee.text = "0";
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
