@@ -65,14 +65,17 @@ public static class Player
         Make(manager, "SceneOverLayer/UICamera/Anchor/UIEvent/MiniLoadingWindow", typeof(NGUILoadingMiniWindow));
         Make(manager, "SceneLayout/UICamera/Anchor/UIEvent/ShortCut");
         GameObject userInfo = Make(manager, "SceneUserInfo", typeof(SceneUserInfo));
-        Make(userInfo, "playerIcon");
-        Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/UserRankFont", typeof(UILabel));
-        foreach (string font in new[] { "ActionPointFont", "StaminaFont", "MonsterStoneFont", "RupyFont", "FriendPoint" })
-        {
-            Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/TextField/" + font, typeof(UILabel));
-        }
+        // The header's icon parent and caption labels: its Awake finds them at these paths (the art leaves them unlinked).
+        SceneUserInfo header = userInfo.GetComponent<SceneUserInfo>();
+        header.m_PlayerIcon = Make(userInfo, "playerIcon");
+        header.m_labelRank = Label(userInfo, "UserRankFont");
+        header.m_labelAP = Label(userInfo, "TextField/ActionPointFont");
+        header.m_labelStamina = Label(userInfo, "TextField/StaminaFont");
+        header.m_labelCoin = Label(userInfo, "TextField/MonsterStoneFont");
+        header.m_labelRupy = Label(userInfo, "TextField/RupyFont");
+        header.m_labelFriendPt = Label(userInfo, "TextField/FriendPoint");
         // The header the manager links in the inspector is the SceneUserInfo object under it.
-        manager.GetComponent<SceneManager>().m_SceneUserInfo = userInfo.GetComponent<SceneUserInfo>();
+        manager.GetComponent<SceneManager>().m_SceneUserInfo = header;
         // The box list the manager links is that one (the screens reach the grid through the list manager).
         manager.GetComponent<SceneManager>().m_MonsterBoxManager = boxList.transform;
         manager.GetComponent<SceneManager>().m_BoxListGrid = boxGrid.GetComponent<NGUIBoxListBase>();
@@ -124,6 +127,11 @@ public static class Player
             at.gameObject.AddComponent(type);
         }
         return at.gameObject;
+    }
+
+    static UILabel Label(GameObject userInfo, string path)
+    {
+        return Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/" + path, typeof(UILabel)).GetComponent<UILabel>();
     }
 
     public static void Command(string line)
