@@ -58,18 +58,29 @@ public static class Player
         GameObject manager = Make(root, "SceneManager", typeof(SceneManager), typeof(NGUISceneInfo));
         Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/SellController", typeof(NGUISellController));
         Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/StrongController", typeof(NGUISellController));
-        Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager/Grid", typeof(NGUIBoxListBase));
+        // The shared box list: its manager (a clipped, draggable panel) and its grid, whose rows go under Contents.
+        GameObject boxList = Make(manager, "SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager", typeof(UIPanel), typeof(UIDraggablePanel), typeof(NGUIListManager));
+        GameObject boxGrid = Make(boxList, "Grid", typeof(UIGrid), typeof(NGUIBoxListBase));
+        Make(boxGrid, "Contents");
         Make(manager, "SceneOverLayer/UICamera/Anchor/UIEvent/MiniLoadingWindow", typeof(NGUILoadingMiniWindow));
         Make(manager, "SceneLayout/UICamera/Anchor/UIEvent/ShortCut");
         GameObject userInfo = Make(manager, "SceneUserInfo", typeof(SceneUserInfo));
-        Make(userInfo, "playerIcon");
-        Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/UserRankFont", typeof(UILabel));
-        foreach (string font in new[] { "ActionPointFont", "StaminaFont", "MonsterStoneFont", "RupyFont", "FriendPoint" })
-        {
-            Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/TextField/" + font, typeof(UILabel));
-        }
+        // The header's icon parent and caption labels: its Awake finds them at these paths (the art leaves them unlinked).
+        SceneUserInfo header = userInfo.GetComponent<SceneUserInfo>();
+        header.m_PlayerIcon = Make(userInfo, "playerIcon");
+        header.m_labelRank = Label(userInfo, "UserRankFont");
+        header.m_labelAP = Label(userInfo, "TextField/ActionPointFont");
+        header.m_labelStamina = Label(userInfo, "TextField/StaminaFont");
+        header.m_labelCoin = Label(userInfo, "TextField/MonsterStoneFont");
+        header.m_labelRupy = Label(userInfo, "TextField/RupyFont");
+        header.m_labelFriendPt = Label(userInfo, "TextField/FriendPoint");
         // The header the manager links in the inspector is the SceneUserInfo object under it.
-        manager.GetComponent<SceneManager>().m_SceneUserInfo = userInfo.GetComponent<SceneUserInfo>();
+        manager.GetComponent<SceneManager>().m_SceneUserInfo = header;
+        // The box list the manager links is that one (the screens reach the grid through the list manager).
+        manager.GetComponent<SceneManager>().m_MonsterBoxManager = boxList.transform;
+        manager.GetComponent<SceneManager>().m_BoxListGrid = boxGrid.GetComponent<NGUIBoxListBase>();
+        boxList.GetComponent<NGUIListManager>().M_Grid = boxGrid.transform;
+        boxGrid.GetComponent<NGUIBoxListBase>().M_ListFoundation = boxList.transform;
         Make(root, "SocialHelper", typeof(SocialHelper));
         // The project's settings object of the first level (SingleObject<ProjectData>), with its inspector rates.
         GameObject project = Make(root, "ProjectData", typeof(ProjectData));
@@ -116,6 +127,11 @@ public static class Player
             at.gameObject.AddComponent(type);
         }
         return at.gameObject;
+    }
+
+    static UILabel Label(GameObject userInfo, string path)
+    {
+        return Make(userInfo, "UICamera/Anchor/UIEvent/UserInfo/" + path, typeof(UILabel)).GetComponent<UILabel>();
     }
 
     public static void Command(string line)
