@@ -28,12 +28,18 @@ namespace GameServer
         };
         private const int TutorialLastStep = 7;
         private const int CodeSession = 49000, CodeTutorial = 40035, CodeAppVersion = 49009, CodeMasterVersion = 49011;
-        private const int CodeCannotPay = 40020, CodeGachaClosed = 40021, CodeAchieveNotReady = 40022;
+        private const int CodeCannotPay = 40020, CodeGachaClosed = 40021, CodeAchieveNotReady = 40022, CodeQuestEventNotReady = 40023;
         // An unknown user named by a friend request or mail: the game's general error window.
         private const int CodeNoUser = 404;
         // Present action of an achievement's reward (present_text type).
         private const int PresentAchieve = 4;
         // The user's counter per achieve_type 1..8 (AchievementBase.m_GetParams); type 3 is a quest of the history instead.
+        // Present action of a quest event's reward (present_text type).
+        private const int PresentQuestEvent = 5;
+        // The counters of a quest event per quest (SocialHelper.m_GetQuestEventSingle's colmuns); quest_event_type 1..5 reads
+        // one of them for its option quest, 7..10 the sum of counters 2..5 over the quests of the event's area.
+        private static readonly string[] QuestEventCounters = { "quest_event_clear_count", "quest_event_ko_monster_count",
+            "quest_event_drop_monster_count", "quest_event_drop_item_count", "quest_event_drop_rupee_count" };
         private static readonly string[] AchieveCounters = { "clear_quest_count", "clear_quest_area_count", null, "get_monster_count",
             "total_login_count", "monster_buildup_count", "monster_evolution_count", "monster_evolution_history_count" };
 
@@ -57,6 +63,8 @@ namespace GameServer
             User("present/get", r => Reply.Ok(r.State["presents"].DeepClone()));
             User("present/pickup", PresentPickup);
             User("achieve/setAchieve", SetAchieve);
+            User("quest/getQuestEvent", GetQuestEvent);
+            User("quest/setQuestEvent", SetQuestEvent);
             User("monster/get", r => Reply.Ok(r.State["monsters"].DeepClone()));
             User("monster/getBook", r => Reply.Ok(r.State["book"].DeepClone()));
             User("item/get", r => Reply.Ok(r.State["items"].DeepClone()));
@@ -194,7 +202,7 @@ namespace GameServer
                 ["formation_bonus"] = new JsonArray(),
                 ["item"] = state["items"].DeepClone(),
                 ["quest_history"] = state["quest_history"].DeepClone(),
-                ["quest_event_history"] = new JsonArray(),
+                ["quest_event_history"] = QuestEventHistory(state).DeepClone(),
                 ["quest_help_history"] = QuestHelpHistory(state),
                 ["quest_guerrilla"] = new JsonArray(),
                 ["friend"] = new JsonArray(),
@@ -488,6 +496,72 @@ namespace GameServer
                 return state["quest_history"].AsArray().Any(q => (int)q["quest_id"] == option && (int)q["status"] > 0) ? 1 : 0;
             }
             return type >= 1 && type <= AchieveCounters.Length ? (int)state["user"][AchieveCounters[type - 1]] : 0;
+        }
+
+        // The quest event rewards the user has claimed: {quest_event_id, created}.
+        private static JsonArray QuestEventHistory(JsonObject state)
+        {
+            return (state["quest_event_history"] ??= new JsonArray()).AsArray();
+        }
+
+        // A counter of the user's plays of one quest, from its quest_history rows: a row's own field of that name where a
+        // play recorded it, else one clear per cleared row.
+        private static int QuestEventCounter(JsonObject state, int questId, string column)
+        {
+            return state["quest_history"].AsArray().Where(q => (int)q["quest_id"] == questId)
+                .Sum(q => q[column] != null ? (int)q[column] : column == QuestEventCounters[0] && (int)q["status"] == 1 ? 1 : 0);
+        }
+
+        // quest/getQuestEvent {colmuns, quest_id}: the named counters of the user's plays of that quest.
+        private static Reply GetQuestEvent(Request r)
+        {
+            int questId = r.DataInt("quest_id");
+            JsonObject value = new JsonObject();
+            foreach (JsonNode column in (r.Data["colmuns"] as JsonArray) ?? new JsonArray())
+            {
+                if (Array.IndexOf(QuestEventCounters, (string)column) >= 0)
+                {
+                    value[(string)column] = QuestEventCounter(r.State, questId, (string)column);
+                }
+            }
+            return Reply.Ok(value);
+        }
+
+        // quest/setQuestEvent {quest_event_id}: a goal of an open event that the user's counters reach, not claimed before,
+        // goes into the user's quest event history and its quest_event_bonus rows into the present box; any other claim is
+        // refused.
+        private Reply SetQuestEvent(Request r)
+        {
+            int id = r.DataInt("quest_event_id");
+            JsonObject state = r.State;
+            Dictionary<string, object> goal = master.Rows("SELECT e.quest_event_type, e.count, e.option_id, m.quest_area_ids FROM quest_event e"
+                + " JOIN quest_event_master m ON m.id = e.quest_event_master_id WHERE e.id = @p0"
+                + " AND @p1 BETWEEN m.quest_event_get_open_date AND m.quest_event_get_end_date", id, UserStore.Now()).FirstOrDefault();
+            if (goal == null || QuestEventHistory(state).Any(h => (int)h["quest_event_id"] == id)
+                || QuestEventProgress(state, Convert.ToInt32(goal["quest_event_type"]), Convert.ToInt32(goal["option_id"]), Convert.ToInt32(goal["quest_area_ids"])) < Convert.ToInt32(goal["count"]))
+            {
+                return Reply.Fail(CodeQuestEventNotReady);
+            }
+            QuestEventHistory(state).Add(new JsonObject { ["quest_event_id"] = id, ["created"] = UserStore.Now() });
+            foreach (Dictionary<string, object> row in master.Rows("SELECT item_type, item_id, count, num FROM quest_event_bonus WHERE quest_event_id = @p0", id))
+            {
+                UserStore.AddPresent(state, PresentQuestEvent, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
+            }
+            return Reply.Ok();
+        }
+
+        private int QuestEventProgress(JsonObject state, int type, int option, int area)
+        {
+            if (type >= 1 && type <= 5)
+            {
+                return QuestEventCounter(state, option, QuestEventCounters[type - 1]);
+            }
+            if (type >= 7 && type <= 10)
+            {
+                return master.Rows("SELECT id FROM quest WHERE quest_area_id = @p0", area)
+                    .Sum(q => QuestEventCounter(state, Convert.ToInt32(q["id"]), QuestEventCounters[type - 6]));
+            }
+            return 0;
         }
 
         // monsterDeck/update {deck_number, user_monsters, leader_user_monster_id, formation_id}.

@@ -206,12 +206,17 @@ INSERT INTO present_text VALUES (4, 'Achievement reward');
 INSERT INTO error_text VALUES (40022, 'This achievement is not reached yet, or already claimed.');
 CREATE TABLE quest_event_master (id INTEGER PRIMARY KEY, quest_event_name TEXT, quest_event_detail TEXT, quest_area_ids INTEGER,
     banner_id INTEGER, quest_event_get_open_date TEXT, quest_event_get_end_date TEXT);
-INSERT INTO quest_event_master VALUES (1, 'Spring Hunt', 'Old event.', 2, 1, '2000-01-01 00:00:00', '2000-01-08 00:00:00');
+INSERT INTO quest_event_master VALUES (1, 'Spring Hunt', 'Old event.', 2, 1, '2000-01-01 00:00:00', '2000-01-08 00:00:00'),
+    (2, 'Meadow Days', 'Play the quests of the Meadow.', 1, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 CREATE TABLE quest_event (id INTEGER PRIMARY KEY, sub_id INTEGER, quest_event_master_id INTEGER, name TEXT, detail TEXT,
     quest_event_type INTEGER, quest_event_tab INTEGER, count INTEGER, option_id INTEGER);
-INSERT INTO quest_event VALUES (1, 1, 1, 'Hunter', 'Clear the event quest.', 1, 0, 1, 0);
+INSERT INTO quest_event VALUES (1, 1, 1, 'Hunter', 'Clear the event quest.', 1, 0, 1, 0),
+    (2, 1, 2, 'Slime Tamer', 'Clear Slime Hill once.', 1, 0, 1, 2), (3, 2, 2, 'Meadow Regular', 'Clear First Steps 3 times.', 1, 0, 3, 1),
+    (4, 3, 2, 'Meadow Hunter', 'Defeat 30 monsters in the Meadow.', 7, 0, 30, 1);
 CREATE TABLE quest_event_bonus (id INTEGER PRIMARY KEY, quest_event_id INTEGER, item_type INTEGER, item_id INTEGER, count INTEGER, num INTEGER);
-INSERT INTO quest_event_bonus VALUES (1, 1, 3, 0, 500, 1);
+INSERT INTO quest_event_bonus VALUES (1, 1, 3, 0, 500, 1), (2, 2, 3, 0, 300, 1), (3, 3, 4, 0, 30, 1), (4, 4, 2, 1, 1, 1);
+INSERT INTO present_text VALUES (5, 'Event reward');
+INSERT INTO error_text VALUES (40023, 'This event reward is not reached yet, or already claimed.');
 CREATE TABLE login_stamp_bonus (id INTEGER PRIMARY KEY, login_stamp_id INTEGER, stamp_number INTEGER, item_type INTEGER,
     item_id INTEGER, count INTEGER, num INTEGER);
 INSERT INTO login_stamp_bonus VALUES (1, 1, 1, 3, 0, 1000, 1), (2, 1, 2, 4, 0, 20, 1), (3, 1, 3, 2, 1, 1, 1),
