@@ -56,6 +56,8 @@ static class Layout
         "NGUIStrongCheck.strong_monsters 5",
         // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
         "NGUIPresentValue.valueList 5",
+        // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
+        "NGUIRewardObject.m_TabButtonList 4",
     };
 
     public static void Apply()
