@@ -28,6 +28,12 @@ namespace GameServer
         };
         private const int TutorialLastStep = 7;
         private const int CodeSession = 49000, CodeTutorial = 40035, CodeAppVersion = 49009, CodeMasterVersion = 49011;
+        // Too few action points for a quest (SocialHelper.QuestStartErrorHandler reloads the user after its dialog).
+        private const int CodeActionPoint = 40030;
+        // The enemies' places on a quest floor (formation 1, its middle line, as in Data/tutorial1) and a guest helper's
+        // friend points (SocialFriendData.AddQuestFriendPoint for one not a friend).
+        private static readonly int[] EnemyPositions = { 8, 7, 9 };
+        private const int GuestHelpPoint = 5;
         private const int CodeCannotPay = 40020, CodeGachaClosed = 40021, CodeAchieveNotReady = 40022;
         // An unknown user named by a friend request or mail: the game's general error window.
         private const int CodeNoUser = 404;
@@ -76,7 +82,11 @@ namespace GameServer
                 ["mail"] = new JsonObject { ["id"] = (int)m["id"], ["detail"] = (string)m["detail"], ["created"] = (string)m["created"] },
                 ["user"] = FriendValue((int)m["user_id"]),
             }).ToArray())));
-            foreach (string empty in new[] { "friend/getGuest", "raid/getList", "gacha/getGachaNews" })
+            User("friend/getGuest", r => Reply.Ok(new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"])
+                .Select(id => (JsonNode)FriendValue(id)).Where(f => f != null).ToArray())));
+            User("quest/start", QuestStart);
+            User("quest/end", QuestEnd);
+            foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
             }
@@ -360,6 +370,118 @@ namespace GameServer
                 state["tutorial_end"] = true;
             }
             return Reply.Ok(new JsonObject { ["add_monster"] = drawn, ["formation_book_bonus"] = new JsonArray() });
+        }
+
+        // quest/start {quest_id, deck_number, help_user_id, help_user_monster_id}: spends the quest's action points and
+        // answers its floors: battle_count battles, floor n with up to n enemies (at most three) of the master monsters
+        // whose rarity is within the quest's difficulty, at the difficulty's level; an enemy drops its master row's
+        // drop_monster_id / drop_item_id. The reward is the floors' rupee and exp and the drops; the running quest is kept
+        // for quest/end. A helper earns help points (shown at their next login).
+        private Reply QuestStart(Request r)
+        {
+            int questId = r.DataInt("quest_id");
+            Dictionary<string, object> quest = master.Rows("SELECT use_action_point, battle_count, difficulty FROM quest WHERE id = @p0", questId).FirstOrDefault();
+            if (quest == null)
+            {
+                return Reply.Fail(CodeNoUser);
+            }
+            JsonObject user = r.User;
+            int cost = Convert.ToInt32(quest["use_action_point"]), difficulty = Convert.ToInt32(quest["difficulty"]);
+            if ((int)user["action_point"] < cost)
+            {
+                return Reply.Fail(CodeActionPoint);
+            }
+            user["action_point"] = (int)user["action_point"] - cost;
+            user["action_point_updated"] = UserStore.Now();
+            List<Dictionary<string, object>> pool = master.Rows("SELECT id, drop_monster_id, drop_item_id FROM monster WHERE monster_rarity <= @p0 ORDER BY id", difficulty);
+            JsonObject info = new JsonObject();
+            JsonArray monsters = new JsonArray(), items = new JsonArray();
+            int rupee = 0, exp = 0, enemyId = 0;
+            for (int floor = 1; floor <= Convert.ToInt32(quest["battle_count"]); floor++)
+            {
+                JsonArray enemies = new JsonArray();
+                for (int k = 0; k < Math.Min(floor, EnemyPositions.Length) && pool.Count > 0; k++)
+                {
+                    Dictionary<string, object> monster = pool[(questId + floor + k) % pool.Count];
+                    int dropMonster = Convert.ToInt32(monster["drop_monster_id"]), dropItem = Convert.ToInt32(monster["drop_item_id"]);
+                    enemies.Add(new JsonObject
+                    {
+                        ["id"] = ++enemyId, ["monster_id"] = Convert.ToInt32(monster["id"]), ["monster_level"] = difficulty, ["formation_id"] = 1,
+                        ["formation_position"] = EnemyPositions[k], ["monster_drop_flag"] = dropMonster > 0, ["drop_item_id"] = dropItem,
+                        ["drop_rupee"] = 10 * difficulty, ["drop_exp"] = 10 * difficulty,
+                    });
+                    rupee += 10 * difficulty;
+                    exp += 10 * difficulty;
+                    if (dropMonster > 0) monsters.Add(dropMonster);
+                    if (dropItem > 0) items.Add(dropItem);
+                }
+                info["count_" + floor] = new JsonObject
+                {
+                    ["id"] = floor, ["quest_move_type"] = 1, ["quest_move_count"] = floor, ["quest_battle_monster_formation"] = enemies,
+                };
+            }
+            JsonObject reward = new JsonObject { ["rupee"] = rupee, ["exp"] = exp, ["monster"] = monsters, ["item"] = items };
+            int helper = r.DataInt("help_user_id");
+            JsonObject helperState = helper == (int)user["user_id"] ? null : store.Load(helper);
+            if (helperState != null)
+            {
+                UserStore.Add(user, "friend_point", GuestHelpPoint);
+                UserStore.Add(helperState["quest_help_history"], "friend_point", GuestHelpPoint);
+                UserStore.Add(helperState["quest_help_history"], "help_user_count", 1);
+                store.Save(helperState);
+            }
+            r.State["quest"] = new JsonObject { ["quest_id"] = questId, ["reward"] = reward.DeepClone() };
+            return Reply.Ok(new JsonObject
+            {
+                ["quest_id"] = questId, ["info"] = info, ["reward"] = reward,
+                ["help"] = new JsonObject { ["help_point"] = helperState == null ? 0 : GuestHelpPoint },
+            });
+        }
+
+        // quest/end {quest_status}: a clear (1) of the running quest goes into the quest history (first_clear_flag when it
+        // wasn't cleared before) with its next quests open, and the reward of quest/start is added: rupee, exp, the
+        // dropped monsters and items. Any end closes the running quest.
+        private Reply QuestEnd(Request r)
+        {
+            JsonObject state = r.State, user = r.User;
+            JsonNode running = state["quest"];
+            state["quest"] = null;
+            bool first = false;
+            if (running != null && r.DataInt("quest_status") == 1)
+            {
+                int questId = (int)running["quest_id"];
+                JsonArray history = state["quest_history"].AsArray();
+                JsonNode entry = history.FirstOrDefault(q => (int)q["quest_id"] == questId);
+                first = entry == null || (int)entry["status"] != 1;
+                if (entry == null)
+                {
+                    history.Add(new JsonObject { ["quest_id"] = questId, ["status"] = 1 });
+                }
+                else
+                {
+                    entry["status"] = 1;
+                }
+                if (first)
+                {
+                    UserStore.Add(user, "clear_quest_count", 1);
+                }
+                JsonNode reward = running["reward"];
+                user["rupee"] = Math.Min(999999999, (int)user["rupee"] + (int)reward["rupee"]);
+                UserStore.Add(user, "exp", (int)reward["exp"]);
+                foreach (JsonNode monster in reward["monster"].AsArray())
+                {
+                    UserStore.AddMonster(state, (int)monster);
+                }
+                foreach (JsonNode item in reward["item"].AsArray())
+                {
+                    UserStore.AddItem(state, (int)item);
+                }
+            }
+            return Reply.Ok(new JsonObject
+            {
+                ["first_clear_flag"] = first, ["formation_book_bonus"] = new JsonArray(), ["invite_bonus"] = false, ["help_point"] = 0,
+                ["add_formation_ids"] = new JsonArray(), ["event_raid"] = null,
+            });
         }
 
         // count monsters of a rarity range from the master's book monsters, added to the player.

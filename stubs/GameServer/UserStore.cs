@@ -1,5 +1,6 @@
 // Stand-in for the game's server: per-user state, one JSON file per user in the data folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -52,6 +53,13 @@ namespace GameServer
                 .Select(s => int.TryParse(s, out int id) ? id : 0)
                 .DefaultIfEmpty(0).Max();
             return max + 1;
+        }
+
+        // The ids of all users kept.
+        public IEnumerable<int> UserIds()
+        {
+            return Directory.GetFiles(folder, "user_*.json")
+                .Select(f => int.TryParse(Path.GetFileNameWithoutExtension(f).Substring(5), out int id) ? id : 0).Where(id => id > 0).OrderBy(id => id);
         }
 
         public JsonObject Load(int userId)
