@@ -48,6 +48,9 @@ INSERT INTO monster SELECT id, id, 1, CAST(id AS TEXT), stage, next, name, name 
     type, race, 1, 1, 1, 1.0, 1, rarity, type, ability, leader, cost, 1.0,
     hp, hp * 3, atk, atk * 3, def, def * 3, 100 * stage, 50 * stage, 80 * stage, 1.0, 1.5,
     0, 0, 0, 0, 0, 0, 0.0, 0.0, 0, 0, 0, 0, 1, 1 FROM m;
+-- Quest drops: a beaten Green Slime brings one along, a Red Slime a Growth Seed.
+UPDATE monster SET drop_monster_id = 101 WHERE id = 101;
+UPDATE monster SET drop_item_id = 1 WHERE id = 102;
 
 CREATE TABLE monster_attack (id INTEGER PRIMARY KEY, monster_attack_type INTEGER, monster_attack_effect INTEGER, monster_attack_damage REAL);
 INSERT INTO monster_attack VALUES (1, 1, 1, 1.0), (2, 1, 2, 0.9), (3, 1, 3, 1.1), (4, 2, 1, 0.8), (5, 3, 1, 0.6);
@@ -111,10 +114,10 @@ CREATE TABLE quest_area (id INTEGER PRIMARY KEY, quest_mainland_id INTEGER, open
     quest_area_detail TEXT, quest_map_id INTEGER, quest_teaser_id INTEGER, play_week TEXT,
     quest_map_background_angle INTEGER, quest_map_field_angle INTEGER, quest_random_ids TEXT, pos_x REAL, pos_y REAL,
     default_open_flag INTEGER);
-INSERT INTO quest_area VALUES (1, 1, 0, 'Meadow', 'Soft grass.', 1, 1, '0,1,2,3,4,5,6', 0, 0, NULL, 0.0, 0.0, 1),
-    (2, 1, 0, 'Forest', 'Tall trees.', 1, 2, '0,1,2,3,4,5,6', 0, 0, NULL, 100.0, 50.0, 0),
-    (3, 2, 0, 'Beach', 'Warm sand.', 2, 3, '0,1,2,3,4,5,6', 0, 0, NULL, 0.0, 0.0, 0),
-    (4, 3, 0, 'Old Gate', 'Open every day.', 3, 4, '0,1,2,3,4,5,6', 0, 0, NULL, 0.0, 0.0, 1);
+INSERT INTO quest_area VALUES (1, 1, 0, 'Meadow', 'Soft grass.', 1, 1, '0,1,2,3,4,5,6', 0, 0, '', 0.0, 0.0, 1),
+    (2, 1, 0, 'Forest', 'Tall trees.', 1, 2, '0,1,2,3,4,5,6', 0, 0, '', 100.0, 50.0, 0),
+    (3, 2, 0, 'Beach', 'Warm sand.', 2, 3, '0,1,2,3,4,5,6', 0, 0, '', 0.0, 0.0, 0),
+    (4, 3, 0, 'Old Gate', 'Open every day.', 3, 4, '0,1,2,3,4,5,6', 0, 0, '', 0.0, 0.0, 1);
 CREATE TABLE quest (id INTEGER PRIMARY KEY, quest_mainland_id INTEGER, quest_area_id INTEGER, name TEXT,
     use_action_point INTEGER, battle_count INTEGER, difficulty INTEGER, next_quest_id INTEGER, next_quest_sub_id INTEGER,
     quest_action_type INTEGER, quest_open_date TEXT, quest_end_date TEXT);
