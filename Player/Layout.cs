@@ -212,6 +212,29 @@ static class Layout
         {
             location.SelectLocation = null;
         }
+        // The quest screen: its team the same (SceneQuest.Update clears a pick on the deck it left).
+        SceneQuest quest = Script<SceneQuest>(go);
+        if (quest != null)
+        {
+            quest.SelectLocation = null;
+            // Each world grid holds the page the land maps are put under (CacheManager.m_CreateWorldMapCoroutine: its first child).
+            foreach (Transform grid in new[] { quest.WorldGrid, quest.SpecialWorldGrid, quest.EventWorldGrid })
+            {
+                Player.Make(grid.gameObject, "Grid");
+            }
+        }
+        // An area button of a world map (Data/quest_button): its main and sub frames hold their background and locked
+        // sprites (NGUIQuestButton.g_Background 0, g_Disable 1); a tap opens the area's quests.
+        NGUIQuestButton area = go.name == "quest_button(Clone)" ? go.GetComponent<NGUIQuestButton>() : null;
+        if (area != null)
+        {
+            foreach (Transform frame in new[] { area.m_MainArea, area.m_SubArea })
+            {
+                Player.Make(frame.gameObject, "Background");
+                Player.Make(frame.gameObject, "Disable");
+            }
+            go.AddComponent<UIButtonMessage>().functionName = "SelectQuestCallBack";
+        }
         // The power-up screen: its held-coins label holds a number in the art (SceneStrong.m_SetFontView parses it when
         // the screen opens; the code fills it once materials are picked).
         SceneStrong strong = Script<SceneStrong>(go);
