@@ -3,6 +3,8 @@
 // typed commands, one a line, for what a player's touch does:
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
 //   <object> <function> <value>   the same with a value: a scene name, a number or a word
+//                         <object> is a name, a path from a root (Main/SceneManager/...), or <name>#<n>: the n-th
+//                         active object of that name (1-based, in the engine's order of objects)
 //   touch                 a touch on the screen (to go on): pressed for a frame, released the next
 //   type <object> <text>  types text into the input field whose label is that object, as NGUI's UIInput does
 //   wait [frames]         runs frames (30 when not given)
@@ -145,10 +147,10 @@ public static class Player
         {
             Run(words.Length > 1 ? int.Parse(words[1]) : 30);
         }
-        else if (words[0] == "type" && words.Length >= 2 && GameObject.Find(words[1]) != null)
+        else if (words[0] == "type" && words.Length >= 2 && Find(words[1]) != null)
         {
             string[] typed = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-            GameObject.Find(words[1]).GetComponent<UILabel>().text = typed.Length > 2 ? typed[2] : string.Empty;
+            Find(words[1]).GetComponent<UILabel>().text = typed.Length > 2 ? typed[2] : string.Empty;
         }
         else if (words[0] == "touch")
         {
@@ -159,18 +161,38 @@ public static class Player
         {
             Application.Quit();
         }
-        else if (words.Length == 2 && GameObject.Find(words[0]) != null)
+        else if (words.Length == 2 && Find(words[0]) != null)
         {
-            GameObject.Find(words[0]).SendMessage(words[1]);
+            Find(words[0]).SendMessage(words[1]);
         }
-        else if (words.Length == 3 && GameObject.Find(words[0]) != null)
+        else if (words.Length == 3 && Find(words[0]) != null)
         {
-            GameObject.Find(words[0]).SendMessage(words[1], Argument(words[2]));
+            Find(words[0]).SendMessage(words[1], Argument(words[2]));
         }
         else
         {
             Out.WriteLine("no such button: " + line);
         }
+    }
+
+    // An object by name or path, or <name>#<n>: the n-th active object of that name.
+    static GameObject Find(string name)
+    {
+        int hash = name.LastIndexOf('#');
+        int n;
+        if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n))
+        {
+            return GameObject.Find(name);
+        }
+        string wanted = name.Substring(0, hash);
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (t.name == wanted && --n == 0)
+            {
+                return t.gameObject;
+            }
+        }
+        return null;
     }
 
     // A message's value: a scene name as e_Scene, a number as int, else the word itself.
