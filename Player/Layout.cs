@@ -222,6 +222,15 @@ static class Layout
             {
                 Player.Make(grid.gameObject, "Grid");
             }
+            // The helper list is the clipped, draggable panel in the helper slide (the scroll bar reads the slide's first
+            // child); a helper row's left button takes that helper, its right one shows the helper's details.
+            GameObject helpers = quest.M_nguiFriendListManager.gameObject;
+            helpers.AddComponent<UIPanel>();
+            helpers.AddComponent<UIDraggablePanel>();
+            helpers.transform.parent = quest.m_FriendListAnim.transform;
+            quest.M_nguiFriendListManager.m_delegate = go;
+            quest.M_nguiFriendListManager.LeftFunctionName = "FriendDecisionCallBack";
+            quest.M_nguiFriendListManager.RightFunctionName = "FriendInfomationCallBack";
         }
         // An area button of a world map (Data/quest_button): its main and sub frames hold their background and locked
         // sprites (NGUIQuestButton.g_Background 0, g_Disable 1); a tap opens the area's quests.
@@ -234,6 +243,12 @@ static class Layout
                 Player.Make(frame.gameObject, "Disable");
             }
             go.AddComponent<UIButtonMessage>().functionName = "SelectQuestCallBack";
+        }
+        // A quest row (Prefab/Quest/QuestListItem): its start button two levels below it (SceneQuest.start_dungeon_callback
+        // climbs button -> frame -> row); the list sets the target of its buttons.
+        if (go.name == "QuestListItem(Clone)" && go.GetComponent<NGUIQuestListItemBase>() != null)
+        {
+            Player.Make(go, "Frame/StartButton").AddComponent<UIButtonMessage>().functionName = "start_dungeon_callback";
         }
         // The power-up screen: its held-coins label holds a number in the art (SceneStrong.m_SetFontView parses it when
         // the screen opens; the code fills it once materials are picked).
