@@ -82,8 +82,7 @@ namespace GameServer
                 ["mail"] = new JsonObject { ["id"] = (int)m["id"], ["detail"] = (string)m["detail"], ["created"] = (string)m["created"] },
                 ["user"] = FriendValue((int)m["user_id"]),
             }).ToArray())));
-            User("friend/getGuest", r => Reply.Ok(new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"])
-                .Select(id => (JsonNode)FriendValue(id)).Where(f => f != null).ToArray())));
+            User("friend/getGuest", r => Reply.Ok(Guests(r)));
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
@@ -208,7 +207,7 @@ namespace GameServer
                 ["quest_help_history"] = QuestHelpHistory(state),
                 ["quest_guerrilla"] = new JsonArray(),
                 ["friend"] = new JsonArray(),
-                ["guest"] = new JsonArray(),
+                ["guest"] = Guests(r),
                 ["login_bonus"] = LoginBonus(state),
             });
         }
@@ -221,6 +220,13 @@ namespace GameServer
             UserStore.Add(state["user"], "friend_point", (int)history["friend_point"]);
             state["quest_help_history"] = new JsonObject { ["friend_point"] = 0, ["help_user_count"] = 0 };
             return history;
+        }
+
+        // The other users, as guests a quest may take a helper from.
+        private JsonArray Guests(Request r)
+        {
+            return new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"])
+                .Select(id => (JsonNode)FriendValue(id)).Where(f => f != null).ToArray());
         }
 
         // Another user as the game's SocialFriendData shows them (friend lists, requests, mail senders); null when unknown.
