@@ -70,6 +70,8 @@ static class Layout
         Resources.lateScripts.Add("SceneGacha");
         Resources.lateScripts.Add("SceneBattleQuest");
         Resources.placeholderLayout = Placeholder;
+        // The art's textures lie in sourceimages folders (a drop's chest or crystal loads its texture by path alone).
+        Resources.missingAssetType = path => path.Contains("sourceimages/") ? typeof(Texture) : null;
     }
 
     static T Script<T>(GameObject go) where T : Component

@@ -22,6 +22,10 @@ namespace UnityEngine
         // The scripts that wake after the rest of a new copy (the project's script execution order), set by the start.
         public static readonly HashSet<string> lateScripts = new HashSet<string>();
 
+        // The kind of a missing asset loaded without a type, by its path (the art's folder layout), set by the start;
+        // null or none: a prefab.
+        public static Func<string, Type> missingAssetType;
+
         // Called with a copy of the missing art, blanks filled, before it wakes: the start sets there what the code needs of it.
         public static Action<GameObject> placeholderLayout;
 
@@ -90,6 +94,10 @@ namespace UnityEngine
                     return null;
                 }
                 return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            }
+            if (type == typeof(Object) && missingAssetType != null && missingAssetType(path) != null)
+            {
+                type = missingAssetType(path);
             }
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
