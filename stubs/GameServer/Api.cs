@@ -31,6 +31,9 @@ namespace GameServer
         private const int CodeCannotPay = 40020, CodeGachaClosed = 40021, CodeAchieveNotReady = 40022, CodeQuestEventNotReady = 40023;
         // Too few action points for a quest (SocialHelper.QuestStartErrorHandler reloads the user after its dialog).
         private const int CodeActionPoint = 40030;
+        // Too few coins for a quest continue (SocialHelper.m_SendQuestContinue: 40040 -> BattleQuestManager.Buy), and its
+        // price (ProjectData.g_CoinPrice).
+        private const int CodeNoCoins = 40040, CoinPrice = 100;
         // The enemies' places on a quest floor (formation 1, its middle line, as in Data/tutorial1) and a guest helper's
         // friend points (SocialFriendData.AddQuestFriendPoint for one not a friend).
         private static readonly int[] EnemyPositions = { 8, 7, 9 };
@@ -93,6 +96,7 @@ namespace GameServer
             User("friend/getGuest", r => Reply.Ok(Guests(r)));
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
+            User("quest/restart", QuestRestart);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
@@ -496,6 +500,22 @@ namespace GameServer
                 ["first_clear_flag"] = first, ["formation_book_bonus"] = new JsonArray(), ["invite_bonus"] = false, ["help_point"] = 0,
                 ["add_formation_ids"] = new JsonArray(), ["event_raid"] = null,
             });
+        }
+
+        // quest/restart {quest_move_count, monster_data, enemy_monster_data}: a continue of the running quest costs the
+        // game's g_CoinPrice coins (paid coins first, then free ones); fewer coins is 40040, which the game reads as "buy".
+        // The party revives on the game's side (AllRevive); the running quest goes on.
+        private Reply QuestRestart(Request r)
+        {
+            JsonNode stones = r.User["stone_counts"];
+            int paid = (int)stones["beast_stone_count"], lite = (int)stones["beast_stone_lite_count"];
+            if (paid + lite < CoinPrice)
+            {
+                return Reply.Fail(CodeNoCoins);
+            }
+            stones["beast_stone_count"] = Math.Max(0, paid - CoinPrice);
+            stones["beast_stone_lite_count"] = lite - Math.Max(0, CoinPrice - paid);
+            return Reply.Ok(new JsonObject { ["stone_counts"] = stones.DeepClone() });
         }
 
         // count monsters of a rarity range from the master's book monsters, added to the player.
