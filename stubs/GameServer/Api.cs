@@ -221,6 +221,7 @@ namespace GameServer
                 ["friend"] = new JsonArray(),
                 ["guest"] = Guests(r),
                 ["login_bonus"] = LoginBonus(state),
+                ["quest_result"] = state["quest"]?["start"]?.DeepClone(),
             });
         }
 
@@ -394,7 +395,8 @@ namespace GameServer
         // answers its floors: battle_count battles, floor n with up to n enemies (at most three) of the master monsters
         // whose rarity is within the quest's difficulty, at the difficulty's level; an enemy drops its master row's
         // drop_monster_id / drop_item_id. The reward is the floors' rupee and exp and the drops; the running quest is kept
-        // for quest/end. A helper earns help points (shown at their next login).
+        // for quest/end, with this answer, which user/getInit gives back as quest_result while the quest runs (a quest
+        // resumed after a quit). A helper earns help points (shown at their next login); the answer names the helper.
         private Reply QuestStart(Request r)
         {
             int questId = r.DataInt("quest_id");
@@ -448,12 +450,13 @@ namespace GameServer
                 UserStore.Add(helperState["quest_help_history"], "help_user_count", 1);
                 store.Save(helperState);
             }
-            r.State["quest"] = new JsonObject { ["quest_id"] = questId, ["reward"] = reward.DeepClone() };
-            return Reply.Ok(new JsonObject
+            JsonObject answer = new JsonObject
             {
                 ["quest_id"] = questId, ["info"] = info, ["reward"] = reward,
-                ["help"] = new JsonObject { ["help_point"] = helperState == null ? 0 : GuestHelpPoint },
-            });
+                ["help"] = new JsonObject { ["help_point"] = helperState == null ? 0 : GuestHelpPoint, ["user"] = helperState == null ? null : FriendValue(helper) },
+            };
+            r.State["quest"] = new JsonObject { ["quest_id"] = questId, ["reward"] = reward.DeepClone(), ["start"] = answer.DeepClone() };
+            return Reply.Ok(answer);
         }
 
         // quest/end {quest_status}: a clear (1) of the running quest goes into the quest history (first_clear_flag when it
