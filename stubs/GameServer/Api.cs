@@ -42,13 +42,13 @@ namespace GameServer
         private const int CodeNoUser = 404;
         // Present action of an achievement's reward (present_text type).
         private const int PresentAchieve = 4;
-        // The user's counter per achieve_type 1..8 (AchievementBase.m_GetParams); type 3 is a quest of the history instead.
         // Present action of a quest event's reward (present_text type).
         private const int PresentQuestEvent = 5;
         // The counters of a quest event per quest (SocialHelper.m_GetQuestEventSingle's colmuns); quest_event_type 1..5 reads
         // one of them for its option quest, 7..10 the sum of counters 2..5 over the quests of the event's area.
         private static readonly string[] QuestEventCounters = { "quest_event_clear_count", "quest_event_ko_monster_count",
             "quest_event_drop_monster_count", "quest_event_drop_item_count", "quest_event_drop_rupee_count" };
+        // The user's counter per achieve_type 1..8 (AchievementBase.m_GetParams); type 3 is a quest of the history instead.
         private static readonly string[] AchieveCounters = { "clear_quest_count", "clear_quest_area_count", null, "get_monster_count",
             "total_login_count", "monster_buildup_count", "monster_evolution_count", "monster_evolution_history_count" };
 
@@ -315,10 +315,10 @@ namespace GameServer
                 login["now_stamp_number"] = number;
                 login["day"] = today;
                 UserStore.Add(state["user"], "total_login_count", 1);
-                GiveRows(state, "SELECT item_type, item_id, count, num FROM login_stamp_bonus WHERE login_stamp_id = @p0 AND stamp_number = @p1", sheet, number);
+                GiveRows(state, 1, "SELECT item_type, item_id, count, num FROM login_stamp_bonus WHERE login_stamp_id = @p0 AND stamp_number = @p1", sheet, number);
                 if (number == size)
                 {
-                    GiveRows(state, "SELECT item_type, item_id, count, num FROM login_stamp_complete_bonus WHERE login_stamp_id = @p0", sheet);
+                    GiveRows(state, 1, "SELECT item_type, item_id, count, num FROM login_stamp_complete_bonus WHERE login_stamp_id = @p0", sheet);
                 }
             }
             return new JsonObject
@@ -328,11 +328,12 @@ namespace GameServer
             };
         }
 
-        private void GiveRows(JsonObject state, string sql, params object[] args)
+        // The master rows {item_type, item_id, count, num} that the query gives, into the present box with the given action.
+        private void GiveRows(JsonObject state, int action, string sql, params object[] args)
         {
             foreach (Dictionary<string, object> row in master.Rows(sql, args))
             {
-                UserStore.AddPresent(state, 1, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
+                UserStore.AddPresent(state, action, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
             }
         }
 
@@ -633,10 +634,7 @@ namespace GameServer
             }
             user["achieve_history_ids"].AsArray().Add(id);
             user["achieve_history"].AsArray().Add(new JsonObject { ["achieve_id"] = id, ["created"] = UserStore.Now() });
-            foreach (Dictionary<string, object> row in master.Rows("SELECT item_type, item_id, count, num FROM achieve_bonus WHERE achieve_id = @p0", id))
-            {
-                UserStore.AddPresent(state, PresentAchieve, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
-            }
+            GiveRows(state, PresentAchieve, "SELECT item_type, item_id, count, num FROM achieve_bonus WHERE achieve_id = @p0", id);
             return Reply.Ok();
         }
 
@@ -694,10 +692,7 @@ namespace GameServer
                 return Reply.Fail(CodeQuestEventNotReady);
             }
             QuestEventHistory(state).Add(new JsonObject { ["quest_event_id"] = id, ["created"] = UserStore.Now() });
-            foreach (Dictionary<string, object> row in master.Rows("SELECT item_type, item_id, count, num FROM quest_event_bonus WHERE quest_event_id = @p0", id))
-            {
-                UserStore.AddPresent(state, PresentQuestEvent, Convert.ToInt32(row["item_type"]), Convert.ToInt32(row["item_id"]), Convert.ToInt32(row["count"]), Convert.ToInt32(row["num"]));
-            }
+            GiveRows(state, PresentQuestEvent, "SELECT item_type, item_id, count, num FROM quest_event_bonus WHERE quest_event_id = @p0", id);
             return Reply.Ok();
         }
 

@@ -48,11 +48,7 @@ namespace GameServer
         // The next free user id: one past the highest user file.
         public int NextUserId()
         {
-            int max = Directory.GetFiles(folder, "user_*.json")
-                .Select(f => Path.GetFileNameWithoutExtension(f).Substring(5))
-                .Select(s => int.TryParse(s, out int id) ? id : 0)
-                .DefaultIfEmpty(0).Max();
-            return max + 1;
+            return UserIds().DefaultIfEmpty(0).Max() + 1;
         }
 
         // The ids of all users kept.
