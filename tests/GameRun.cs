@@ -89,6 +89,18 @@ public class GameRun : IDisposable
         File.WriteAllText(Path.Combine(dir, "server", "user_1.json"), state.ToJsonString());
     }
 
+    // Sets up the quests the user has cleared.
+    public void QuestsCleared(params int[] quests)
+    {
+        EditServerUser(s =>
+        {
+            foreach (int quest in quests)
+            {
+                s["quest_history"].AsArray().Add(new JsonObject { ["quest_id"] = quest, ["status"] = 1 });
+            }
+        });
+    }
+
     // The scenes the run went through, in order.
     public string Scenes()
     {

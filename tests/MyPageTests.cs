@@ -155,11 +155,8 @@ public class MyPageTests : IDisposable
         {
             s["user"]["clear_quest_count"] = 3;
             s["user"]["get_monster_count"] = 5;
-            foreach (int quest in new[] { 1, 2, 3 })
-            {
-                s["quest_history"].AsArray().Add(new JsonObject { ["quest_id"] = quest, ["status"] = 1 });
-            }
         });
+        run.QuestsCleared(1, 2, 3);
         int presents = run.ServerUser()["presents"].AsArray().Count;
         run.Play("wait 200", "SceneMyPage SendGetAchieveNews", "wait 100",
             "Main/SceneManager/SceneAchievement/AchieveList0/Grid/itemParentList0/AchievementItem(Clone) ButtonCallBack", "wait 60",

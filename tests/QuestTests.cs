@@ -26,13 +26,7 @@ public class QuestTests : IDisposable
     void QuestsOneToThreeCleared()
     {
         run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200");
-        run.EditServerUser(s =>
-        {
-            foreach (int quest in new[] { 1, 2, 3 })
-            {
-                s["quest_history"].AsArray().Add(new JsonObject { ["quest_id"] = quest, ["status"] = 1 });
-            }
-        });
+        run.QuestsCleared(1, 2, 3);
     }
 
     const string StartQuestFour = "SceneUserInfo ShortcutQuestCallBack|wait 200|QuestArea#2 OnClick|wait 60|StartButton OnClick|wait 60|"

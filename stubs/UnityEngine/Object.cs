@@ -86,30 +86,21 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (GameObject go in GameObject.s_All.ToArray())
+            foreach (Object found in AllOfType(type))
             {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (type.IsInstanceOfType(go))
-                {
-                    return go;
-                }
-                foreach (Component c in go.m_Components)
-                {
-                    if (type.IsInstanceOfType(c))
-                    {
-                        return c;
-                    }
-                }
+                return found;
             }
             return null;
         }
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            List<Object> found = new List<Object>();
+            return new List<Object>(AllOfType(type)).ToArray();
+        }
+
+        // The active objects and components of a type, in the engine's order of objects.
+        static IEnumerable<Object> AllOfType(Type type)
+        {
             foreach (GameObject go in GameObject.s_All.ToArray())
             {
                 if (!go.activeInHierarchy)
@@ -118,17 +109,16 @@ namespace UnityEngine
                 }
                 if (type.IsInstanceOfType(go))
                 {
-                    found.Add(go);
+                    yield return go;
                 }
                 foreach (Component c in go.m_Components)
                 {
                     if (type.IsInstanceOfType(c))
                     {
-                        found.Add(c);
+                        yield return c;
                     }
                 }
             }
-            return found.ToArray();
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

@@ -95,9 +95,9 @@ namespace UnityEngine
                 }
                 return new TextAsset(File.ReadAllBytes(file)) { name = name };
             }
-            if (type == typeof(Object) && missingAssetType != null && missingAssetType(path) != null)
+            if (type == typeof(Object) && missingAssetType != null)
             {
-                type = missingAssetType(path);
+                type = missingAssetType(path) ?? type;
             }
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
