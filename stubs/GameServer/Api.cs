@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-    public class Api
+    public partial class Api
     {
         private class Route
         {
