@@ -511,15 +511,25 @@ namespace GameServer
         // The party revives on the game's side (AllRevive); the running quest goes on.
         private Reply QuestRestart(Request r)
         {
-            JsonNode stones = r.User["stone_counts"];
-            int paid = (int)stones["beast_stone_count"], lite = (int)stones["beast_stone_lite_count"];
-            if (paid + lite < CoinPrice)
+            if (!SpendCoins(r, CoinPrice))
             {
                 return Reply.Fail(CodeNoCoins);
             }
-            stones["beast_stone_count"] = Math.Max(0, paid - CoinPrice);
-            stones["beast_stone_lite_count"] = lite - Math.Max(0, CoinPrice - paid);
-            return Reply.Ok(new JsonObject { ["stone_counts"] = stones.DeepClone() });
+            return Reply.Ok(new JsonObject { ["stone_counts"] = r.User["stone_counts"].DeepClone() });
+        }
+
+        // Spends coins, the paid ones first; false (nothing spent) when the user holds fewer.
+        private static bool SpendCoins(Request r, int coins)
+        {
+            JsonNode stones = r.User["stone_counts"];
+            int paid = (int)stones["beast_stone_count"], lite = (int)stones["beast_stone_lite_count"];
+            if (paid + lite < coins)
+            {
+                return false;
+            }
+            stones["beast_stone_count"] = Math.Max(0, paid - coins);
+            stones["beast_stone_lite_count"] = lite - Math.Max(0, coins - paid);
+            return true;
         }
 
         // count monsters of a rarity range from the master's book monsters, added to the player.
