@@ -81,6 +81,15 @@ static class Layout
         return go.GetComponent(typeof(T).Name) as T;
     }
 
+    // A shop button named after its kind, messaging the shop.
+    static NGUIShopButton ShopButton(GameObject parent, E_ShopButton kind, GameObject shop)
+    {
+        NGUIShopButton button = Player.Make(parent, kind.ToString(), typeof(UISprite), typeof(BoxCollider), typeof(NGUIShopButton)).GetComponent<NGUIShopButton>();
+        button.e_shopButton = kind;
+        button.m_delegate = shop;
+        return button;
+    }
+
     // A copy of a level or prefab, blanks filled, before it wakes.
     static void Placeholder(GameObject go)
     {
@@ -271,6 +280,24 @@ static class Layout
             Player.Make(go, "DirectionCamera", typeof(Camera));
             gacha.m_BackButton.parent = gacha.overLayerEvent;
             gacha.m_BackButton.name = "BackButton";
+        }
+        // The shop: its expansion and recovery buttons (NGUIShopButton, their E_ShopButton set in the art) message the
+        // shop; the expansion buttons' masks and colliders (NGUIExpansionButtons: 0 monster box, 1 item box, 2 friends).
+        SceneShop shop = Script<SceneShop>(go);
+        if (shop != null)
+        {
+            NGUIExpansionButtons expansion = shop.m_expansionButtons.gameObject.AddComponent<NGUIExpansionButtons>();
+            E_ShopButton[] kinds = { E_ShopButton.ExMonsterBox, E_ShopButton.ExItemBox, E_ShopButton.ExFriendLimit };
+            expansion.ButtonMasks = new UISprite[kinds.Length];
+            expansion.ButtonColliders = new BoxCollider[kinds.Length];
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                NGUIShopButton button = ShopButton(expansion.gameObject, kinds[i], go);
+                expansion.ButtonMasks[i] = button.GetComponent<UISprite>();
+                expansion.ButtonColliders[i] = button.GetComponent<BoxCollider>();
+            }
+            ShopButton(shop.m_recoveryButtons.gameObject, E_ShopButton.RecoverAction, go);
+            ShopButton(shop.m_recoveryButtons.gameObject, E_ShopButton.RecoverStamina, go);
         }
     }
 }

@@ -97,6 +97,13 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
+            // The shop: expansions, refills and a Google Play purchase.
+            User("monster/upBox", r => Expand(r, "monster_max"));
+            User("item/upItem", r => Expand(r, "item_max"));
+            User("friend/upFriend", r => Expand(r, "friend_limit"));
+            User("user/cureActionPoint", r => Cure(r, "action_point"));
+            User("user/cureEventPoint", r => Cure(r, "event_point"));
+            User("paymentGoogle/shopBuy", ShopBuy);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
