@@ -84,7 +84,7 @@ namespace GameServer
             User("user/editComment", r => SetUserField(r, "comment"));
             User("user/setRegistrationId", r => SetUserField(r, "registration_id"));
             User("user/editPushFlag", r => { r.State["push_flag"] = r.DataInt("push_flag"); return Reply.Ok(); });
-            User("event/getMyInfo", r => Reply.Ok(new JsonObject { ["rank"] = 0, ["point"] = 0, ["total_point"] = 0, ["total_defeat_count"] = 0 }));
+            User("event/getMyInfo", r => Reply.Ok(new JsonObject { ["rank"] = 0, ["point"] = EventPoint(r.State, r.DataInt("event_id")), ["total_point"] = 0, ["total_defeat_count"] = 0 }));
             User("friend/request", FriendRequest);
             User("friend/pending", r => Reply.Ok(new JsonArray(r.State["friend_pending"].AsArray().Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray())));
             User("friend/sendMail", SendMail);
@@ -97,7 +97,10 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
-            foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
+            // Gacha
+            User("gacha/getGachaNews", GachaNews);
+            User("gacha/getStepInfo", r => GachaStepInfo(r, r.PathNumber(2)));
+            foreach (string empty in new[] { "raid/getList" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
             }
@@ -532,7 +535,8 @@ namespace GameServer
             return true;
         }
 
-        // count monsters of a rarity range from the master's book monsters, added to the player.
+        // count monsters of a rarity range from the master's book monsters, added to the player; each draw is recorded
+        // for the gacha news.
         private JsonArray Draw(JsonObject state, int lowRarity, int highRarity, int count)
         {
             List<int> pool = master.Rows("SELECT id FROM monster WHERE id > 0 AND monster_book_flag = 1 AND monster_rarity BETWEEN @p0 AND @p1", lowRarity, highRarity)
@@ -541,53 +545,9 @@ namespace GameServer
             for (int i = 0; i < count && pool.Count > 0; i++)
             {
                 drawn.Add(UserStore.AddMonster(state, pool[Random.Shared.Next(pool.Count)]).DeepClone());
+                GachaHistory(state).Add(new JsonObject { ["monster_id"] = (int)drawn[i]["monster_id"], ["created"] = UserStore.Now() });
             }
             return drawn;
-        }
-
-        // gacha/play/{id}: pays as the game's SceneGacha.ConsumePoint does (payment_type 0 ticket, 1 friend points,
-        // 2 coins or a free ticket for a single rare draw, 3 event points), then draws gacha_master.count monsters.
-        private Reply GachaPlay(Request r, int gachaId)
-        {
-            Dictionary<string, object> gacha = master.Rows("SELECT * FROM gacha_master WHERE gacha_id = @p0 AND @p1 BETWEEN enable_date AND disable_date",
-                gachaId, UserStore.Now()).FirstOrDefault();
-            if (gacha == null)
-            {
-                return Reply.Fail(CodeGachaClosed);
-            }
-            int type = Convert.ToInt32(gacha["gacha_type"]), count = Convert.ToInt32(gacha["count"]);
-            int payment = Convert.ToInt32(gacha["payment_type"]), price = Convert.ToInt32(gacha["value"]);
-            JsonObject user = r.User;
-            JsonNode tickets = user["gacha_ticket"], stones = user["stone_counts"];
-            int paid = (int)stones["beast_stone_count"], lite = (int)stones["beast_stone_lite_count"];
-            string freeTicket = master.Rows("SELECT type FROM gacha_ticket WHERE use_type = 1").Select(row => row["type"].ToString())
-                .FirstOrDefault(t => tickets[t] != null && (int)tickets[t] > 0);
-            switch (payment)
-            {
-                case 0:
-                    if (tickets[price.ToString()] == null || (int)tickets[price.ToString()] < 1) return Reply.Fail(CodeCannotPay);
-                    UserStore.Add(tickets, price.ToString(), -1);
-                    break;
-                case 1:
-                    if ((int)user["friend_point"] < price) return Reply.Fail(CodeCannotPay);
-                    UserStore.Add(user, "friend_point", -price);
-                    break;
-                case 2:
-                    if (type == 2 && count == 1 && freeTicket != null)
-                    {
-                        UserStore.Add(tickets, freeTicket, -1);
-                        break;
-                    }
-                    if (paid + lite < price) return Reply.Fail(CodeCannotPay);
-                    stones["beast_stone_count"] = Math.Max(0, paid - price);
-                    stones["beast_stone_lite_count"] = lite - Math.Max(0, price - paid);
-                    break;
-            }
-            bool friendGacha = payment == 1;
-            return Reply.Ok(new JsonObject
-            {
-                ["add_monster"] = Draw(r.State, friendGacha ? 1 : 3, friendGacha ? 2 : 5, count), ["formation_book_bonus"] = new JsonArray(),
-            });
         }
 
         // present/pickup {pickup_user_present_ids}: each present is applied by item_type (1 monster .. 10 costume) and removed;

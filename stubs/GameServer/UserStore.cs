@@ -17,14 +17,15 @@ namespace GameServer
     ""action_point_updated"": """", ""event_point_updated"": """", ""action_point"": 10, ""action_point_max"": 10,
     ""event_point"": 3, ""event_point_max"": 3, ""comment"": ""False"", ""friend_point"": 0, ""cost"": 30, ""rupee"": 0,
     ""leader_monster"": null, ""monster_max"": 50, ""item_max"": 50, ""gacha_ticket"": { ""1"": 1 }, ""gacha_limit"": {},
-    ""friend_limit"": 20, ""gacha_first_flag"": false, ""stone_counts"": { ""beast_stone_count"": 0, ""beast_stone_lite_count"": 5 },
+    ""friend_limit"": 20, ""gacha_first_flag"": true, ""stone_counts"": { ""beast_stone_count"": 0, ""beast_stone_lite_count"": 5 },
     ""registration_id"": ""False"", ""ban_user_flag"": false, ""clear_quest_count"": 0, ""clear_quest_area_count"": 0,
     ""get_monster_count"": 0, ""monster_buildup_count"": 0, ""monster_evolution_count"": 0,
     ""monster_evolution_history_count"": 0, ""total_login_count"": 0, ""achieve_history_ids"": [], ""achieve_history"": [] },
   ""tutorial"": 0, ""tutorial_end"": false, ""push_flag"": 1, ""next_id"": 1, ""player_body"": [1],
   ""monsters"": [], ""items"": [], ""decks"": [], ""formations"": [], ""book"": [], ""presents"": [], ""quest_history"": [], ""quest_event_history"": [],
   ""friend_pending"": [], ""mail"": [], ""quest_help_history"": { ""friend_point"": 0, ""help_user_count"": 0 },
-  ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" }
+  ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" },
+  ""gacha_history"": [], ""gacha_step"": {}, ""event_points"": {}
 }";
 
         private readonly string folder;

@@ -173,10 +173,22 @@ INSERT INTO gacha_master VALUES (1, 1, 'Friend gacha', 1, 0, 'gacha_friend', 'bu
     (2, 2, 'Rare gacha', 1, 0, 'gacha_rare', 'button_rare', 'webview/help', 2, 5, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 1),
     (3, 2, 'Rare gacha x10', 10, 0, 'gacha_rare', 'button_rare10', 'webview/help', 2, 50, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 1),
     (4, 0, 'Tutorial gacha', 1, 0, 'gacha_tutorial', 'button_rare', 'webview/help', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0);
+-- The gacha screen (J10): the friend-point ten-draw beside the single one, a step-up gacha (coins, gacha/getStepInfo),
+-- an event-point gacha (event 1's points), a first-time gacha (shown while gacha_first_flag), a gacha paid with premium
+-- tickets (shown while the user holds one) and a limited gacha (shown while gacha_limit lasts); one closed gacha.
+INSERT INTO gacha_master VALUES (5, 1, 'Friend gacha x10', 10, 0, 'gacha_friend', 'button_friend10', 'webview/help', 1, 2000, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 2),
+    (6, 6, 'Step-up gacha', 1, 0, 'gacha_stepup', 'button_stepup', '', 2, 3, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 3),
+    (7, 5, 'Event gacha', 1, 1, 'gacha_event', 'button_event', '', 3, 10, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 4),
+    (8, 3, 'First-time gacha', 1, 0, 'gacha_first', 'button_first', '', 2, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0),
+    (9, 2, 'Premium ticket gacha', 1, 0, 'gacha_premium', 'button_premium', '', 0, 2, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 5),
+    (10, 4, 'Limited gacha', 1, 0, 'gacha_limited', 'button_limited', '', 2, 5, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 6),
+    (11, 1, 'Old friend gacha', 1, 0, 'gacha_old', 'button_friend', '', 1, 100, '2000-01-01 00:00:00', '2000-01-08 00:00:00', 7);
 CREATE TABLE gacha_ticket (type INTEGER PRIMARY KEY, use_type INTEGER, resource_id INTEGER, name TEXT);
 INSERT INTO gacha_ticket VALUES (1, 1, 1, 'Free rare ticket'), (2, 0, 2, 'Premium ticket');
 CREATE TABLE gacha_pick_up_monster (monster_id INTEGER, open_date TEXT, end_date TEXT);
 INSERT INTO gacha_pick_up_monster VALUES (244, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+-- The gacha screen's pick-ups (J10): a second one showing, one whose days are over.
+INSERT INTO gacha_pick_up_monster VALUES (9, '2000-01-01 00:00:00', '2099-12-31 23:59:59'), (6, '2000-01-01 00:00:00', '2000-01-08 00:00:00');
 CREATE TABLE shop (id INTEGER PRIMARY KEY, shop_type INTEGER, product_id TEXT, beast_stone_count INTEGER, price INTEGER, twprice INTEGER);
 INSERT INTO shop VALUES (1, 0, 'stone_001', 1, 100, 30), (2, 0, 'stone_006', 6, 500, 150), (3, 1, 'stone_001', 1, 100, 30), (4, 1, 'stone_006', 6, 500, 150);
 CREATE TABLE banner (id INTEGER PRIMARY KEY, sprite_name TEXT, link_url TEXT, banner_type INTEGER, type_id INTEGER,
