@@ -16,6 +16,13 @@ static class Layout
         "NGUIGachaListItem.m_GachaSprite 3", "NGUIGachaListItem.m_GachaButtonColliders 3",
         // The gacha's direction: six effects, the two effect points and two crystals, a crystal texture per rarity step.
         "NGUIGachaAnimater.effectPrefab 6", "NGUIGachaAnimater.fxDummy 2", "NGUIGachaAnimater.crystalObj 2", "NGUIGachaAnimater.crystalTex 4",
+        // The gacha's ten-draw direction and its result: two timed effects, a crystal (inner, outer, in the result) per
+        // draw of a rare ten-draw (E_ContinuityType.Rare = 11, its service crystal the eleventh), a texture per rarity
+        // step; the result's root, icon, effect, frame and box item per crystal.
+        "NGUIGachaAnimaterTen.effectList 2", "NGUIGachaAnimaterTen.effectActiveTime 2", "NGUIGachaAnimaterTen.effectActiveFlag 2",
+        "NGUIGachaAnimaterTen.innerCrystal 11", "NGUIGachaAnimaterTen.outerCrystal 11", "NGUIGachaAnimaterTen.crystalList 11",
+        "NGUIGachaAnimaterTen.textureList 4", "NGUIContinuityGachaResult.crystalRootList 11", "NGUIContinuityGachaResult.iconParentList 11",
+        "NGUIContinuityGachaResult.effectParentList 11", "NGUIContinuityGachaResult.frameList 11", "NGUIContinuityGachaResult.boxItemBaseList 11",
         // The monster detail: the ability's 15-cell range map (BM_Common.GetAbilityTargetRangeColors).
         "NGUIMonsterDetail.m_abilityScope 15",
         // Lesson 3: the three team monsters' icons, blocks and attributes; the target icon highlighted first.
@@ -166,6 +173,8 @@ static class Layout
         NGUIGachaListItem row = go.name == "GachaBannerItem(Clone)" ? go.GetComponent<NGUIGachaListItem>() : null;
         if (row != null)
         {
+            // The art leaves the row's button parent unset: the row's first layout puts the gacha's banner in, then sets it.
+            row.m_ButtonParent = null;
             for (int i = 0; i < row.m_GachaSprite.Length; i++)
             {
                 row.m_GachaSprite[i].transform.parent = row.m_GachaButtonColliders[i].transform;
@@ -176,6 +185,12 @@ static class Layout
         if (direction != null)
         {
             direction.UIScript.baseSprite.atlas = direction.UIScript.addSprite.atlas = direction.m_Base.atlas;
+        }
+        // The ten-draw's result (Prefab/Gacha/GachaResult) fades in, in a second, before its crystals break.
+        NGUIContinuityGachaResult gachaResult = Script<NGUIContinuityGachaResult>(go);
+        if (gachaResult != null)
+        {
+            gachaResult.fadeInSpeed = 1f;
         }
         // The achievements: each tab's list parent is the grid of its own draggable, clipped list panel (the scroll bar
         // reads the panel two levels up from the list parent).
@@ -266,8 +281,12 @@ static class Layout
         if (gacha != null)
         {
             gacha.m_GachaListManager.sceneGacha = gacha;
+            // The art leaves the pick-up panel unset: the screen puts in its prefab (Prefab/Gacha/3PickUp) when it opens.
+            gacha.m_nguiPickUpMonster = null;
             // The direction, put under the over layer, finds the direction camera four levels up and the back button beside it.
             gacha.overLayerEvent = Player.Make(go, "OverLayerCamera/Anchor/UIEvent").transform;
+            // The ten-draw direction, put under the object layer, finds the same camera four levels up.
+            gacha.objectLayerEvent = Player.Make(go, "ObjectLayerCamera/Anchor/UIEvent").transform;
             Player.Make(go, "DirectionCamera", typeof(Camera));
             gacha.m_BackButton.parent = gacha.overLayerEvent;
             gacha.m_BackButton.name = "BackButton";
