@@ -62,6 +62,7 @@ public class GachaTests : IDisposable
         run.Command(Draw("m_GachaButtonColliders0#4", false));
         Assert.Equal("Step 1: rarity 3 to 5", Gacha().m_probabilityLabel.text);
         run.Command(Draw("m_GachaButtonColliders0#1", false));
+        Assert.NotNull(GameObject.Find("GachaNewsItem"));
         run.Command("m_GachaButtonColliders0#2 OnClick", "wait 30");
         Assert.Equal("友情點數不足", Gacha().m_GachaInfoText[2].text);
         run.Command("SceneGacha BackCallBack", "wait 60");

@@ -40,14 +40,14 @@ namespace GameServer
             return Math.Min(5, 2 + step);
         }
 
-        // gacha/getGachaNews: the newest draws of all users, {user_id, user_name, monster_id, created}.
+        // gacha/getGachaNews: the newest draws of all users (of one second, the last drawn first), {user_id, user_name, monster_id, created}.
         private Reply GachaNews(Request r)
         {
             List<JsonObject> news = new List<JsonObject>();
             foreach (int id in store.UserIds())
             {
                 JsonObject state = id == (int)r.User["user_id"] ? r.State : store.Load(id);
-                news.AddRange(GachaHistory(state).Select(d => new JsonObject
+                news.AddRange(GachaHistory(state).Reverse().Select(d => new JsonObject
                 {
                     ["user_id"] = id, ["user_name"] = (string)state["user"]["name"], ["monster_id"] = (int)d["monster_id"], ["created"] = (string)d["created"],
                 }));
