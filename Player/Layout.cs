@@ -261,6 +261,18 @@ static class Layout
         {
             strong.m_NowRupee.text = "0";
         }
+        // The serial code screen: its list's rows message the screen; a row's button opens that serial's input (the code
+        // climbs button -> row).
+        SceneSerialCode serialCode = Script<SceneSerialCode>(go);
+        if (serialCode != null)
+        {
+            serialCode.m_nguiSerialList.rootObj = go.transform;
+        }
+        NGUISerialCode serialRow = go.name == "SerialListItem(Clone)" ? go.GetComponent<NGUISerialCode>() : null;
+        if (serialRow != null)
+        {
+            serialRow.ButtonMessage.functionName = "SerialSelectCallBack";
+        }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
         if (gacha != null)

@@ -92,6 +92,10 @@ public static class Player
         Resources.placeholderLayout(manager);
         root.active = true;
         s_SceneManager = manager.GetComponent<SceneManager>();
+        // The objects of the first level that the phone's native side messages by name (GameConnect sign-in, GCM push);
+        // the plug-ins aren't there, their answers are typed commands to these objects.
+        Make(null, "GameConnectEventListener", typeof(GameConnectEventListener));
+        Make(null, "GCMEventListener", typeof(GCMEventListener));
 
         // Main.Start stops at the purchase check (no Google Play key ships); the start goes on behind it.
         Run(1);

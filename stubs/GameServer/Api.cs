@@ -97,6 +97,11 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
+            // Account (issue 15: serial codes, invitations, costumes, migration)
+            User("invite/setId", InviteSetId);
+            User("serial/setBonus", SerialSetBonus);
+            User("user/setBody", SetBody);
+            User("user/restore", Restore);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));

@@ -187,6 +187,11 @@ INSERT INTO banner VALUES (1, 'banner_old', 'webview/help', 0, 0, 1, '2000-01-01
 CREATE TABLE serial (id INTEGER PRIMARY KEY, os_type INTEGER, serial_type INTEGER, name TEXT, detail TEXT, detail2 TEXT,
     api_path TEXT, open_date TEXT, end_date TEXT);
 INSERT INTO serial VALUES (1, -1, 1, 'Invitation', 'Enter a friend''s ID.', 'Both get a gift.', 'invite/setId/', '2000-01-01', '2099-12-31');
+-- Account (issue 15): a campaign serial posted to its api_path; the bonus of each serial by its code (the server's
+-- table: the invitation's has no code); their present text and refusals at the end.
+INSERT INTO serial VALUES (2, -1, 2, 'Campaign code', 'Enter the code of the campaign.', 'Once per player.', 'serial/setBonus/', '2000-01-01', '2099-12-31');
+CREATE TABLE serial_bonus (id INTEGER PRIMARY KEY, serial_id INTEGER, code TEXT, item_type INTEGER, item_id INTEGER, count INTEGER, num INTEGER);
+INSERT INTO serial_bonus VALUES (1, 1, '', 5, 0, 5, 1), (2, 2, 'KNIGHT2026', 10, 2, 1, 1), (3, 2, 'KNIGHT2026', 3, 0, 1000, 1);
 CREATE TABLE error_text (error_code INTEGER PRIMARY KEY, text TEXT);
 INSERT INTO error_text VALUES (30001, 'Please update the app.'), (40020, 'Not enough to pay for this.'),
     (49003, 'The server is under maintenance.'), (49009, 'A new version of the app is out.'),
@@ -244,3 +249,7 @@ CREATE TABLE raid_ability_effect_nm (id INTEGER PRIMARY KEY, raid_id INTEGER, ef
 INSERT INTO raid_ability_effect_nm VALUES (1, 1, 1, 2, 1.5);
 CREATE TABLE raid_chain_rate (event_id INTEGER, chain_count INTEGER, duration INTEGER);
 INSERT INTO raid_chain_rate VALUES (1, 1, 600), (1, 2, 300);
+-- Account (issue 15): the serial bonus's present text and the refusals the serial screen shows.
+INSERT INTO present_text VALUES (6, 'Serial bonus');
+INSERT INTO error_text VALUES (40070, 'No player has this ID.'), (40071, 'This code has been used already.'),
+    (40072, 'This code is not valid.');
