@@ -49,6 +49,7 @@ public class AccountTests : IDisposable
         JsonObject state = run.ServerUser();
         Assert.Equal(100000002, (int)state["invite_view_user_id"]);
         Assert.Equal(new[] { 5, 10, 3 }, Presents(state, 6));
+        Assert.Contains("\"action\":6", GameRun.Post(2, "present/get/"));
 
         run.Play("wait 100");
         Assert.Equal(4, SingleObject<SocialHelper>.instance.m_PresentList.Count);

@@ -15,7 +15,7 @@ namespace GameServer
         private const int CodeInviteNoUser = 40070, CodeSerialUsed = 40071, CodeSerialWrong = 40072;
 
         // invite/setId/ {invite_view_user_id}: the other user who invited this one, recorded once; the bonus of the
-        // invitation serial (serial_type 1) goes to the present box.
+        // invitation serial (serial_type 1) goes to both present boxes (its text: both get a gift).
         private Reply InviteSetId(Request r)
         {
             int self = (int)r.User["user_id"];
@@ -32,6 +32,9 @@ namespace GameServer
             r.State["invite_view_user_id"] = viewId;
             int serial = master.Int("SELECT id FROM serial WHERE serial_type = 1 ORDER BY id LIMIT 1");
             GiveRows(r.State, PresentSerial, "SELECT item_type, item_id, count, num FROM serial_bonus WHERE serial_id = @p0", serial);
+            JsonObject other = store.Load(inviter);
+            GiveRows(other, PresentSerial, "SELECT item_type, item_id, count, num FROM serial_bonus WHERE serial_id = @p0", serial);
+            store.Save(other);
             return Reply.Ok();
         }
 
