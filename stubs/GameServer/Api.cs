@@ -107,6 +107,11 @@ namespace GameServer
             // Gacha
             User("gacha/getGachaNews", GachaNews);
             User("gacha/getStepInfo", r => GachaStepInfo(r, r.PathNumber(2)));
+            // Account (issue 15: serial codes, invitations, costumes, migration)
+            User("invite/setId", InviteSetId);
+            User("serial/setBonus", SerialSetBonus);
+            User("user/setBody", SetBody);
+            User("user/restore", Restore);
             foreach (string empty in new[] { "raid/getList" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
