@@ -261,6 +261,33 @@ static class Layout
         {
             strong.m_NowRupee.text = "0";
         }
+        // The friend screen (SceneFriend): it opens on its Top tab (an inspector value: the ticker reads the tab's tag); its
+        // list's rows message the screen (left: profile / allow, right: delete / deny); the search section holds the ID
+        // field and, beside it, the search button (FriendSearch reads "../ID" from the button touched).
+        SceneFriend friend = Script<SceneFriend>(go);
+        if (friend != null)
+        {
+            friend.e_FriendScene = E_FriendScene.Top;
+            friend.M_nguiFriendListManager.m_delegate = go;
+            friend.M_nguiFriendListManager.LeftFunctionName = "FriendListLeftButtonCallBack";
+            friend.M_nguiFriendListManager.RightFunctionName = "FriendListRightButtonCallBack";
+            Player.Make(friend.m_searchSection.gameObject, "ID", typeof(UILabel));
+            UIButtonMessage search = Player.Make(friend.m_searchSection.gameObject, "SearchButton", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+            search.target = go;
+            search.functionName = "FriendListRightButtonCallBack";
+        }
+        // A mail row (Prefab/NGUI/common/MailListItem): its open and delete buttons sit two levels below it (the mail box
+        // climbs button -> board -> row).
+        NGUIMailBase mailRow = go.name == "MailListItem(Clone)" ? go.GetComponent<NGUIMailBase>() : null;
+        if (mailRow != null)
+        {
+            foreach (string button in new[] { "OpenButton MailOpenCallBack", "DeleteButton MailDeleteCallBack" })
+            {
+                UIButtonMessage message = Player.Make(go, "Board/" + button.Split(' ')[0]).AddComponent<UIButtonMessage>();
+                message.target = go;
+                message.functionName = button.Split(' ')[1];
+            }
+        }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
         if (gacha != null)

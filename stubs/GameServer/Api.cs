@@ -97,6 +97,12 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
+            // Social: friends and mail (ApiSocial.cs).
+            User("user/search", UserSearch);
+            User("friend/allow", FriendAllow);
+            User("friend/deny", FriendDeny);
+            User("friend/delete", FriendDelete);
+            User("friend/deleteMail", DeleteMail);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
@@ -218,7 +224,7 @@ namespace GameServer
                 ["quest_event_history"] = QuestEventHistory(state).DeepClone(),
                 ["quest_help_history"] = QuestHelpHistory(state),
                 ["quest_guerrilla"] = new JsonArray(),
-                ["friend"] = new JsonArray(),
+                ["friend"] = new JsonArray(Friends(state).Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray()),
                 ["guest"] = Guests(r),
                 ["login_bonus"] = LoginBonus(state),
                 ["quest_result"] = state["quest"]?["start"]?.DeepClone(),
@@ -243,7 +249,7 @@ namespace GameServer
         }
 
         // Another user as the game's SocialFriendData shows them (friend lists, requests, mail senders); null when unknown.
-        // user_friend_count counts a "friends" list once friend/allow keeps one (issue 15); quest_help_flag is per quest.
+        // user_friend_count counts their "friends" list; quest_help_flag is per quest.
         private JsonObject FriendValue(int userId)
         {
             JsonObject state = store.Load(userId);
@@ -255,7 +261,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["user_id"] = userId, ["view_user_id"] = (int)user["view_user_id"], ["name"] = (string)user["name"],
-                ["comment"] = (string)user["comment"], ["user_friend_count"] = state["friends"] == null ? 0 : state["friends"].AsArray().Count,
+                ["comment"] = (string)user["comment"], ["user_friend_count"] = Friends(state).Count,
                 ["level"] = (int)user["level"], ["leader_monster"] = user["leader_monster"]?.DeepClone(),
                 ["action_point_updated"] = (string)user["action_point_updated"], ["login_date"] = (string)user["last_login_date"],
                 ["sex"] = (int)user["sex"], ["player_body_id"] = (int)user["player_body_id"], ["quest_help_flag"] = false,
@@ -263,7 +269,7 @@ namespace GameServer
             };
         }
 
-        // friend/request/{user_id}: the request waits at the other user (once) until they allow or deny it.
+        // friend/request/{user_id}: the request waits at the other user (once, not from a friend) until they allow or deny it.
         private Reply FriendRequest(Request r)
         {
             int target = r.PathNumber(2), self = (int)r.User["user_id"];
@@ -273,7 +279,7 @@ namespace GameServer
                 return Reply.Fail(CodeNoUser);
             }
             JsonArray pending = other["friend_pending"].AsArray();
-            if (!pending.Any(id => (int)id == self))
+            if (!pending.Any(id => (int)id == self) && !Holds(Friends(other), self))
             {
                 pending.Add(self);
                 store.Save(other);

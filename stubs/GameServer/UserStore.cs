@@ -23,7 +23,7 @@ namespace GameServer
     ""monster_evolution_history_count"": 0, ""total_login_count"": 0, ""achieve_history_ids"": [], ""achieve_history"": [] },
   ""tutorial"": 0, ""tutorial_end"": false, ""push_flag"": 1, ""next_id"": 1, ""player_body"": [1],
   ""monsters"": [], ""items"": [], ""decks"": [], ""formations"": [], ""book"": [], ""presents"": [], ""quest_history"": [], ""quest_event_history"": [],
-  ""friend_pending"": [], ""mail"": [], ""quest_help_history"": { ""friend_point"": 0, ""help_user_count"": 0 },
+  ""friend_pending"": [], ""friends"": [], ""mail"": [], ""quest_help_history"": { ""friend_point"": 0, ""help_user_count"": 0 },
   ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" }
 }";
 
