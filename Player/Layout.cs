@@ -288,6 +288,18 @@ static class Layout
                 message.functionName = button.Split(' ')[1];
             }
         }
+        // The menu's options (Prefab/Menu/Option, or the menu's own option object): the menu wires its "close" child; each
+        // push button holds its "Background" sprite (NGUIOption.ChangePushNotificationFlag).
+        SceneMenu menu = Script<SceneMenu>(go);
+        foreach (NGUIOption option in new[] { menu == null ? null : menu.m_Option, Script<NGUIOption>(go) })
+        {
+            if (option != null)
+            {
+                Player.Make(option.gameObject, "close");
+                Player.Make(option.m_PushOnButton.gameObject, "Background", typeof(UISprite));
+                Player.Make(option.m_PushOffButton.gameObject, "Background", typeof(UISprite));
+            }
+        }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
         if (gacha != null)
