@@ -52,7 +52,7 @@ public class SocialTests : IDisposable
     }
 
     // J15: requests from users 2 and 3 wait in the Approval tab; user 1 allows 2 and denies 3, so 2 is a friend on both
-    // sides and in the next user/getInit; 3 is found by view id and asked again; the friend is deleted on both sides.
+    // sides and in the next user/getInit (no longer a guest); 3 is found by view id and asked again; the friend is deleted on both sides.
     [Fact]
     public void FriendsAllowedDeniedRequestedAndDeleted()
     {
@@ -68,6 +68,7 @@ public class SocialTests : IDisposable
         run.Play("SceneMyPage FriendCallBack", "wait 200", "SceneFriend TabSearchCallBack", "wait 30", "type ID 100000003", "SearchButton OnClick",
             "wait 60", "SceneFriend FriendChangeExecute", "wait 60", "m_DialogWindow Button00CallBack", "wait 30", "SceneFriend TabFriendCallBack", "wait 30");
         Assert.Equal(new[] { 2 }, Social.m_FriendList.Keys.ToArray());
+        Assert.Equal(new[] { 3 }, Social.m_GuestList.Keys.ToArray());
         Assert.Equal(new[] { 1 }, Ids(Server(3), "friend_pending"));
 
         run.Command(FriendRow + "2/rightButtonMessage OnClick", "wait 30", "SceneFriend FriendChangeExecute", "wait 60");

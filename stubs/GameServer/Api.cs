@@ -241,10 +241,10 @@ namespace GameServer
             return history;
         }
 
-        // The other users, as guests a quest may take a helper from.
+        // The other users who aren't friends, as guests a quest may take a helper from (friends come in the friend list).
         private JsonArray Guests(Request r)
         {
-            return new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"])
+            return new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"] && !Holds(Friends(r.State), id))
                 .Select(id => (JsonNode)FriendValue(id)).Where(f => f != null).ToArray());
         }
 
