@@ -112,6 +112,12 @@ namespace GameServer
             User("serial/setBonus", SerialSetBonus);
             User("user/setBody", SetBody);
             User("user/restore", Restore);
+            // Social: friends and mail (ApiSocial.cs).
+            User("user/search", UserSearch);
+            User("friend/allow", FriendAllow);
+            User("friend/deny", FriendDeny);
+            User("friend/delete", FriendDelete);
+            User("friend/deleteMail", DeleteMail);
             foreach (string empty in new[] { "raid/getList" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
@@ -233,7 +239,7 @@ namespace GameServer
                 ["quest_event_history"] = QuestEventHistory(state).DeepClone(),
                 ["quest_help_history"] = QuestHelpHistory(state),
                 ["quest_guerrilla"] = new JsonArray(),
-                ["friend"] = new JsonArray(),
+                ["friend"] = new JsonArray(Friends(state).Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray()),
                 ["guest"] = Guests(r),
                 ["login_bonus"] = LoginBonus(state),
                 ["quest_result"] = state["quest"]?["start"]?.DeepClone(),
@@ -250,15 +256,15 @@ namespace GameServer
             return history;
         }
 
-        // The other users, as guests a quest may take a helper from.
+        // The other users who aren't friends, as guests a quest may take a helper from (friends come in the friend list).
         private JsonArray Guests(Request r)
         {
-            return new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"])
+            return new JsonArray(store.UserIds().Where(id => id != (int)r.User["user_id"] && !Holds(Friends(r.State), id))
                 .Select(id => (JsonNode)FriendValue(id)).Where(f => f != null).ToArray());
         }
 
         // Another user as the game's SocialFriendData shows them (friend lists, requests, mail senders); null when unknown.
-        // user_friend_count counts a "friends" list once friend/allow keeps one (issue 15); quest_help_flag is per quest.
+        // user_friend_count counts their "friends" list; quest_help_flag is per quest.
         private JsonObject FriendValue(int userId)
         {
             JsonObject state = store.Load(userId);
@@ -270,7 +276,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["user_id"] = userId, ["view_user_id"] = (int)user["view_user_id"], ["name"] = (string)user["name"],
-                ["comment"] = (string)user["comment"], ["user_friend_count"] = state["friends"] == null ? 0 : state["friends"].AsArray().Count,
+                ["comment"] = (string)user["comment"], ["user_friend_count"] = Friends(state).Count,
                 ["level"] = (int)user["level"], ["leader_monster"] = user["leader_monster"]?.DeepClone(),
                 ["action_point_updated"] = (string)user["action_point_updated"], ["login_date"] = (string)user["last_login_date"],
                 ["sex"] = (int)user["sex"], ["player_body_id"] = (int)user["player_body_id"], ["quest_help_flag"] = false,
@@ -278,7 +284,7 @@ namespace GameServer
             };
         }
 
-        // friend/request/{user_id}: the request waits at the other user (once) until they allow or deny it.
+        // friend/request/{user_id}: the request waits at the other user (once, not from a friend) until they allow or deny it.
         private Reply FriendRequest(Request r)
         {
             int target = r.PathNumber(2), self = (int)r.User["user_id"];
@@ -288,7 +294,7 @@ namespace GameServer
                 return Reply.Fail(CodeNoUser);
             }
             JsonArray pending = other["friend_pending"].AsArray();
-            if (!pending.Any(id => (int)id == self))
+            if (!pending.Any(id => (int)id == self) && !Holds(Friends(other), self))
             {
                 pending.Add(self);
                 store.Save(other);
