@@ -58,6 +58,11 @@ static class Layout
         "NGUIPresentValue.valueList 5",
         // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
         "NGUIRewardObject.m_TabButtonList 4",
+        // The monster book: a row of the book holds five monsters (NGUIMonsterBook: rows of five); a row of the formation
+        // book bonus list two bonuses (NGUILibraryBonusList: two per parent row).
+        "NGUIMonsterBookParent.m_ChildItem 5", "NGUILibraryBonusParent.m_ChildFormation 2",
+        // A bonus's detail draws its formation on the 15 places of the formation grid.
+        "NGUIBonusDetail.m_FormationObject 15",
     };
 
     public static void Apply()
@@ -207,7 +212,22 @@ static class Layout
             foreach (NGUIBoxItemBase slot in boxRow.m_ChildItem)
             {
                 UnityEngine.Object.FillPlaceholders(Player.Make(slot.M_Block, "Sprite", typeof(UISprite)));
+                // A slot holds its monster's and its item's status itself (the screens climb from its button to the slot).
+                slot.M_managerStatus = slot.gameObject.AddComponent<ManagerStatus>();
+                slot.M_managerStatus.status = new ManagerStatusProxy();
+                slot.M_managerItemStatus = slot.gameObject.AddComponent<ManagerItemStatus>();
+                slot.M_managerItemStatus.status = new ManagerItemStatusProxy();
             }
+        }
+        // The item box: its item's info holds the item's status itself, and its favourite button (M_SelectButton, the
+        // star's sprite) messages the item box.
+        SceneItemBox itemBox = Script<SceneItemBox>(go);
+        if (itemBox != null)
+        {
+            itemBox.m_nGUIItemListInfo.gameObject.AddComponent<ManagerItemStatus>().status = new ManagerItemStatusProxy();
+            UIButtonMessage favourite = itemBox.m_nGUIItemListInfo.M_SelectButton.gameObject.AddComponent<UIButtonMessage>();
+            favourite.target = go;
+            favourite.functionName = "DecisionItemCallBack";
         }
         // The team screen: no monster is picked when it opens (its picked monster is a reference the art leaves unset;
         // SceneLocation.Update clears a pick on the team it left).
@@ -260,6 +280,33 @@ static class Layout
         if (strong != null)
         {
             strong.m_NowRupee.text = "0";
+        }
+        // The monster book: its list messages the book; a monster's button (its collider switched by whether the monster was seen) opens its detail;
+        // a formation book bonus is its own button (the book reads the bonus and its formation id from the button), its
+        // plate the button's Board.
+        SceneMonsterBook book = Script<SceneMonsterBook>(go);
+        if (book != null)
+        {
+            book.m_nGUIMonsterBook.m_delegate = go;
+        }
+        NGUIMonsterBookParent bookRow = go.name == "MonsterBookParent(Clone)" ? go.GetComponent<NGUIMonsterBookParent>() : null;
+        if (bookRow != null)
+        {
+            foreach (NGUIMonsterBookBase monster in bookRow.m_ChildItem)
+            {
+                monster.m_select_button.gameObject.AddComponent<BoxCollider>();
+                monster.m_select_button.functionName = "MonsterDetailOpenCallBack";
+            }
+        }
+        NGUILibraryBonusParent bonusRow = go.name == "LibraryBonusParent(Clone)" ? go.GetComponent<NGUILibraryBonusParent>() : null;
+        if (bonusRow != null)
+        {
+            foreach (NGUIBonusFormationImage bonus in bonusRow.m_ChildFormation)
+            {
+                bonus.m_SelectButton = bonus.gameObject.AddComponent<UIButtonMessage>();
+                bonus.m_SelectButton.functionName = "BonusFormationCallBack";
+                UnityEngine.Object.FillPlaceholders(Player.Make(bonus.gameObject, "Board", typeof(UISprite)));
+            }
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);

@@ -97,6 +97,8 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
+            // Item box
+            User("item/sell", ItemSell);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
@@ -209,10 +211,10 @@ namespace GameServer
             {
                 ["player_body"] = state["player_body"].DeepClone(),
                 ["monster"] = state["monsters"].DeepClone(),
-                ["monster_book"] = new JsonArray(state["book"].AsArray().Select(id => (JsonNode)new JsonObject { ["monster_id"] = (int)id, ["get_flag"] = 1 }).ToArray()),
+                ["monster_book"] = MonsterBook(state),
                 ["monster_deck_old"] = state["decks"].DeepClone(),
                 ["formation"] = state["formations"].DeepClone(),
-                ["formation_bonus"] = new JsonArray(),
+                ["formation_bonus"] = FormationBookBonus(state),
                 ["item"] = state["items"].DeepClone(),
                 ["quest_history"] = state["quest_history"].DeepClone(),
                 ["quest_event_history"] = QuestEventHistory(state).DeepClone(),
@@ -468,6 +470,7 @@ namespace GameServer
             JsonObject state = r.State, user = r.User;
             JsonNode running = state["quest"];
             state["quest"] = null;
+            BookSeen(state, running);
             bool first = false;
             if (running != null && r.DataInt("quest_status") == 1)
             {

@@ -22,7 +22,7 @@ namespace GameServer
     ""get_monster_count"": 0, ""monster_buildup_count"": 0, ""monster_evolution_count"": 0,
     ""monster_evolution_history_count"": 0, ""total_login_count"": 0, ""achieve_history_ids"": [], ""achieve_history"": [] },
   ""tutorial"": 0, ""tutorial_end"": false, ""push_flag"": 1, ""next_id"": 1, ""player_body"": [1],
-  ""monsters"": [], ""items"": [], ""decks"": [], ""formations"": [], ""book"": [], ""presents"": [], ""quest_history"": [], ""quest_event_history"": [],
+  ""monsters"": [], ""items"": [], ""decks"": [], ""formations"": [], ""book"": [], ""book_seen"": [], ""presents"": [], ""quest_history"": [], ""quest_event_history"": [],
   ""friend_pending"": [], ""mail"": [], ""quest_help_history"": { ""friend_point"": 0, ""help_user_count"": 0 },
   ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" }
 }";
