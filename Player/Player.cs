@@ -4,7 +4,7 @@
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
 //   <object> <function> <value>   the same with a value: a scene name, a number or a word
 //                         <object> is a name, a path from a root (Main/SceneManager/...), or <name>#<n>: the n-th
-//                         active object of that name (1-based, in the engine's order of objects)
+//                         active object of that name or path (1-based, in the engine's order of objects)
 //   touch                 a touch on the screen (to go on): pressed for a frame, released the next
 //   type <object> <text>  types text into the input field whose label is that object, as NGUI's UIInput does
 //   wait [frames]         runs frames (30 when not given)
@@ -175,7 +175,7 @@ public static class Player
         }
     }
 
-    // An object by name or path, or <name>#<n>: the n-th active object of that name.
+    // An object by name or path, or <name>#<n>: the n-th active object of that name or path.
     static GameObject Find(string name)
     {
         int hash = name.LastIndexOf('#');
@@ -187,12 +187,17 @@ public static class Player
         string wanted = name.Substring(0, hash);
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
         {
-            if (t.name == wanted && --n == 0)
+            if ((t.name == wanted || PathOf(t) == wanted) && --n == 0)
             {
                 return t.gameObject;
             }
         }
         return null;
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
     // A message's value: a scene name as e_Scene, a number as int, else the word itself.
