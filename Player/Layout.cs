@@ -63,6 +63,10 @@ static class Layout
         "NGUIMonsterBookParent.m_ChildItem 5", "NGUILibraryBonusParent.m_ChildFormation 2",
         // A bonus's detail draws its formation on the 15 places of the formation grid.
         "NGUIBonusDetail.m_FormationObject 15",
+        // The team screen: its two arrows, to the team on the left and on the right (NGUIStorageArrow, e_ArrowDirection).
+        "SceneLocation.m_StorageArrow 2",
+        // The team status: a row per team member, six (NGUITeamStatus.m_SetStatus).
+        "NGUITeamStatus.TeamStatusBaseList 6",
     };
 
     public static void Apply()
@@ -235,6 +239,36 @@ static class Layout
         if (location != null)
         {
             location.SelectLocation = null;
+        }
+        // The team screen's arrows: the first to the left, the second to the right, each a button of the team screen.
+        if (location != null)
+        {
+            location.m_StorageArrow[1].m_ArrowDirection = e_ArrowDirection.Right;
+            foreach (NGUIStorageArrow arrow in location.m_StorageArrow)
+            {
+                arrow.gameObject.AddComponent<UIButtonMessage>().functionName = "ChangeFormationCallback";
+            }
+        }
+        // A team of the team screen (Prefab/Location/DeckListItem): each member's board is named by its slot and holds
+        // the member's status itself; its button picks the member (the screen climbs from the button to the board).
+        NGUIDeckItemBase team = go.name == "DeckListItem(Clone)" ? go.GetComponent<NGUIDeckItemBase>() : null;
+        if (team != null)
+        {
+            for (int i = 0; i < team.TeamManager.m_BoxDetailBaseList.Count; i++)
+            {
+                NGUIBoxDetailBase board = team.TeamManager.m_BoxDetailBaseList[i];
+                board.name = i.ToString();
+                board.m_ManagerStatus = board.gameObject.AddComponent<ManagerStatus>();
+                board.m_ManagerStatus.status = new ManagerStatusProxy();
+                board.m_SelectButton.functionName = "SelectTeamMonsterCallBack";
+            }
+        }
+        // A formation of the formation list (Prefab/NGUI/common/newFormationImageItem): its OK button tries it on the team
+        // (the screen climbs from the button to the formation; the lessons find it as OKButton).
+        if (go.name == "newFormationImageItem(Clone)" && go.GetComponent<NGUIFormationImage>() != null)
+        {
+            GameObject ok = Player.Make(go, "OKButton", typeof(UIButtonMessage), typeof(BoxCollider));
+            ok.GetComponent<UIButtonMessage>().functionName = "FormationOKCallBack";
         }
         // The quest screen: its team the same (SceneQuest.Update clears a pick on the deck it left).
         SceneQuest quest = Script<SceneQuest>(go);
