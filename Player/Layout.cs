@@ -267,8 +267,9 @@ static class Layout
         // (the screen climbs from the button to the formation; the lessons find it as OKButton).
         if (go.name == "newFormationImageItem(Clone)" && go.GetComponent<NGUIFormationImage>() != null)
         {
-            GameObject ok = Player.Make(go, "OKButton", typeof(UIButtonMessage), typeof(BoxCollider));
-            ok.GetComponent<UIButtonMessage>().functionName = "FormationOKCallBack";
+            GameObject ok = go.transform.Find("OKButton").gameObject;
+            ok.AddComponent<BoxCollider>();
+            ok.AddComponent<UIButtonMessage>().functionName = "FormationOKCallBack";
         }
         // The quest screen: its team the same (SceneQuest.Update clears a pick on the deck it left).
         SceneQuest quest = Script<SceneQuest>(go);
