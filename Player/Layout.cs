@@ -65,6 +65,15 @@ static class Layout
         "NGUIPresentValue.valueList 5",
         // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
         "NGUIRewardObject.m_TabButtonList 4",
+        // The monster book: a row of the book holds five monsters (NGUIMonsterBook: rows of five); a row of the formation
+        // book bonus list two bonuses (NGUILibraryBonusList: two per parent row).
+        "NGUIMonsterBookParent.m_ChildItem 5", "NGUILibraryBonusParent.m_ChildFormation 2",
+        // A bonus's detail draws its formation on the 15 places of the formation grid.
+        "NGUIBonusDetail.m_FormationObject 15",
+        // The team screen: its two arrows, to the team on the left and on the right (NGUIStorageArrow, e_ArrowDirection).
+        "SceneLocation.m_StorageArrow 2",
+        // The team status: a row per team member, six (NGUITeamStatus.m_SetStatus).
+        "NGUITeamStatus.TeamStatusBaseList 6",
     };
 
     public static void Apply()
@@ -231,7 +240,22 @@ static class Layout
             foreach (NGUIBoxItemBase slot in boxRow.m_ChildItem)
             {
                 UnityEngine.Object.FillPlaceholders(Player.Make(slot.M_Block, "Sprite", typeof(UISprite)));
+                // A slot holds its monster's and its item's status itself (the screens climb from its button to the slot).
+                slot.M_managerStatus = slot.gameObject.AddComponent<ManagerStatus>();
+                slot.M_managerStatus.status = new ManagerStatusProxy();
+                slot.M_managerItemStatus = slot.gameObject.AddComponent<ManagerItemStatus>();
+                slot.M_managerItemStatus.status = new ManagerItemStatusProxy();
             }
+        }
+        // The item box: its item's info holds the item's status itself, and its favourite button (M_SelectButton, the
+        // star's sprite) messages the item box.
+        SceneItemBox itemBox = Script<SceneItemBox>(go);
+        if (itemBox != null)
+        {
+            itemBox.m_nGUIItemListInfo.gameObject.AddComponent<ManagerItemStatus>().status = new ManagerItemStatusProxy();
+            UIButtonMessage favourite = itemBox.m_nGUIItemListInfo.M_SelectButton.gameObject.AddComponent<UIButtonMessage>();
+            favourite.target = go;
+            favourite.functionName = "DecisionItemCallBack";
         }
         // The team screen: no monster is picked when it opens (its picked monster is a reference the art leaves unset;
         // SceneLocation.Update clears a pick on the team it left).
@@ -239,6 +263,37 @@ static class Layout
         if (location != null)
         {
             location.SelectLocation = null;
+        }
+        // The team screen's arrows: the first to the left, the second to the right, each a button of the team screen.
+        if (location != null)
+        {
+            location.m_StorageArrow[1].m_ArrowDirection = e_ArrowDirection.Right;
+            foreach (NGUIStorageArrow arrow in location.m_StorageArrow)
+            {
+                arrow.gameObject.AddComponent<UIButtonMessage>().functionName = "ChangeFormationCallback";
+            }
+        }
+        // A team of the team screen (Prefab/Location/DeckListItem): each member's board is named by its slot and holds
+        // the member's status itself; its button picks the member (the screen climbs from the button to the board).
+        NGUIDeckItemBase team = go.name == "DeckListItem(Clone)" ? go.GetComponent<NGUIDeckItemBase>() : null;
+        if (team != null)
+        {
+            for (int i = 0; i < team.TeamManager.m_BoxDetailBaseList.Count; i++)
+            {
+                NGUIBoxDetailBase board = team.TeamManager.m_BoxDetailBaseList[i];
+                board.name = i.ToString();
+                board.m_ManagerStatus = board.gameObject.AddComponent<ManagerStatus>();
+                board.m_ManagerStatus.status = new ManagerStatusProxy();
+                board.m_SelectButton.functionName = "SelectTeamMonsterCallBack";
+            }
+        }
+        // A formation of the formation list (Prefab/NGUI/common/newFormationImageItem): its OK button tries it on the team
+        // (the screen climbs from the button to the formation; the lessons find it as OKButton).
+        if (go.name == "newFormationImageItem(Clone)" && go.GetComponent<NGUIFormationImage>() != null)
+        {
+            GameObject ok = go.transform.Find("OKButton").gameObject;
+            ok.AddComponent<BoxCollider>();
+            ok.AddComponent<UIButtonMessage>().functionName = "FormationOKCallBack";
         }
         // The quest screen: its team the same (SceneQuest.Update clears a pick on the deck it left).
         SceneQuest quest = Script<SceneQuest>(go);
@@ -334,6 +389,33 @@ static class Layout
                 Player.Make(option.gameObject, "close");
                 Player.Make(option.m_PushOnButton.gameObject, "Background", typeof(UISprite));
                 Player.Make(option.m_PushOffButton.gameObject, "Background", typeof(UISprite));
+            }
+        }
+        // The monster book: its list messages the book; a monster's button (its collider switched by whether the monster was seen) opens its detail;
+        // a formation book bonus is its own button (the book reads the bonus and its formation id from the button), its
+        // plate the button's Board.
+        SceneMonsterBook book = Script<SceneMonsterBook>(go);
+        if (book != null)
+        {
+            book.m_nGUIMonsterBook.m_delegate = go;
+        }
+        NGUIMonsterBookParent bookRow = go.name == "MonsterBookParent(Clone)" ? go.GetComponent<NGUIMonsterBookParent>() : null;
+        if (bookRow != null)
+        {
+            foreach (NGUIMonsterBookBase monster in bookRow.m_ChildItem)
+            {
+                monster.m_select_button.gameObject.AddComponent<BoxCollider>();
+                monster.m_select_button.functionName = "MonsterDetailOpenCallBack";
+            }
+        }
+        NGUILibraryBonusParent bonusRow = go.name == "LibraryBonusParent(Clone)" ? go.GetComponent<NGUILibraryBonusParent>() : null;
+        if (bonusRow != null)
+        {
+            foreach (NGUIBonusFormationImage bonus in bonusRow.m_ChildFormation)
+            {
+                bonus.m_SelectButton = bonus.gameObject.AddComponent<UIButtonMessage>();
+                bonus.m_SelectButton.functionName = "BonusFormationCallBack";
+                UnityEngine.Object.FillPlaceholders(Player.Make(bonus.gameObject, "Board", typeof(UISprite)));
             }
         }
         // The gacha list's buttons message the gacha screen.
