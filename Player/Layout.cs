@@ -200,13 +200,15 @@ static class Layout
             presentRow.button.functionName = "m_PresentReceiveCallback";
         }
         // A row of the box list (Prefab/NGUI/common/ListItemParent): a slot's block holds its overlay sprite as its first
-        // child (NGUIBoxItemBase.M_UpdateBoxItem: in use, in use and disabled).
+        // child (NGUIBoxItemBase.M_UpdateBoxItem: in use, in use and disabled); its selection mask lies in a frame of its
+        // own (m_ActiveMask / m_NoActiveMask show and hide the mask's parent, not the slot).
         NGUIListItemParent boxRow = go.name == "ListItemParent(Clone)" ? go.GetComponent<NGUIListItemParent>() : null;
         if (boxRow != null)
         {
             foreach (NGUIBoxItemBase slot in boxRow.m_ChildItem)
             {
                 UnityEngine.Object.FillPlaceholders(Player.Make(slot.M_Block, "Sprite", typeof(UISprite)));
+                slot.m_Mask.transform.parent = Player.Make(slot.gameObject, "MaskFrame").transform;
             }
         }
         // The team screen: no monster is picked when it opens (its picked monster is a reference the art leaves unset;
@@ -260,6 +262,12 @@ static class Layout
         if (strong != null)
         {
             strong.m_NowRupee.text = "0";
+        }
+        // The monster box: a monster's list info (Prefab/NGUI/common/ListInfo) holds its favourite button, whose parent
+        // (the info) carries the monster's status (NGUIMonsterListInfo.ResetSelectButton, SceneMonsterBox.ChangeDeckMonsterCallBack).
+        if (go.name == "ListInfo(Clone)" && go.GetComponent<NGUIMonsterListInfo>() != null)
+        {
+            Player.Make(go, "ChangeDeckMonsterButton", typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>().functionName = "ChangeDeckMonsterCallBack";
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);

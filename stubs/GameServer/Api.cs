@@ -97,6 +97,10 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
+            // Monster box, power-up, evolution
+            User("monster/sell", MonsterSell);
+            User("monster/buildup", MonsterBuildup);
+            User("monster/evolution", MonsterEvolution);
             foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
