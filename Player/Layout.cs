@@ -54,6 +54,14 @@ static class Layout
         "NGUIListItemParent.m_ChildItem 5",
         // The power-up's material slots: five (NGUIStrongCheck.m_SetMaterialMonster, "the limit of 5").
         "NGUIStrongCheck.strong_monsters 5",
+        // The evolution's check board: a board per item of the monster's evolution rows, two (monster_evolution_item).
+        "NGUIEvolutionCheck.m_MaterialItems 2",
+        // The evolution's direction: the items' icon parents (two, as above), the four material effects at their four
+        // points and the three centre effects (loops i <= 3, i <= 2), the seven timed steps (directionTime 0..6, flags 0..5)
+        // and the two sounds.
+        "NGUIEvolutionAnimater.spriteParent 2", "NGUIEvolutionAnimater.firstFx 4", "NGUIEvolutionAnimater.firstDummy 4",
+        "NGUIEvolutionAnimater.centerFx 3", "NGUIEvolutionAnimater.directionTime 7", "NGUIEvolutionAnimater.directionFlg 6",
+        "NGUIEvolutionAnimater.effectSETime 2", "NGUIEvolutionAnimater.effectSEFlag 2",
         // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
         "NGUIPresentValue.valueList 5",
         // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
@@ -268,6 +276,15 @@ static class Layout
         if (go.name == "ListInfo(Clone)" && go.GetComponent<NGUIMonsterListInfo>() != null)
         {
             Player.Make(go, "ChangeDeckMonsterButton", typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>().functionName = "ChangeDeckMonsterCallBack";
+        }
+        // The evolution screen: its check board reports to the screen (NGUIEvolutionCheck.m_DelegateObject: the models it
+        // loads become the screen's BaseMonster and EvoMonster); its object layer holds the screen's board as its first child
+        // (SceneEvolution.EvolutionStartCallBack hides it for the direction).
+        SceneEvolution evolution = Script<SceneEvolution>(go);
+        if (evolution != null)
+        {
+            evolution.m_EvolutionCheck.m_DelegateObject = go;
+            Player.Make(evolution.m_ObjectLayerUIEvent.gameObject, "Board");
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);

@@ -93,9 +93,9 @@ namespace GameServer
             });
         }
 
-        // monster/evolution {base_user_monster_id, use_user_item_ids}: a monster at its max level with a next form, the
-        // items of its monster_evolution_item rows and its rarity's evolution rupee becomes that form (exp from 0);
-        // the items and the rupee are spent.
+        // monster/evolution {base_user_monster_id, use_user_item_ids}: a monster at its max level with a next form and the
+        // items of its monster_evolution_item rows becomes that form (exp from 0); the items and the evolution rupee of the
+        // form's rarity (what NGUIEvolutionCheck shows and checks) are spent.
         private Reply MonsterEvolution(Request r)
         {
             JsonObject state = r.State, user = r.User;
@@ -116,7 +116,9 @@ namespace GameServer
                 }
                 items.Add(item);
             }
-            if ((int)user["rupee"] < Column(row, "evolution_rupee"))
+            int next = Column(row, "next_evolution_monster_id");
+            int rupee = Column(MonsterRow(next), "evolution_rupee");
+            if ((int)user["rupee"] < rupee)
             {
                 return Reply.Fail(CodeNoRupee);
             }
@@ -124,8 +126,7 @@ namespace GameServer
             {
                 state["items"].AsArray().Remove(item);
             }
-            user["rupee"] = (int)user["rupee"] - Column(row, "evolution_rupee");
-            int next = Column(row, "next_evolution_monster_id");
+            user["rupee"] = (int)user["rupee"] - rupee;
             target["monster_id"] = next;
             target["monster_exp"] = 0;
             target["updated"] = UserStore.Now();

@@ -248,13 +248,19 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (FieldInfo f in Serialization.Fields(c.GetType()))
+            FillFields(c, c, depth, path);
+        }
+
+        // The saved fields of a component or of a plain [Serializable] object saved in it (blanks under the component's object).
+        static void FillFields(object target, Component c, int depth, HashSet<Type> path)
+        {
+            foreach (FieldInfo f in Serialization.Fields(target.GetType()))
             {
                 Type ft = f.FieldType;
                 bool list = ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>));
                 int length;
                 Resources.listLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out length);
-                object value = f.GetValue(c);
+                object value = f.GetValue(target);
                 // A list the script starts empty (= new List<...>()) is unset too: the art's list replaces it.
                 if (value != null && !(list && length > 0 && ((System.Collections.ICollection)value).Count == 0))
                 {
@@ -269,14 +275,14 @@ namespace UnityEngine
                     {
                         items.SetValue(element.IsValueType ? Activator.CreateInstance(element) : Blank(c, element, f.Name + i, depth, path), i);
                     }
-                    f.SetValue(c, ft.IsArray ? items : Activator.CreateInstance(ft, items));
+                    f.SetValue(target, ft.IsArray ? items : Activator.CreateInstance(ft, items));
                 }
                 else if (!f.IsDefined(typeof(HideInInspector), true))
                 {
                     object blank = Blank(c, ft, f.Name, depth, path);
                     if (blank != null)
                     {
-                        f.SetValue(c, blank);
+                        f.SetValue(target, blank);
                     }
                 }
             }
@@ -307,10 +313,16 @@ namespace UnityEngine
                 }
                 return null;
             }
-            // A field of a plain [Serializable] class is saved in place: the engine never leaves it null.
+            // A field of a plain [Serializable] class is saved in place, its own fields with it: the engine never leaves it null.
             if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
             {
-                return Activator.CreateInstance(ft);
+                object plain = Activator.CreateInstance(ft);
+                if (depth + 1 < DepthLimit && path.Add(ft))
+                {
+                    FillFields(plain, c, depth + 1, path);
+                    path.Remove(ft);
+                }
+                return plain;
             }
             if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)
             {
