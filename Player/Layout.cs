@@ -62,6 +62,13 @@ static class Layout
         "NGUIEvolutionAnimater.spriteParent 2", "NGUIEvolutionAnimater.firstFx 4", "NGUIEvolutionAnimater.firstDummy 4",
         "NGUIEvolutionAnimater.centerFx 3", "NGUIEvolutionAnimater.directionTime 7", "NGUIEvolutionAnimater.directionFlg 6",
         "NGUIEvolutionAnimater.effectSETime 2", "NGUIEvolutionAnimater.effectSEFlag 2",
+        // The power-up's direction: six material effects at their six points (fxOne 0..5), three centre effects, four timed
+        // steps, two sounds, and an icon set per material count 1..6 (DirectionData[count - 1]).
+        "NGUIStrongdirection.fxOne 6", "NGUIStrongdirection.fxOneDummy 6", "NGUIStrongdirection.fxCenter 3",
+        "NGUIStrongdirection.FxFlg 4", "NGUIStrongdirection.FxStartTime 4", "NGUIStrongdirection.effectSETime 2",
+        "NGUIStrongdirection.effectSEFlag 2", "NGUIStrongdirection.DirectionData 6",
+        // The power-up's result: a rising label for hp, attack and defense (StrongDetailDirection.LevelUp, 0..2).
+        "StrongDetailDirection.strongLabelDirection 3",
         // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
         "NGUIPresentValue.valueList 5",
         // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
@@ -270,6 +277,12 @@ static class Layout
         if (strong != null)
         {
             strong.m_NowRupee.text = "0";
+            // Its sort label lies on its sort button (the direction hides the label's parent, not the screen).
+            strong.m_SortLabelSprite.transform.parent = Player.Make(go, "SortButton").transform;
+            // Its power-up button (shown while the coins suffice, NGUIStrongButton) starts the power-up.
+            UIButtonMessage powerUp = strong.StrongCheck.StrongButton.StrongOKButton.AddComponent<UIButtonMessage>();
+            powerUp.target = go;
+            powerUp.functionName = "StartStrongCheckCallBack";
         }
         // The monster box: a monster's list info (Prefab/NGUI/common/ListInfo) holds its favourite button, whose parent
         // (the info) carries the monster's status (NGUIMonsterListInfo.ResetSelectButton, SceneMonsterBox.ChangeDeckMonsterCallBack).
@@ -285,6 +298,20 @@ static class Layout
         {
             evolution.m_EvolutionCheck.m_DelegateObject = go;
             Player.Make(evolution.m_ObjectLayerUIEvent.gameObject, "Board");
+        }
+        // The power-up's direction (Prefab/Strong/StrongDirection): the icon set for n materials holds a place per material
+        // (GetStrongIconCallBack puts the n-th icon under its n-th child). Its script (NGUIStrongdirection, not of the prefab's
+        // name) is the blank one the screen asks it for.
+        NGUIStrongdirection strongDirection = go.name == "StrongDirection(Clone)" ? go.GetComponent<NGUIStrongdirection>() : null;
+        if (strongDirection != null)
+        {
+            for (int i = 0; i < strongDirection.DirectionData.Length; i++)
+            {
+                for (int j = 0; j <= i; j++)
+                {
+                    Player.Make(strongDirection.DirectionData[i], "Icon" + j);
+                }
+            }
         }
         // The gacha list's buttons message the gacha screen.
         SceneGacha gacha = Script<SceneGacha>(go);
