@@ -61,6 +61,21 @@ static class Layout
         "NGUIListItemParent.m_ChildItem 5",
         // The power-up's material slots: five (NGUIStrongCheck.m_SetMaterialMonster, "the limit of 5").
         "NGUIStrongCheck.strong_monsters 5",
+        // The evolution's check board: a board per item of the monster's evolution rows, two (monster_evolution_item).
+        "NGUIEvolutionCheck.m_MaterialItems 2",
+        // The evolution's direction: the items' icon parents (two, as above), the four material effects at their four
+        // points and the three centre effects (loops i <= 3, i <= 2), the seven timed steps (directionTime 0..6, flags 0..5)
+        // and the two sounds.
+        "NGUIEvolutionAnimater.spriteParent 2", "NGUIEvolutionAnimater.firstFx 4", "NGUIEvolutionAnimater.firstDummy 4",
+        "NGUIEvolutionAnimater.centerFx 3", "NGUIEvolutionAnimater.directionTime 7", "NGUIEvolutionAnimater.directionFlg 6",
+        "NGUIEvolutionAnimater.effectSETime 2", "NGUIEvolutionAnimater.effectSEFlag 2",
+        // The power-up's direction: six material effects at their six points (fxOne 0..5), three centre effects, four timed
+        // steps, two sounds, and an icon set per material count 1..6 (DirectionData[count - 1]).
+        "NGUIStrongdirection.fxOne 6", "NGUIStrongdirection.fxOneDummy 6", "NGUIStrongdirection.fxCenter 3",
+        "NGUIStrongdirection.FxFlg 4", "NGUIStrongdirection.FxStartTime 4", "NGUIStrongdirection.effectSETime 2",
+        "NGUIStrongdirection.effectSEFlag 2", "NGUIStrongdirection.DirectionData 6",
+        // The power-up's result: a rising label for hp, attack and defense (StrongDetailDirection.LevelUp, 0..2).
+        "StrongDetailDirection.strongLabelDirection 3",
         // A present's count: a digit box each, "0005" is five digits (NGUIPresentValue.Initialize).
         "NGUIPresentValue.valueList 5",
         // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
@@ -233,7 +248,8 @@ static class Layout
             presentRow.button.functionName = "m_PresentReceiveCallback";
         }
         // A row of the box list (Prefab/NGUI/common/ListItemParent): a slot's block holds its overlay sprite as its first
-        // child (NGUIBoxItemBase.M_UpdateBoxItem: in use, in use and disabled).
+        // child (NGUIBoxItemBase.M_UpdateBoxItem: in use, in use and disabled); its selection mask lies in a frame of its
+        // own (m_ActiveMask / m_NoActiveMask show and hide the mask's parent, not the slot).
         NGUIListItemParent boxRow = go.name == "ListItemParent(Clone)" ? go.GetComponent<NGUIListItemParent>() : null;
         if (boxRow != null)
         {
@@ -245,6 +261,7 @@ static class Layout
                 slot.M_managerStatus.status = new ManagerStatusProxy();
                 slot.M_managerItemStatus = slot.gameObject.AddComponent<ManagerItemStatus>();
                 slot.M_managerItemStatus.status = new ManagerItemStatusProxy();
+                slot.m_Mask.transform.parent = Player.Make(slot.gameObject, "MaskFrame").transform;
             }
         }
         // The item box: its item's info holds the item's status itself, and its favourite button (M_SelectButton, the
@@ -339,6 +356,41 @@ static class Layout
         if (strong != null)
         {
             strong.m_NowRupee.text = "0";
+            // Its sort label lies on its sort button (the direction hides the label's parent, not the screen).
+            strong.m_SortLabelSprite.transform.parent = Player.Make(go, "SortButton").transform;
+            // Its power-up button (shown while the coins suffice, NGUIStrongButton) starts the power-up.
+            UIButtonMessage powerUp = strong.StrongCheck.StrongButton.StrongOKButton.AddComponent<UIButtonMessage>();
+            powerUp.target = go;
+            powerUp.functionName = "StartStrongCheckCallBack";
+        }
+        // The monster box: a monster's list info (Prefab/NGUI/common/ListInfo) holds its favourite button, whose parent
+        // (the info) carries the monster's status (NGUIMonsterListInfo.ResetSelectButton, SceneMonsterBox.ChangeDeckMonsterCallBack).
+        if (go.name == "ListInfo(Clone)" && go.GetComponent<NGUIMonsterListInfo>() != null)
+        {
+            Player.Make(go, "ChangeDeckMonsterButton", typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>().functionName = "ChangeDeckMonsterCallBack";
+        }
+        // The evolution screen: its check board reports to the screen (NGUIEvolutionCheck.m_DelegateObject: the models it
+        // loads become the screen's BaseMonster and EvoMonster); its object layer holds the screen's board as its first child
+        // (SceneEvolution.EvolutionStartCallBack hides it for the direction).
+        SceneEvolution evolution = Script<SceneEvolution>(go);
+        if (evolution != null)
+        {
+            evolution.m_EvolutionCheck.m_DelegateObject = go;
+            Player.Make(evolution.m_ObjectLayerUIEvent.gameObject, "Board");
+        }
+        // The power-up's direction (Prefab/Strong/StrongDirection): the icon set for n materials holds a place per material
+        // (GetStrongIconCallBack puts the n-th icon under its n-th child). Its script (NGUIStrongdirection, not of the prefab's
+        // name) is the blank one the screen asks it for.
+        NGUIStrongdirection strongDirection = go.name == "StrongDirection(Clone)" ? go.GetComponent<NGUIStrongdirection>() : null;
+        if (strongDirection != null)
+        {
+            for (int i = 0; i < strongDirection.DirectionData.Length; i++)
+            {
+                for (int j = 0; j <= i; j++)
+                {
+                    Player.Make(strongDirection.DirectionData[i], "Icon" + j);
+                }
+            }
         }
         // The serial code screen: its list's rows message the screen; a row's button opens that serial's input (the code
         // climbs button -> row).

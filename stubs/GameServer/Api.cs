@@ -120,6 +120,10 @@ namespace GameServer
             User("friend/deleteMail", DeleteMail);
             // Item box
             User("item/sell", ItemSell);
+            // Monster box, power-up, evolution
+            User("monster/sell", MonsterSell);
+            User("monster/buildup", MonsterBuildup);
+            User("monster/evolution", MonsterEvolution);
             foreach (string empty in new[] { "raid/getList" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
