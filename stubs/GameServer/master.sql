@@ -118,6 +118,8 @@ INSERT INTO quest_area VALUES (1, 1, 0, 'Meadow', 'Soft grass.', 1, 1, '0,1,2,3,
     (2, 1, 0, 'Forest', 'Tall trees.', 1, 2, '0,1,2,3,4,5,6', 0, 0, '', 100.0, 50.0, 0),
     (3, 2, 0, 'Beach', 'Warm sand.', 2, 3, '0,1,2,3,4,5,6', 0, 0, '', 0.0, 0.0, 0),
     (4, 3, 0, 'Old Gate', 'Open every day.', 3, 4, '0,1,2,3,4,5,6', 0, 0, '', 0.0, 0.0, 1);
+-- The event land's area (Festival Isle), its quest event below.
+INSERT INTO quest_area VALUES (5, 4, 0, 'Arena', 'The festival fights.', 4, 5, '0,1,2,3,4,5,6', 0, 0, '', 0.0, 0.0, 1);
 CREATE TABLE quest (id INTEGER PRIMARY KEY, quest_mainland_id INTEGER, quest_area_id INTEGER, name TEXT,
     use_action_point INTEGER, battle_count INTEGER, difficulty INTEGER, next_quest_id INTEGER, next_quest_sub_id INTEGER,
     quest_action_type INTEGER, quest_open_date TEXT, quest_end_date TEXT);
@@ -128,6 +130,9 @@ INSERT INTO quest VALUES (1, 1, 1, 'First Steps', 2, 2, 1, 2, 0, 0, '2000-01-01 
     (5, 1, 2, 'Deep Forest', 5, 4, 3, 6, 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59'),
     (6, 2, 3, 'Shore Line', 5, 4, 3, 0, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59'),
     (7, 3, 4, 'Gate Keeper', 10, 3, 4, 0, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+-- The event area's quest, one floor that beats a starter team: quest/start's enemy of floor 1 is the monster at
+-- (quest id + 1) % 21 of the 21 of rarity <= 5 by id, the Elder Drake (at level 5).
+INSERT INTO quest VALUES (16, 4, 5, 'Dragon Festival', 3, 1, 5, 0, 0, 0, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 CREATE TABLE quest_action_type (id INTEGER PRIMARY KEY, label TEXT, quest_action_type INTEGER, quest_action_turn_num INTEGER,
     quest_action_value REAL, action_effect_id INTEGER);
 INSERT INTO quest_action_type VALUES (1, 'Poison mist', 1, 3, 0.1, 1);
@@ -211,13 +216,17 @@ CREATE TABLE quest_event_master (id INTEGER PRIMARY KEY, quest_event_name TEXT, 
     banner_id INTEGER, quest_event_get_open_date TEXT, quest_event_get_end_date TEXT);
 INSERT INTO quest_event_master VALUES (1, 'Spring Hunt', 'Old event.', 2, 1, '2000-01-01 00:00:00', '2000-01-08 00:00:00'),
     (2, 'Meadow Days', 'Play the quests of the Meadow.', 1, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+-- The event land's event: its area shows the quest screen's reward button.
+INSERT INTO quest_event_master VALUES (3, 'Festival Days', 'Beat the festival dragon.', 5, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 CREATE TABLE quest_event (id INTEGER PRIMARY KEY, sub_id INTEGER, quest_event_master_id INTEGER, name TEXT, detail TEXT,
     quest_event_type INTEGER, quest_event_tab INTEGER, count INTEGER, option_id INTEGER);
 INSERT INTO quest_event VALUES (1, 1, 1, 'Hunter', 'Clear the event quest.', 1, 0, 1, 0),
     (2, 1, 2, 'Slime Tamer', 'Clear Slime Hill once.', 1, 0, 1, 2), (3, 2, 2, 'Meadow Regular', 'Clear First Steps 3 times.', 1, 0, 3, 1),
     (4, 3, 2, 'Meadow Hunter', 'Defeat 30 monsters in the Meadow.', 7, 0, 30, 1);
+INSERT INTO quest_event VALUES (5, 1, 3, 'Dragon Slayer', 'Clear Dragon Festival once.', 1, 0, 1, 16);
 CREATE TABLE quest_event_bonus (id INTEGER PRIMARY KEY, quest_event_id INTEGER, item_type INTEGER, item_id INTEGER, count INTEGER, num INTEGER);
 INSERT INTO quest_event_bonus VALUES (1, 1, 3, 0, 500, 1), (2, 2, 3, 0, 300, 1), (3, 3, 4, 0, 30, 1), (4, 4, 2, 1, 1, 1);
+INSERT INTO quest_event_bonus VALUES (5, 5, 3, 0, 1000, 1);
 INSERT INTO present_text VALUES (5, 'Event reward');
 INSERT INTO error_text VALUES (40023, 'This event reward is not reached yet, or already claimed.');
 CREATE TABLE login_stamp_bonus (id INTEGER PRIMARY KEY, login_stamp_id INTEGER, stamp_number INTEGER, item_type INTEGER,
