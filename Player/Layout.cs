@@ -72,6 +72,22 @@ static class Layout
         Resources.lateScripts.Add("SceneGacha");
         Resources.lateScripts.Add("SceneBattleQuest");
         Resources.placeholderLayout = Placeholder;
+        // The game's scripts its code adds itself (AddComponent of a script of src/): a prefab holding its own script
+        // holds none of them (NGUIRewardObject.CreateListItem adds its AchievementBase when it has none).
+        string src = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Resources.rootPath), "src");
+        var added = new System.Collections.Generic.HashSet<string>();
+        foreach (string file in System.IO.Directory.GetFiles(src, "*.cs", System.IO.SearchOption.AllDirectories))
+        {
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(file), @"AddComponent(?:<(\w+)>|\(typeof\((\w+)\)\))"))
+            {
+                string name = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
+                if (System.IO.File.Exists(System.IO.Path.Combine(src, name + ".cs")))
+                {
+                    added.Add(name);
+                }
+            }
+        }
+        Resources.addedScript = t => added.Contains(t.Name);
         // The art's textures lie in sourceimages folders (a drop's chest or crystal loads its texture by path alone).
         Resources.missingAssetType = path => path.Contains("sourceimages/") ? typeof(Texture) : null;
     }
@@ -253,6 +269,22 @@ static class Layout
         if (go.name == "QuestListItem(Clone)" && go.GetComponent<NGUIQuestListItemBase>() != null)
         {
             Player.Make(go, "Frame/StartButton").AddComponent<UIButtonMessage>().functionName = "start_dungeon_callback";
+        }
+        // The quest-event reward window: its tabs are named 1..4 (NGUIQuestEventTabButton.TabCallBack reads its index
+        // from its name).
+        NGUIRewardObject reward = Script<NGUIRewardObject>(go);
+        if (reward != null)
+        {
+            for (int i = 0; i < reward.m_TabButtonList.Count; i++)
+            {
+                reward.m_TabButtonList[i].name = (i + 1).ToString();
+            }
+        }
+        // The quest-event mark (Data/quest_event_symbol): its second child is the new mark (SceneManager.m_CreateQuestEvent).
+        if (go.name == "quest_event_symbol(Clone)")
+        {
+            Player.Make(go, "Symbol");
+            Player.Make(go, "NewMark");
         }
         // The power-up screen: its held-coins label holds a number in the art (SceneStrong.m_SetFontView parses it when
         // the screen opens; the code fills it once materials are picked).

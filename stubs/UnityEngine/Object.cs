@@ -176,6 +176,7 @@ namespace UnityEngine
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.m_Layer = src.m_Layer;
             go.m_Placeholder = src.m_Placeholder;
+            go.m_HoldsScript = src.m_HoldsScript;
             go.hideFlags = src.hideFlags;
             map[src] = go;
             map[src.transform] = go.transform;
@@ -226,6 +227,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_Asset;
         internal bool m_Placeholder;
+        // A placeholder prefab carrying the game's script of its name: it holds none of the scripts the code adds itself.
+        internal bool m_HoldsScript;
         internal bool m_DontDestroy;
         internal int m_Layer;
 
@@ -545,7 +548,7 @@ namespace UnityEngine
 
         internal Component GetComponent(Type type)
         {
-            return Peek(type) ?? (m_Placeholder ? Placeholders.AddBlank(this, type) : null);
+            return Peek(type) ?? (m_Placeholder && !(m_HoldsScript && Resources.addedScript != null && Resources.addedScript(type)) ? Placeholders.AddBlank(this, type) : null);
         }
 
         internal Component Peek(Type type)

@@ -16,6 +16,9 @@ namespace UnityEngine
         // The game's scene scripts, set by the start: a level's root carries one, and no prefab can reference it.
         public static Predicate<Type> sceneScript;
 
+        // The game's scripts that its code adds itself at run time (no art holds them), set by the start.
+        public static Predicate<Type> addedScript;
+
         // The length of an inspector list of the missing art ("Tutorial1.scene" -> 4), set by the start; others are empty.
         public static readonly Dictionary<string, int> listLengths = new Dictionary<string, int>();
 
@@ -196,16 +199,19 @@ namespace UnityEngine
         const int DepthLimit = 6;
 
         // A missing prefab carries the game's script of its own name (Tutorial1), or of the game's name for a UI
-        // prefab's script (NGUIOption for Option, NGUIOpeningManager for Opening), where the game has one.
+        // prefab's script (NGUIOption for Option, NGUIOpeningManager for Opening, NGUIRewardObject for Reward_Object),
+        // where the game has one; it then holds none of the scripts the code adds itself (a GetComponent of one answers null).
         internal static GameObject CreatePrefab(string name)
         {
             GameObject go = new GameObject(name, true) { m_Placeholder = true };
-            foreach (string scriptName in new[] { name, "NGUI" + name, "NGUI" + name + "Manager" })
+            string joined = name.Replace("_", "");
+            foreach (string scriptName in new[] { name, "NGUI" + joined, "NGUI" + joined + "Manager" })
             {
                 Type script = name.Length == 0 ? null : GameObject.TypeByName(scriptName);
                 if (script != null && typeof(MonoBehaviour).IsAssignableFrom(script) && script.Assembly != typeof(Object).Assembly)
                 {
                     go.AddComponent(script);
+                    go.m_HoldsScript = true;
                     break;
                 }
             }
