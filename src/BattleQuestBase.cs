@@ -256,8 +256,8 @@ public abstract class BattleQuestBase
 			if( BattleQuestManager._RestartQuestData.HasValue )
 			{
 				_AbilityGauge = BattleQuestManager._RestartQuestData.Value.em_ability;
-				// The resume response is split on '#' and the first part holds the base save code.
-				_BaseSaveData.SetCode ( BattleQuestManager._RestartQuestData.Value.quest_response.Split( '#' )[ 0 ] );
+				// The resume response is "code:state" (SceneBattleQuest.m_SaveQuest); the first part holds the base save code.
+				_BaseSaveData.SetCode ( BattleQuestManager._RestartQuestData.Value.quest_response.Split( ':' )[ 0 ] );
 				_iAbilityState.SetParameterInterval( ref BattleQuestManager._LocalRaidData );
 			}
 
