@@ -83,4 +83,79 @@ public class QuestTests : IDisposable
         Assert.Equal((int)started["user"]["action_point"], (int)state["user"]["action_point"]);
         Assert.Equal((int)started["user"]["rupee"] + 120, (int)state["user"]["rupee"]);
     }
+
+    // The event land's first quest (Dragon Festival, 3 action points), whose one floor's Elder Drake beats the starter team.
+    // The new-achievements dialog of my page is closed first (its "no" button).
+    const string StartDragonFestival = "m_DialogWindow Button01CallBack|wait 60|SceneUserInfo ShortcutQuestCallBack|wait 200|SceneQuest SelectEventWorld|wait 30|"
+        + "QuestArea#1 OnClick|wait 60|StartButton OnClick|wait 60|leftButtonMessage OnClick|wait 60|SceneQuest StartQuestCallBack|wait 300";
+
+    // A lost battle: the continue window; "yes" with fewer than 100 coins is the code's buy dialog and coin shop (no
+    // quest/restart), back from it, "no", then the exit check's exit: quest/end with the failed status. The server closes
+    // the running quest without a reward or a clear; the action points stay spent; the game is back on the quest screen.
+    [Fact]
+    public void QuestFailedAndContinueDeclinedEndsWithoutRewards()
+    {
+        QuestsOneToThreeCleared();
+        JsonObject before = run.ServerUser();
+        run.Command(StartDragonFestival.Split('|'));
+        NGUIPopUpWindow dialog = SingleObject<SceneManager>.instance.m_DialogWindow;
+        for (int i = 0; i < 30 && !dialog.gameObject.active; i++)
+        {
+            run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
+        }
+        Assert.NotNull(run.ServerUser()["quest"]);
+        run.Command("m_DialogWindow Button00CallBack", "wait 60", "m_DialogWindow Button00CallBack", "wait 60", "SceneBattleQuest BackBuy", "wait 60",
+            "m_DialogWindow Button01CallBack", "wait 60", "SceneBattleQuest ExitBattleQuestCallBack", "wait 300");
+        Assert.EndsWith("SceneQuest SceneLoading SceneBattleQuest SceneQuest", run.Scenes());
+        Assert.DoesNotContain("quest/restart/", run.output.ToString());
+
+        JsonObject state = run.ServerUser();
+        Assert.Null(state["quest"]);
+        Assert.DoesNotContain(state["quest_history"].AsArray(), q => (int)q["quest_id"] == 16);
+        Assert.Equal((int)before["user"]["action_point"] - 3, (int)state["user"]["action_point"]);
+        Assert.Equal((int)before["user"]["rupee"], (int)state["user"]["rupee"]);
+        Assert.Equal((int)before["user"]["exp"], (int)state["user"]["exp"]);
+        Assert.Equal(before["monsters"].AsArray().Count, state["monsters"].AsArray().Count);
+        Assert.Equal((int)state["user"]["action_point"], SingleObject<SocialHelper>.instance.m_SocialUserData.action_point);
+    }
+
+    // The event area's reward button: quest/getQuestEvent per played quest of each open event's area, the list; the Meadow
+    // event's tab, its reached goal (Slime Hill cleared once, by the tutorial) claimed: quest/setQuestEvent puts its
+    // quest_event_bonus row into the present box, and the row turns received.
+    [Fact]
+    public void QuestEventRewardClaimedIntoThePresentBox()
+    {
+        QuestsOneToThreeCleared();
+        run.Command(StartDragonFestival.Split('|').Take(10).ToArray());
+        run.Command("SceneQuest RewardCallBack", "wait 120", "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/2 TabCallBack", "wait 30",
+            "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/listContents/2/RewardItem(Clone) ButtonCallBack", "wait 60",
+            "m_DialogWindow Button00CallBack", "wait 30", "Reward_Object(Clone) BackCallback", "wait 30");
+        Assert.Contains("quest/getQuestEvent/", run.output.ToString());
+
+        JsonObject state = run.ServerUser();
+        Assert.Equal(new[] { 2 }, state["quest_event_history"].AsArray().Select(h => (int)h["quest_event_id"]));
+        Assert.Contains(state["presents"].AsArray(), p => (int)p["action"] == 5 && (int)p["item_type"] == 3 && (int)p["count"] == 300);
+        var goals = SingleObject<SceneManager>.instance.m_RewardItemCache[2];
+        Assert.Equal(NGUIAchievementItem.BUTTON_MODE.ALREADY, goals.Single(g => g.m_AchieveData.m_Id == 2).m_ButtonMode);
+    }
+
+    // Action points: the server refuses a start the user's points don't cover (40030: here spent on another device since
+    // the game read them), the code's dialog reloads them; then the code's own check asks first and offers the shop.
+    [Fact]
+    public void QuestStartNeedsTheActionPoints()
+    {
+        QuestsOneToThreeCleared();
+        GameRun.Post(1, "quest/start/", "{\"quest_id\":7}");
+        GameRun.Post(1, "quest/end/", "{\"quest_status\":3}");
+        run.Command(StartQuestFour.Split('|'));
+        Assert.Contains("\"code\":40030", run.output.ToString());
+        run.Command("m_DialogWindow Button00CallBack", "wait 60");
+        Assert.Equal(0, SingleObject<SocialHelper>.instance.m_SocialUserData.action_point);
+
+        run.Command("m_DialogWindow Button00CallBack", "wait 30", "SceneQuest BackButtonCallBack", "wait 30", "SceneQuest BackButtonCallBack", "wait 30",
+            "StartButton OnClick", "wait 60", "m_DialogWindow Button00CallBack", "wait 200");
+        Assert.EndsWith("SceneQuest SceneShop", run.Scenes());
+        Assert.Equal(1, run.output.ToString().Split("quest/start/").Length - 1);
+        Assert.Equal(0, (int)run.ServerUser()["user"]["action_point"]);
+    }
 }
