@@ -158,4 +158,24 @@ public class QuestTests : IDisposable
         Assert.Equal(1, run.output.ToString().Split("quest/start/").Length - 1);
         Assert.Equal(0, (int)run.ServerUser()["user"]["action_point"]);
     }
+
+    // The battle from the master rows: Dragon Festival's one floor holds the Elder Drake at the quest's difficulty (level 5),
+    // its HP the game's from the master row (2000 at level 1 up to 6000 at rarity 5's level 50); the first go reaches the
+    // floor, the next lowers the drake's HP by the damage the game computes from the stats, and its blows the party's.
+    [Fact]
+    public void QuestBattleFightsTheMasterMonsters()
+    {
+        QuestsOneToThreeCleared();
+        run.Command(StartDragonFestival.Split('|'));
+        BattleQuestManager battle = SingleObject<BattleQuestManager>.instance;
+        run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
+        BattleQuestMonster drake = Assert.Single(battle.GetAllEnemyMonsters());
+        Assert.Equal(244, drake._Status.data.id);
+        Assert.Equal(2408, drake._LIMIT);
+        int party = battle._MineMonsters.Sum(m => m._LIFE);
+
+        run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
+        Assert.InRange(drake._LIFE, 1, 2407);
+        Assert.True(battle._MineMonsters.Sum(m => m._LIFE) < party);
+    }
 }
