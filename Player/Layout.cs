@@ -103,21 +103,10 @@ static class Layout
         Resources.lateScripts.Add("SceneGacha");
         Resources.lateScripts.Add("SceneBattleQuest");
         Resources.placeholderLayout = Placeholder;
-        // The game's scripts its code adds itself (AddComponent of a script of src/): a prefab holding its own script
-        // holds none of them (NGUIRewardObject.CreateListItem adds its AchievementBase when it has none).
-        string src = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Resources.rootPath), "src");
-        var added = new System.Collections.Generic.HashSet<string>();
-        foreach (string file in System.IO.Directory.GetFiles(src, "*.cs", System.IO.SearchOption.AllDirectories))
-        {
-            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(file), @"AddComponent(?:<(\w+)>|\(typeof\((\w+)\)\))"))
-            {
-                string name = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
-                if (System.IO.File.Exists(System.IO.Path.Combine(src, name + ".cs")))
-                {
-                    added.Add(name);
-                }
-            }
-        }
+        // The game's scripts its code adds itself (the AddComponent calls of src/): a prefab holding its own script holds
+        // none of them (NGUIRewardObject.CreateListItem adds its AchievementBase when it has none).
+        var added = new System.Collections.Generic.HashSet<string> { "AchievementBase", "BattleQuestMonster", "BattleQuestPlayer",
+            "BattleQuestTreasureBox", "EffectScale", "NGUIBannerItem" };
         Resources.addedScript = t => added.Contains(t.Name);
         // The art's textures lie in sourceimages folders (a drop's chest or crystal loads its texture by path alone).
         Resources.missingAssetType = path => path.Contains("sourceimages/") ? typeof(Texture) : null;
