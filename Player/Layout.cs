@@ -58,6 +58,8 @@ static class Layout
         "NGUIPresentValue.valueList 5",
         // The quest-event rewards: a tab per open event, four at most (NGUIRewardObject.m_CheckStartNewMark, indices 0..3).
         "NGUIRewardObject.m_TabButtonList 4",
+        // The raid's member change: four friend slots (NGUIRaidMemberChange.m_SetFriendMonsters, SM.m_RaidFriendArray).
+        "NGUIRaidMemberChange.m_StockMonsters 4",
     };
 
     public static void Apply()
@@ -114,6 +116,10 @@ static class Layout
                 Player.Make(button.gameObject, "Sprite", typeof(UISprite));
             }
             Player.Make(sceneManager.m_OverListWindow.gameObject, "SynthesisButton");
+            // The raid's member change: no place and no friend's monster picked when it opens (references the art leaves
+            // unset; SelectLocationCallBack / SelectRaidMemberCallBack clear them after a swap).
+            sceneManager.SelectLocation = null;
+            sceneManager.SelectRaidMember = null;
         }
         // The player's stats in a tutorial deck are the team's average times the rate for the team's size, 1 to 5
         // (UserData.m_GetActiveMonsterAttack): the plain average.
@@ -198,6 +204,54 @@ static class Layout
         if (presentRow != null)
         {
             presentRow.button.functionName = "m_PresentReceiveCallback";
+        }
+        // The raid board: a boss row (Prefab/NGUI/common/RaidBossInfoListItem) holds its left button (fight, or the
+        // boss's detail) and its right button (escape), each messaging the row (the code climbs button -> row).
+        if (go.name == "RaidBossInfoListItem(Clone)")
+        {
+            foreach (string button in new[] { "LeftButton", "RightButton" })
+            {
+                UIButtonMessage message = Player.Make(go, button).AddComponent<UIButtonMessage>();
+                message.functionName = button + "Message";
+                message.target = go;
+            }
+        }
+        // The raid's friend board (Prefab/Raid/RaidFriendBoard, script NGUIRaidFriendBorad): a friend row's left button
+        // takes that friend into the raid (SceneManager.FriendJoinCallBack).
+        if (go.name == "RaidFriendBoard(Clone)")
+        {
+            NGUIRaidFriendBorad board = go.AddComponent<NGUIRaidFriendBorad>();
+            UnityEngine.Object.FillPlaceholders(go);
+            board.m_FriendListManager.m_delegate = SingleObject<SceneManager>.instance.gameObject;
+            board.m_FriendListManager.LeftFunctionName = "FriendJoinCallBack";
+        }
+        // A team's places (Prefab/Location/DeckListItem, its NGUITeamFormation.LocationBaseList): each is named by its
+        // index, the formation position less one (SceneManager.SelectLocationCallBack parses it), holds its monster's status (read from the place by its select
+        // button, which climbs button -> place) and picks the place (SelectLocationCallBack, on the screen the team
+        // list messages).
+        if (go.name == "DeckListItem(Clone)")
+        {
+            NGUIDeckItemBase deck = go.AddComponent<NGUIDeckItemBase>();
+            UnityEngine.Object.FillPlaceholders(go);
+            NGUITeamFormation team = deck.TeamFormation;
+            for (int i = 0; i < team.LocationBaseList.Count; i++)
+            {
+                NGUILocationBase place = team.LocationBaseList[i];
+                place.name = i.ToString();
+                place.m_ManagerStatus = place.GetComponent<ManagerStatus>() ?? place.gameObject.AddComponent<ManagerStatus>();
+                place.m_SelectButton.functionName = "SelectLocationCallBack";
+            }
+        }
+        // The raid's member change: the four friends' monsters, each holding its status, picked by its select button
+        // (SceneManager.SelectRaidMemberCallBack climbs button -> slot).
+        NGUIRaidMemberChange members = Script<NGUIRaidMemberChange>(go);
+        if (members != null)
+        {
+            foreach (NGUILocationBase slot in members.m_StockMonsters)
+            {
+                slot.m_ManagerStatus = slot.GetComponent<ManagerStatus>() ?? slot.gameObject.AddComponent<ManagerStatus>();
+                slot.m_SelectButton.functionName = "SelectRaidMemberCallBack";
+            }
         }
         // A row of the box list (Prefab/NGUI/common/ListItemParent): a slot's block holds its overlay sprite as its first
         // child (NGUIBoxItemBase.M_UpdateBoxItem: in use, in use and disabled).

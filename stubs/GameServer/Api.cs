@@ -84,7 +84,6 @@ namespace GameServer
             User("user/editComment", r => SetUserField(r, "comment"));
             User("user/setRegistrationId", r => SetUserField(r, "registration_id"));
             User("user/editPushFlag", r => { r.State["push_flag"] = r.DataInt("push_flag"); return Reply.Ok(); });
-            User("event/getMyInfo", r => Reply.Ok(new JsonObject { ["rank"] = 0, ["point"] = 0, ["total_point"] = 0, ["total_defeat_count"] = 0 }));
             User("friend/request", FriendRequest);
             User("friend/pending", r => Reply.Ok(new JsonArray(r.State["friend_pending"].AsArray().Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray())));
             User("friend/sendMail", SendMail);
@@ -97,7 +96,17 @@ namespace GameServer
             User("quest/start", QuestStart);
             User("quest/end", QuestEnd);
             User("quest/restart", QuestRestart);
-            foreach (string empty in new[] { "raid/getList", "gacha/getGachaNews" })
+            // Raid
+            User("event/getMyInfo", EventGetMyInfo);
+            User("raid/getList", RaidGetList);
+            User("raid/getDetail", RaidGetDetail);
+            User("raid/checkState", RaidCheckState);
+            User("raid/start", RaidStart);
+            User("raid/end", RaidEnd);
+            User("raid/restart", RaidRestart);
+            User("raid/setParty", RaidSetParty);
+            User("raid/setEscape", RaidSetEscape);
+            foreach (string empty in new[] { "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));
             }
@@ -218,7 +227,7 @@ namespace GameServer
                 ["quest_event_history"] = QuestEventHistory(state).DeepClone(),
                 ["quest_help_history"] = QuestHelpHistory(state),
                 ["quest_guerrilla"] = new JsonArray(),
-                ["friend"] = new JsonArray(),
+                ["friend"] = new JsonArray(((state["friends"] as JsonArray) ?? new JsonArray()).Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray()),
                 ["guest"] = Guests(r),
                 ["login_bonus"] = LoginBonus(state),
                 ["quest_result"] = state["quest"]?["start"]?.DeepClone(),
@@ -462,13 +471,14 @@ namespace GameServer
 
         // quest/end {quest_status}: a clear (1) of the running quest goes into the quest history (first_clear_flag when it
         // wasn't cleared before) with its next quests open, and the reward of quest/start is added: rupee, exp, the
-        // dropped monsters and items. Any end closes the running quest.
+        // dropped monsters and items; during a raid event it may meet a raid boss (event_raid). Any end closes the running quest.
         private Reply QuestEnd(Request r)
         {
             JsonObject state = r.State, user = r.User;
             JsonNode running = state["quest"];
             state["quest"] = null;
             bool first = false;
+            JsonObject raid = null;
             if (running != null && r.DataInt("quest_status") == 1)
             {
                 int questId = (int)running["quest_id"];
@@ -498,11 +508,12 @@ namespace GameServer
                 {
                     UserStore.AddItem(state, (int)item);
                 }
+                raid = RaidEncounter(state, questId);
             }
             return Reply.Ok(new JsonObject
             {
                 ["first_clear_flag"] = first, ["formation_book_bonus"] = new JsonArray(), ["invite_bonus"] = false, ["help_point"] = 0,
-                ["add_formation_ids"] = new JsonArray(), ["event_raid"] = null,
+                ["add_formation_ids"] = new JsonArray(), ["event_raid"] = raid,
             });
         }
 

@@ -24,7 +24,8 @@ namespace GameServer
   ""tutorial"": 0, ""tutorial_end"": false, ""push_flag"": 1, ""next_id"": 1, ""player_body"": [1],
   ""monsters"": [], ""items"": [], ""decks"": [], ""formations"": [], ""book"": [], ""presents"": [], ""quest_history"": [], ""quest_event_history"": [],
   ""friend_pending"": [], ""mail"": [], ""quest_help_history"": { ""friend_point"": 0, ""help_user_count"": 0 },
-  ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" }
+  ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" },
+  ""raids"": [], ""raid_events"": {}, ""raid_battle"": null
 }";
 
         private readonly string folder;

@@ -244,3 +244,15 @@ CREATE TABLE raid_ability_effect_nm (id INTEGER PRIMARY KEY, raid_id INTEGER, ef
 INSERT INTO raid_ability_effect_nm VALUES (1, 1, 1, 2, 1.5);
 CREATE TABLE raid_chain_rate (event_id INTEGER, chain_count INTEGER, duration INTEGER);
 INSERT INTO raid_chain_rate VALUES (1, 1, 600), (1, 2, 300);
+-- Raid event now (issue 12): event 3 of type 1 (raid; event 2 would play the collaboration's encounter direction) with its
+-- chain durations, and its event-point gacha (type 5: the game's start reads each type-5 gacha's event as the user's event
+-- info, the raid's points and chain); raid 3, a small boss of the Meadow (quests 1-3), met during the event.
+INSERT INTO event VALUES (3, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO raid_chain_rate VALUES (3, 1, 600), (3, 3, 300);
+INSERT INTO gacha_master VALUES (5, 5, 'Raid event gacha', 1, 3, 'gacha_event', 'button_event', 'webview/help', 3, 100, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 3);
+INSERT INTO raid VALUES (3, 244, 8, 0, 1);
+INSERT INTO raid_status VALUES (3, 1, 1500, 300, 100, 0.2, 10, 1.0, 100, 500, 1.1);
+INSERT INTO raid_parts VALUES (3, 3, 3, 103, 30);
+INSERT INTO raid_parts_status VALUES (3, 1, 300, 100, 50, 0.3);
+-- The raid boss's reward on its defeat: its master drops (itself, and a Growth Seed).
+UPDATE monster SET drop_monster_id = 244, drop_item_id = 1 WHERE id = 244;
