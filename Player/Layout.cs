@@ -60,6 +60,8 @@ static class Layout
         "NGUIRewardObject.m_TabButtonList 4",
         // The raid's member change: four friend slots (NGUIRaidMemberChange.m_SetFriendMonsters, SM.m_RaidFriendArray).
         "NGUIRaidMemberChange.m_StockMonsters 4",
+        // The battle's target markers: one per place of a side's 15-place formation grid (SelectPanelCtrl.AddSelect).
+        "SelectPanelCtrl.m_SelectList 15",
     };
 
     public static void Apply()
@@ -143,6 +145,8 @@ static class Layout
             UnityEngine.Object.FillPlaceholders(Player.Make(go, "BattleUIEffectManager", typeof(BattleUIEffectManager)));
             // The enemy side's formation and its units are the enemy's (an ability's target must be an enemy unit,
             // AbilityInputCtrl.SetTarget).
+            // The raid boss's gauge holds its back bar, a sprite (ProgressCtrl.Initialize: its first sprite).
+            UnityEngine.Object.FillPlaceholders(Player.Make(battle.m_ProgressCtrl.m_RaidBossGaugeObj, "Back", typeof(UISprite)));
             battle.m_EnemryFormationCtrl.m_nType = FormationCtrl.TYPE.ENEMY;
             foreach (UnitCtrl unit in battle.m_EnemryFormationCtrl.m_UnitArray)
             {

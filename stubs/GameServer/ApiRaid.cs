@@ -233,8 +233,9 @@ namespace GameServer
         }
 
         // raid/end {encount{encount_id, active_hp, damage}, parts[{parts_id, active_hp, damage}]}: the damage sent lowers the
-        // boss's and the parts' HP (not below 0) and is the battle's points, with the raid status's first_bonus_point for the
-        // user's first battle on the boss and its bonus_point for the one that defeats it. A defeat counts in the user's
+        // boss's and the parts' HP (not below 0); the battle's points are that damage times the raid status's point_rate
+        // (floored, as the continue dialog of SceneBattleQuest shows them), with its first_bonus_point for the user's first
+        // battle on the boss and its bonus_point for the one that defeats it. A defeat counts in the user's
         // defeats and chain (one more when within the raid_chain_rate duration of the last defeat, else 1) and gives the
         // boss's master drops (monster and item) as the reward.
         private Reply RaidEnd(Request r)
@@ -263,12 +264,13 @@ namespace GameServer
                 }
             }
             bool defeated = wasAlive && (int)e["active_hp"] == 0;
-            Dictionary<string, object> status = master.Rows("SELECT bonus_point, first_bonus_point FROM raid_status WHERE raid_id = @p0 AND lv = @p1",
+            Dictionary<string, object> status = master.Rows("SELECT point_rate, bonus_point, first_bonus_point FROM raid_status WHERE raid_id = @p0 AND lv = @p1",
                 (int)e["raid_id"], (int)e["lv"]).First();
+            int damagePoint = (int)Math.Floor(damage * Convert.ToDouble(status["point_rate"]));
             int firstBonus = (bool)battle["first"] ? Convert.ToInt32(status["first_bonus_point"]) : 0, bonus = defeated ? Convert.ToInt32(status["bonus_point"]) : 0;
             int eventId = (int)e["event_id"], self = (int)user["user_id"];
             JsonObject points = RaidPoints(state, eventId);
-            int gained = damage + firstBonus + bonus;
+            int gained = damagePoint + firstBonus + bonus;
             UserStore.Add(points, "point", gained);
             UserStore.Add(points, "total_point", gained);
             JsonNode party = e["party"].AsArray().First(p => (int)p["user_id"] == self);
@@ -300,7 +302,7 @@ namespace GameServer
             SaveOwner(r, owner);
             return Reply.Ok(new JsonObject
             {
-                ["point"] = new JsonObject { ["damage"] = damage, ["bonus"] = bonus, ["first_bonus"] = firstBonus, ["parts_bonus"] = 0, ["chain_bonus"] = 0 },
+                ["point"] = new JsonObject { ["damage"] = damagePoint, ["bonus"] = bonus, ["first_bonus"] = firstBonus, ["parts_bonus"] = 0, ["chain_bonus"] = 0 },
                 ["event_point"] = new JsonObject { ["user_id"] = self, ["event_point"] = (int)user["event_point"], ["event_point_max"] = (int)user["event_point_max"] },
                 ["members"] = new JsonArray(battle["members"].AsArray().Select(m => (JsonNode)FriendValue((int)m["user_id"])).ToArray()),
                 ["reward"] = reward,
