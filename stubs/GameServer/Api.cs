@@ -106,6 +106,7 @@ namespace GameServer
             User("raid/restart", RaidRestart);
             User("raid/setParty", RaidSetParty);
             User("raid/setEscape", RaidSetEscape);
+            User("user/cureEventPoint", RaidCureEventPoint);
             foreach (string empty in new[] { "gacha/getGachaNews" })
             {
                 User(empty, r => Reply.Ok(new JsonArray()));

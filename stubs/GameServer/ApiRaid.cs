@@ -352,5 +352,18 @@ namespace GameServer
             }
             return Reply.Ok(new JsonObject { ["stone_counts"] = r.User["stone_counts"].DeepClone() });
         }
+
+        // user/cureEventPoint: the event points back to their maximum for g_CoinPrice coins (the game's RecoverySelecter
+        // takes that price off locally); with fewer coins it is refused (the game shows the error).
+        private Reply RaidCureEventPoint(Request r)
+        {
+            if (!SpendCoins(r, CoinPrice))
+            {
+                return Reply.Fail(CodeCannotPay);
+            }
+            r.User["event_point"] = (int)r.User["event_point_max"];
+            r.User["event_point_updated"] = UserStore.Now();
+            return Reply.Ok();
+        }
     }
 }

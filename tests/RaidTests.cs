@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Raids, typed from the Player's start: a boss met in a quest during the raid event (master event 3, raid 3 of the Meadow),
+// fought with two friends, points counted, help asked.
+[Collection("engine")]
+public class RaidTests : IDisposable
+{
+    readonly GameRun run = new GameRun();
+    const int RaidEvent = 3;
+    const string Members = "Main/SceneManager/m_OverLayerEvent/RaidMemberChange(Clone)";
+    const string Places = "Main/SceneManager/m_DeckList/m_Contents/DeckListItem(Clone)/TeamFormation";
+    const string Friends = "Main/SceneManager/m_ObjectLayerEvent/RaidFriendBoard(Clone)/m_FriendListManager/m_contents";
+
+    public RaidTests()
+    {
+        run.ReturningUser();
+    }
+
+    public void Dispose()
+    {
+        run.Dispose();
+    }
+
+    // Users 2 and 3, the user's friends. The friend job keeps friends as "friends" (user ids) in the server's state; this
+    // sets them up directly, and gives user 3 its second monster as leader (each user's monster ids start at 1, and the
+    // raid's friend board tells friends apart by their leader's user_monster_id).
+    void TwoFriends()
+    {
+        foreach (int user in new[] { 2, 3 })
+        {
+            GameRun.Post(0, "user/setUser00/");
+            GameRun.Post(user, "tutorial/end/");
+        }
+        EditUser(1, s => s["friends"] = new JsonArray(2, 3));
+        EditUser(2, s => s["friends"] = new JsonArray(1));
+        EditUser(3, s =>
+        {
+            s["friends"] = new JsonArray(1);
+            foreach (JsonNode deck in s["decks"].AsArray()) deck["leader_user_monster_id"] = 2;
+        });
+    }
+
+    void EditUser(int user, Action<JsonObject> edit)
+    {
+        string file = Path.Combine(run.dir, "server", "user_" + user + ".json");
+        JsonObject state = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+        edit(state);
+        File.WriteAllText(file, state.ToJsonString());
+    }
+
+    static JsonObject Raid(JsonObject state)
+    {
+        return state["raids"].AsArray().Last().AsObject();
+    }
+
+    // Quest 1 (the Meadow) cleared during the raid event meets raid 3; the board opens on the boss. The challenge takes both
+    // friends' leaders into the team, the raid battle runs out of turns (a Miss): raid/end lowers the boss's HP by the damage
+    // and counts the points (damage times point_rate, plus the first-battle bonus), which the game adds to the event info it
+    // holds; one event point is spent. Help asked of both friends shows the boss in their raid lists.
+    [Fact]
+    public void RaidBossMetFoughtAndHelpAsked()
+    {
+        TwoFriends();
+        run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200",
+            "SceneUserInfo ShortcutQuestCallBack", "wait 200", "QuestArea#1 OnClick", "wait 60", "StartButton OnClick", "wait 60",
+            "leftButtonMessage OnClick", "wait 60", "SceneQuest StartQuestCallBack", "wait 300");
+        for (int i = 0; i < 24 && !run.Scenes().Contains("SceneQuestResult"); i++)
+        {
+            run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
+        }
+        run.Command("touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
+            "SceneQuestResult CloseSceneCallback", "wait 120", "SceneQuestResult CancelPlayerCallback", "wait 300");
+        JsonObject met = Raid(run.ServerUser());
+        Assert.Equal(3, (int)met["raid_id"]);
+        Assert.Equal(1500, (int)met["active_hp"]);
+
+        run.Command("SceneManager RaidChallengeButton", "wait 100",
+            Friends + "/Friend_2/leftButtonMessage OnClick", "wait 30", Friends + "/Friend_3/leftButtonMessage OnClick", "wait 30",
+            "SceneManager RaidFriendSelectCallBack", "wait 100",
+            Members + "/m_StockMonsters0/m_SelectButton OnClick", "wait 10", Places + "/14/m_SelectButton OnClick", "wait 10",
+            Members + "/m_StockMonsters1/m_SelectButton OnClick", "wait 10", Places + "/6/m_SelectButton OnClick", "wait 10",
+            "SceneManager StartRaidCallBack", "wait 300");
+        Assert.EndsWith("SceneLoading SceneBattleQuest", run.Scenes());
+        // The raid's ten turns, then the continue dialog's "no" and the retire.
+        for (int i = 0; i < 12; i++)
+        {
+            run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
+        }
+        run.Command("m_DialogWindow Button01CallBack", "wait 60", "SceneBattleQuest ExitBattleQuestCallBack", "wait 300",
+            "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
+            "SceneQuestResult CloseSceneCallback", "wait 300");
+        Assert.EndsWith("SceneBattleQuest SceneQuestResult SceneMyPage", run.Scenes());
+
+        JsonObject state = run.ServerUser();
+        JsonObject fought = Raid(state);
+        int damage = 1500 - (int)fought["active_hp"];
+        Assert.InRange(damage, 1, 1499);
+        JsonNode points = state["raid_events"][RaidEvent.ToString()];
+        Assert.Equal(damage + 500, (int)points["total_point"]);
+        Assert.Equal(2, (int)state["user"]["event_point"]);
+        SocialUserEventData held = SingleObject<SocialHelper>.instance.m_EventDataContainer[RaidEvent];
+        Assert.Equal((int)points["total_point"], held.total_point);
+
+        run.Command("SceneManager RaidHelpCallBack", "wait 60", "m_DialogWindow Button00CallBack", "wait 30");
+        Assert.Equal(new[] { 2, 3 }, Raid(run.ServerUser())["help"].AsArray().Select(id => (int)id));
+        string list = GameRun.Post(2, "raid/getList/", "{\"event_id\":\"3\"}");
+        Assert.Contains("\"encount_id\":" + (int)fought["encount_id"], list);
+    }
+
+    // The chain's time limit (RaidChainCtrl's timer): the last defeat plus the duration of the raid_chain_rate row with the
+    // highest chain count not above the chain (event 3: 600 s from 1, 300 s from 3); no row, the time now.
+    [Fact]
+    public void RaidChainLimitTime()
+    {
+        run.Play();
+        MasterRaidData master = new MasterRaidData();
+        DateTime last = new DateTime(2026, 1, 1, 12, 0, 0);
+        Assert.Equal(last.AddSeconds(600), master.GetChainLimitTime(RaidEvent, 1, last));
+        Assert.Equal(last.AddSeconds(600), master.GetChainLimitTime(RaidEvent, 2, last));
+        Assert.Equal(last.AddSeconds(300), master.GetChainLimitTime(RaidEvent, 7, last));
+        Assert.True(master.GetChainLimitTime(RaidEvent, 0, last) > DateTime.Now.AddSeconds(-5));
+    }
+}
