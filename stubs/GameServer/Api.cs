@@ -472,7 +472,8 @@ namespace GameServer
 
         // quest/end {quest_status}: a clear (1) of the running quest goes into the quest history (first_clear_flag when it
         // wasn't cleared before) with its next quests open, and the reward of quest/start is added: rupee, exp, the
-        // dropped monsters and items; during a raid event it may meet a raid boss (event_raid). Any end closes the running quest.
+        // dropped monsters and items; during a raid event it may meet a raid boss (event_raid). Any end closes the running
+        // quest.
         private Reply QuestEnd(Request r)
         {
             JsonObject state = r.State, user = r.User;
