@@ -103,7 +103,7 @@ public class GachaTests : IDisposable
             s["user"]["stone_counts"] = new JsonObject { ["beast_stone_count"] = 2, ["beast_stone_lite_count"] = 60 };
             s["user"]["gacha_ticket"]["2"] = 1;
             s["user"]["gacha_limit"]["10"] = 1;
-            s["event_points"] = new JsonObject { ["1"] = 10 };
+            s["raid_events"] = new JsonObject { ["3"] = new JsonObject { ["point"] = 10, ["total_point"] = 10, ["total_defeat_count"] = 0, ["chain_count"] = 0, ["last_defeat_time"] = "" } };
         });
         run.Play(ToGacha);
         // Rows: first-time, rare, friend, step-up, event, premium ticket, limited.
@@ -123,8 +123,8 @@ public class GachaTests : IDisposable
         Assert.Equal(new[] { 0, 0 }, new[] { data.GetGachaTicket(1), data.GetGachaTicket(2) });
         Assert.Equal(0, (int)user["gacha_limit"]["10"]);
         Assert.Equal(0, data.GetGachaLimit(10));
-        Assert.Equal(0, (int)run.ServerUser()["event_points"]["1"]);
-        Assert.Equal(0, SingleObject<SocialHelper>.instance.m_EventDataContainer[1].point);
+        Assert.Equal(0, (int)run.ServerUser()["raid_events"]["3"]["point"]);
+        Assert.Equal(0, SingleObject<SocialHelper>.instance.m_EventDataContainer[3].point);
         Assert.DoesNotContain(9, Gacha().m_GachaListManager.m_GachaListDic.Keys);
         Assert.DoesNotContain(10, Gacha().m_GachaListManager.m_GachaListDic.Keys);
     }

@@ -84,7 +84,6 @@ namespace GameServer
             User("user/editComment", r => SetUserField(r, "comment"));
             User("user/setRegistrationId", r => SetUserField(r, "registration_id"));
             User("user/editPushFlag", r => { r.State["push_flag"] = r.DataInt("push_flag"); return Reply.Ok(); });
-            User("event/getMyInfo", r => Reply.Ok(new JsonObject { ["rank"] = 0, ["point"] = EventPoint(r.State, r.DataInt("event_id")), ["total_point"] = 0, ["total_defeat_count"] = 0 }));
             User("friend/request", FriendRequest);
             User("friend/pending", r => Reply.Ok(new JsonArray(r.State["friend_pending"].AsArray().Select(id => (JsonNode)FriendValue((int)id)).Where(f => f != null).ToArray())));
             User("friend/sendMail", SendMail);
@@ -124,10 +123,16 @@ namespace GameServer
             User("monster/sell", MonsterSell);
             User("monster/buildup", MonsterBuildup);
             User("monster/evolution", MonsterEvolution);
-            foreach (string empty in new[] { "raid/getList" })
-            {
-                User(empty, r => Reply.Ok(new JsonArray()));
-            }
+            // Raid
+            User("event/getMyInfo", EventGetMyInfo);
+            User("raid/getList", RaidGetList);
+            User("raid/getDetail", RaidGetDetail);
+            User("raid/checkState", RaidCheckState);
+            User("raid/start", RaidStart);
+            User("raid/end", RaidEnd);
+            User("raid/restart", RaidRestart);
+            User("raid/setParty", RaidSetParty);
+            User("raid/setEscape", RaidSetEscape);
         }
 
         private void Open(string key, Func<Request, Reply> run)
@@ -489,7 +494,8 @@ namespace GameServer
 
         // quest/end {quest_status}: a clear (1) of the running quest goes into the quest history (first_clear_flag when it
         // wasn't cleared before) with its next quests open, and the reward of quest/start is added: rupee, exp, the
-        // dropped monsters and items. Any end closes the running quest.
+        // dropped monsters and items; during a raid event it may meet a raid boss (event_raid). Any end closes the running
+        // quest.
         private Reply QuestEnd(Request r)
         {
             JsonObject state = r.State, user = r.User;
@@ -497,6 +503,7 @@ namespace GameServer
             state["quest"] = null;
             BookSeen(state, running);
             bool first = false;
+            JsonObject raid = null;
             if (running != null && r.DataInt("quest_status") == 1)
             {
                 int questId = (int)running["quest_id"];
@@ -526,11 +533,12 @@ namespace GameServer
                 {
                     UserStore.AddItem(state, (int)item);
                 }
+                raid = RaidEncounter(state, questId);
             }
             return Reply.Ok(new JsonObject
             {
                 ["first_clear_flag"] = first, ["formation_book_bonus"] = new JsonArray(), ["invite_bonus"] = false, ["help_point"] = 0,
-                ["add_formation_ids"] = new JsonArray(), ["event_raid"] = null,
+                ["add_formation_ids"] = new JsonArray(), ["event_raid"] = raid,
             });
         }
 

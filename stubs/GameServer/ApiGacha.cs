@@ -20,11 +20,10 @@ namespace GameServer
             return (state["gacha_history"] ??= new JsonArray()).AsArray();
         }
 
-        // The user's event points of an event (spent by an event gacha).
+        // The user's event points of an event (spent by an event gacha): the points the user's raids earned in it.
         private static int EventPoint(JsonObject state, int eventId)
         {
-            JsonNode points = state["event_points"] ??= new JsonObject();
-            return points[eventId.ToString()] == null ? 0 : (int)points[eventId.ToString()];
+            return (int)RaidPoints(state, eventId)["point"];
         }
 
         // The steps of a step-up gacha the user has drawn.
@@ -106,7 +105,7 @@ namespace GameServer
                     break;
                 case PayEventPoint:
                     if (EventPoint(state, int.Parse(eventId)) < price) return Reply.Fail(CodeCannotPay);
-                    state["event_points"][eventId] = EventPoint(state, int.Parse(eventId)) - price;
+                    RaidPoints(state, int.Parse(eventId))["point"] = EventPoint(state, int.Parse(eventId)) - price;
                     break;
                 default:
                     return Reply.Fail(CodeCannotPay);

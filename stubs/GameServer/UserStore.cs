@@ -25,7 +25,8 @@ namespace GameServer
   ""monsters"": [], ""items"": [], ""decks"": [], ""formations"": [], ""book"": [], ""book_seen"": [], ""presents"": [], ""quest_history"": [], ""quest_event_history"": [],
   ""friend_pending"": [], ""friends"": [], ""mail"": [], ""quest_help_history"": { ""friend_point"": 0, ""help_user_count"": 0 },
   ""login"": { ""login_stamp_id"": 1, ""now_stamp_number"": 0, ""day"": """" },
-  ""gacha_history"": [], ""gacha_step"": {}, ""event_points"": {}
+  ""gacha_history"": [], ""gacha_step"": {},
+  ""raids"": [], ""raid_events"": {}, ""raid_battle"": null
 }";
 
         private readonly string folder;

@@ -179,11 +179,11 @@ INSERT INTO gacha_master VALUES (1, 1, 'Friend gacha', 1, 0, 'gacha_friend', 'bu
     (3, 2, 'Rare gacha x10', 10, 0, 'gacha_rare', 'button_rare10', 'webview/help', 2, 50, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 1),
     (4, 0, 'Tutorial gacha', 1, 0, 'gacha_tutorial', 'button_rare', 'webview/help', 0, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0);
 -- The gacha screen (J10): the friend-point ten-draw beside the single one, a step-up gacha (coins, gacha/getStepInfo),
--- an event-point gacha (event 1's points), a first-time gacha (shown while gacha_first_flag), a gacha paid with premium
+-- an event-point gacha (the raid event 3's points), a first-time gacha (shown while gacha_first_flag), a gacha paid with premium
 -- tickets (shown while the user holds one) and a limited gacha (shown while gacha_limit lasts); one closed gacha.
 INSERT INTO gacha_master VALUES (5, 1, 'Friend gacha x10', 10, 0, 'gacha_friend', 'button_friend10', 'webview/help', 1, 2000, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 2),
     (6, 6, 'Step-up gacha', 1, 0, 'gacha_stepup', 'button_stepup', '', 2, 3, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 3),
-    (7, 5, 'Event gacha', 1, 1, 'gacha_event', 'button_event', '', 3, 10, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 4),
+    (7, 5, 'Event gacha', 1, 3, 'gacha_event', 'button_event', '', 3, 10, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 4),
     (8, 3, 'First-time gacha', 1, 0, 'gacha_first', 'button_first', '', 2, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 0),
     (9, 2, 'Premium ticket gacha', 1, 0, 'gacha_premium', 'button_premium', '', 0, 2, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 5),
     (10, 4, 'Limited gacha', 1, 0, 'gacha_limited', 'button_limited', '', 2, 5, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 6),
@@ -274,3 +274,14 @@ INSERT INTO raid_chain_rate VALUES (1, 1, 600), (1, 2, 300);
 INSERT INTO present_text VALUES (6, 'Serial bonus');
 INSERT INTO error_text VALUES (40070, 'No player has this ID.'), (40071, 'This code has been used already.'),
     (40072, 'This code is not valid.');
+-- Raid event now (issue 12): event 3 of type 1 (raid; event 2 would play the collaboration's encounter direction) with its
+-- chain durations; its points are those of the event-point gacha 7 (type 5: the game's start reads each type-5 gacha's
+-- event as the user's event info, the raid's points and chain); raid 3, a small boss of the Meadow (quests 1-3), met during the event.
+INSERT INTO event VALUES (3, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
+INSERT INTO raid_chain_rate VALUES (3, 1, 600), (3, 3, 300);
+INSERT INTO raid VALUES (3, 244, 8, 0, 1);
+INSERT INTO raid_status VALUES (3, 1, 1500, 300, 100, 0.2, 10, 1.0, 100, 500, 1.1);
+INSERT INTO raid_parts VALUES (3, 3, 3, 103, 30);
+INSERT INTO raid_parts_status VALUES (3, 1, 300, 100, 50, 0.3);
+-- The raid boss's reward on its defeat: its master drops (itself, and a Growth Seed).
+UPDATE monster SET drop_monster_id = 244, drop_item_id = 1 WHERE id = 244;
