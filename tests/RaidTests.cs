@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -26,31 +25,23 @@ public class RaidTests : IDisposable
         run.Dispose();
     }
 
-    // Users 2 and 3, the user's friends. The friend job keeps friends as "friends" (user ids) in the server's state; this
-    // sets them up directly, and gives user 3 its second monster as leader (each user's monster ids start at 1, and the
-    // raid's friend board tells friends apart by their leader's user_monster_id).
-    void TwoFriends()
+    // Users 2 and 3 ask the user for friendship and the user allows them (friend/request, friend/allow); user 3 makes its
+    // second monster its leader (monsterDeck/update): each user's monster ids start at 1, and the raid's friend board tells
+    // friends apart by their leader's user_monster_id.
+    static void TwoFriends()
     {
         foreach (int user in new[] { 2, 3 })
         {
             GameRun.Post(0, "user/setUser00/");
             GameRun.Post(user, "tutorial/end/");
+            GameRun.Post(user, "friend/request/" + 1);
+            GameRun.Post(1, "friend/allow/" + user);
         }
-        EditUser(1, s => s["friends"] = new JsonArray(2, 3));
-        EditUser(2, s => s["friends"] = new JsonArray(1));
-        EditUser(3, s =>
+        JsonNode deck = JsonNode.Parse(GameRun.Post(3, "user/getInit/"))["value"]["monster_deck_old"][0];
+        GameRun.Post(3, "monsterDeck/update/", new JsonObject
         {
-            s["friends"] = new JsonArray(1);
-            foreach (JsonNode deck in s["decks"].AsArray()) deck["leader_user_monster_id"] = 2;
-        });
-    }
-
-    void EditUser(int user, Action<JsonObject> edit)
-    {
-        string file = Path.Combine(run.dir, "server", "user_" + user + ".json");
-        JsonObject state = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-        edit(state);
-        File.WriteAllText(file, state.ToJsonString());
+            ["deck_number"] = 0, ["user_monsters"] = (string)deck["user_monsters"], ["leader_user_monster_id"] = 2, ["formation_id"] = 0,
+        }.ToJsonString());
     }
 
     static JsonObject Raid(JsonObject state)
@@ -126,5 +117,31 @@ public class RaidTests : IDisposable
         Assert.Equal(last.AddSeconds(600), master.GetChainLimitTime(RaidEvent, 2, last));
         Assert.Equal(last.AddSeconds(300), master.GetChainLimitTime(RaidEvent, 7, last));
         Assert.True(master.GetChainLimitTime(RaidEvent, 0, last) > DateTime.Now.AddSeconds(-5));
+    }
+
+    // The raid points as the game shows them: the raid battle's top menu shows the raid point (the HP the boss and its parts
+    // lost) times the raid level's point_rate, floored, and no negative turn count; the continue dialog's first-battle
+    // bonus is the raid level's raid_status row, 1 without one.
+    [Fact]
+    public void RaidPointsShown()
+    {
+        run.Play();
+        MasterRaidData master = new MasterRaidData();
+        MasterRaidData.s_RaidContents level2 = master.m_GetRaidDataContents(1, 2);
+        Assert.Equal(1.2f, level2.status.point_rate);
+        Assert.Equal(700, master.m_GetRaidFirstBonusPoint(1, 2));
+        Assert.Equal(1, master.m_GetRaidFirstBonusPoint(3, 2));
+
+        SingleObject<BattleQuestManager>.instance._RaidContents = level2;
+        BattleQuestManager._LocalRaidData.active_raid_point = 251;
+        BattleQuestManager._LocalRaidData.turn = -2;
+        SingleObject<UserData>.instance.m_BattleRaidQuestStartInfo = new SocialRaidQuestInfo();
+        TopMenuCtrl menu = new GameObject("TopMenu").AddComponent<TopMenuCtrl>();
+        menu.m_RaidPointLabel = new GameObject("m_RaidPointLabel").AddComponent<UILabel>();
+        menu.m_RaidTurnLabel = new GameObject("m_RaidTurnLabel").AddComponent<UILabel>();
+        run.Command("wait 1");
+        Assert.Equal("301", menu.m_RaidPointLabel.text);
+        Assert.Equal("0", menu.m_RaidTurnLabel.text);
+        BattleQuestManager._LocalRaidData = new LocalRaidData.s_RaidData();
     }
 }
