@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Raids, typed from the Player's start: a boss met in a quest during the raid event (master event 3, raid 3 of the Meadow),
-// fought with two friends, points counted, help asked.
+// fought with two friends, points counted, help asked; the shop offered without event points and coins.
 [Collection("engine")]
 public class RaidTests : IDisposable
 {
@@ -103,6 +103,12 @@ public class RaidTests : IDisposable
         Assert.Equal(new[] { 2, 3 }, Raid(run.ServerUser())["help"].AsArray().Select(id => (int)id));
         string list = GameRun.Post(2, "raid/getList/", "{\"event_id\":\"3\"}");
         Assert.Contains("\"encount_id\":" + (int)fought["encount_id"], list);
+
+        // No event point and no coins (set in the server's state: no short game path spends them all): the fight button
+        // offers the shop, and its "yes" opens it.
+        run.EditServerUser(s => { s["user"]["event_point"] = 0; s["user"]["stone_counts"]["beast_stone_lite_count"] = 0; });
+        run.Play("SceneManager RaidCallBack", "wait 100", "LeftButton#1 OnClick", "wait 60", "m_DialogWindow Button00CallBack", "wait 200");
+        Assert.EndsWith("SceneMyPage SceneShop", run.Scenes());
     }
 
     // The chain's time limit (RaidChainCtrl's timer): the last defeat plus the duration of the raid_chain_rate row with the
