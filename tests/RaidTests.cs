@@ -34,7 +34,7 @@ public class RaidTests : IDisposable
         {
             GameRun.Post(0, "user/setUser00/");
             GameRun.Post(user, "tutorial/end/");
-            GameRun.Post(user, "friend/request/" + 1);
+            GameRun.Post(user, "friend/request/1");
             GameRun.Post(1, "friend/allow/" + user);
         }
         JsonNode deck = JsonNode.Parse(GameRun.Post(3, "user/getInit/"))["value"]["monster_deck_old"][0];
