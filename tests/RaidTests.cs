@@ -1,12 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 // Raids, typed from the Player's start: a boss met in a quest during the raid event (master event 3, raid 3 of the Meadow),
-// fought with two friends, points counted, help asked.
+// fought with two friends, points counted, help asked; the shop offered without event points and coins.
 [Collection("engine")]
 public class RaidTests : IDisposable
 {
@@ -26,31 +25,23 @@ public class RaidTests : IDisposable
         run.Dispose();
     }
 
-    // Users 2 and 3, the user's friends. The friend job keeps friends as "friends" (user ids) in the server's state; this
-    // sets them up directly, and gives user 3 its second monster as leader (each user's monster ids start at 1, and the
-    // raid's friend board tells friends apart by their leader's user_monster_id).
-    void TwoFriends()
+    // Users 2 and 3 ask the user for friendship and the user allows them (friend/request, friend/allow); user 3 makes its
+    // second monster its leader (monsterDeck/update): each user's monster ids start at 1, and the raid's friend board tells
+    // friends apart by their leader's user_monster_id.
+    static void TwoFriends()
     {
         foreach (int user in new[] { 2, 3 })
         {
             GameRun.Post(0, "user/setUser00/");
             GameRun.Post(user, "tutorial/end/");
+            GameRun.Post(user, "friend/request/1");
+            GameRun.Post(1, "friend/allow/" + user);
         }
-        EditUser(1, s => s["friends"] = new JsonArray(2, 3));
-        EditUser(2, s => s["friends"] = new JsonArray(1));
-        EditUser(3, s =>
+        JsonNode deck = JsonNode.Parse(GameRun.Post(3, "user/getInit/"))["value"]["monster_deck_old"][0];
+        GameRun.Post(3, "monsterDeck/update/", new JsonObject
         {
-            s["friends"] = new JsonArray(1);
-            foreach (JsonNode deck in s["decks"].AsArray()) deck["leader_user_monster_id"] = 2;
-        });
-    }
-
-    void EditUser(int user, Action<JsonObject> edit)
-    {
-        string file = Path.Combine(run.dir, "server", "user_" + user + ".json");
-        JsonObject state = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-        edit(state);
-        File.WriteAllText(file, state.ToJsonString());
+            ["deck_number"] = 0, ["user_monsters"] = (string)deck["user_monsters"], ["leader_user_monster_id"] = 2, ["formation_id"] = 0,
+        }.ToJsonString());
     }
 
     static JsonObject Raid(JsonObject state)
@@ -112,6 +103,12 @@ public class RaidTests : IDisposable
         Assert.Equal(new[] { 2, 3 }, Raid(run.ServerUser())["help"].AsArray().Select(id => (int)id));
         string list = GameRun.Post(2, "raid/getList/", "{\"event_id\":\"3\"}");
         Assert.Contains("\"encount_id\":" + (int)fought["encount_id"], list);
+
+        // No event point and no coins (set in the server's state: no short game path spends them all): the fight button
+        // offers the shop, and its "yes" opens it.
+        run.EditServerUser(s => { s["user"]["event_point"] = 0; s["user"]["stone_counts"]["beast_stone_lite_count"] = 0; });
+        run.Play("SceneManager RaidCallBack", "wait 100", "LeftButton#1 OnClick", "wait 60", "m_DialogWindow Button00CallBack", "wait 200");
+        Assert.EndsWith("SceneMyPage SceneShop", run.Scenes());
     }
 
     // The chain's time limit (RaidChainCtrl's timer): the last defeat plus the duration of the raid_chain_rate row with the
@@ -126,5 +123,31 @@ public class RaidTests : IDisposable
         Assert.Equal(last.AddSeconds(600), master.GetChainLimitTime(RaidEvent, 2, last));
         Assert.Equal(last.AddSeconds(300), master.GetChainLimitTime(RaidEvent, 7, last));
         Assert.True(master.GetChainLimitTime(RaidEvent, 0, last) > DateTime.Now.AddSeconds(-5));
+    }
+
+    // The raid points as the game shows them: the raid battle's top menu shows the raid point (the HP the boss and its parts
+    // lost) times the raid level's point_rate, floored, and no negative turn count; the continue dialog's first-battle
+    // bonus is the raid level's raid_status row, 1 without one.
+    [Fact]
+    public void RaidPointsShown()
+    {
+        run.Play();
+        MasterRaidData master = new MasterRaidData();
+        MasterRaidData.s_RaidContents level2 = master.m_GetRaidDataContents(1, 2);
+        Assert.Equal(1.2f, level2.status.point_rate);
+        Assert.Equal(700, master.m_GetRaidFirstBonusPoint(1, 2));
+        Assert.Equal(1, master.m_GetRaidFirstBonusPoint(3, 2));
+
+        SingleObject<BattleQuestManager>.instance._RaidContents = level2;
+        BattleQuestManager._LocalRaidData.active_raid_point = 251;
+        BattleQuestManager._LocalRaidData.turn = -2;
+        SingleObject<UserData>.instance.m_BattleRaidQuestStartInfo = new SocialRaidQuestInfo();
+        TopMenuCtrl menu = new GameObject("TopMenu").AddComponent<TopMenuCtrl>();
+        menu.m_RaidPointLabel = new GameObject("m_RaidPointLabel").AddComponent<UILabel>();
+        menu.m_RaidTurnLabel = new GameObject("m_RaidTurnLabel").AddComponent<UILabel>();
+        run.Command("wait 1");
+        Assert.Equal("301", menu.m_RaidPointLabel.text);
+        Assert.Equal("0", menu.m_RaidTurnLabel.text);
+        BattleQuestManager._LocalRaidData = new LocalRaidData.s_RaidData();
     }
 }
