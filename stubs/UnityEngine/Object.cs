@@ -264,7 +264,8 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (GameObject go in s_All)
+            // A path into a blank makes its missing children on the way: the list may grow.
+            foreach (GameObject go in s_All.ToArray())
             {
                 if (go.name != parts[0] || !go.activeInHierarchy || (parts.Length > 1 && go.transform.parent != null))
                 {
