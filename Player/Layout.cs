@@ -167,6 +167,11 @@ static class Layout
             // unset; SelectLocationCallBack / SelectRaidMemberCallBack clear them after a swap).
             sceneManager.SelectLocation = null;
             sceneManager.SelectRaidMember = null;
+            // The team list is the list of its scroll panel (m_DeckListManager's NGUIStoragePosition.m_DeckListBase, the
+            // panel the list's items scroll in): the screens turn it on and off with the panel (SceneLoading builds it
+            // with the panel on, SceneManager.m_CreateList turns the panel back on with its buttons).
+            UnityEngine.Object.Destroy(sceneManager.m_DeckList.gameObject);
+            sceneManager.m_DeckList = sceneManager.m_DeckListManager.GetComponent<NGUIStoragePosition>().m_DeckListBase;
         }
         // The player's stats in a tutorial deck are the team's average times the rate for the team's size, 1 to 5
         // (UserData.m_GetActiveMonsterAttack): the plain average.

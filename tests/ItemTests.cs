@@ -10,7 +10,7 @@ using Xunit;
 public class ItemTests : IDisposable
 {
     const string Box = "Main/SceneManager/SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager/Grid/Contents/ListRow";
-    const string Team = "Main/SceneManager/m_DeckList/m_Contents/DeckListItem(Clone)/TeamManager/";
+    const string Team = "Main/SceneManager/m_DeckListManager/m_DeckListBase/m_Contents/DeckListItem(Clone)/TeamManager/";
     const string TakeAllPresents = "SceneMyPage PresentCallBack|wait 200|ScenePresent m_PresentReceiveAllCallback|wait 60|"
         + "m_DialogWindow Button00CallBack|wait 30|ScenePresent ListCloseCallback|wait 30|ScenePresent BackCallBack|wait 200";
 

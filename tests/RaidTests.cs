@@ -12,7 +12,7 @@ public class RaidTests : IDisposable
     readonly GameRun run = new GameRun();
     const int RaidEvent = 3;
     const string Members = "Main/SceneManager/m_OverLayerEvent/RaidMemberChange(Clone)";
-    const string Places = "Main/SceneManager/m_DeckList/m_Contents/DeckListItem(Clone)/TeamFormation";
+    const string Places = "Main/SceneManager/m_DeckListManager/m_DeckListBase/m_Contents/DeckListItem(Clone)/TeamFormation";
     const string Friends = "Main/SceneManager/m_ObjectLayerEvent/RaidFriendBoard(Clone)/m_FriendListManager/m_contents";
 
     public RaidTests()
