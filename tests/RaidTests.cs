@@ -49,8 +49,8 @@ public class RaidTests : IDisposable
         return state["raids"].AsArray().Last().AsObject();
     }
 
-    // Quest 1 (the Meadow) cleared during the raid event meets raid 3; the board opens on the boss. The fight, from my page's
-    // raid board, takes both
+    // Quest 1 (the Meadow) cleared during the raid event meets raid 3; the board opens on the boss. The fight, from that
+    // board in the same session, takes both
     // friends' leaders into the team, the raid battle runs out of turns (a Miss): raid/end lowers the boss's HP by the damage
     // and counts the points (damage times point_rate, plus the first-battle bonus), which the game adds to the event info it
     // holds; one event point is spent. Help asked of both friends shows the boss in their raid lists.
@@ -71,8 +71,8 @@ public class RaidTests : IDisposable
         Assert.Equal(3, (int)met["raid_id"]);
         Assert.Equal(1500, (int)met["active_hp"]);
 
-        // The next start (my page): my page's raid button, the boss's fight button on the board.
-        run.Play("SceneManager RaidCallBack", "wait 100", "LeftButton#1 OnClick", "wait 100",
+        // Right away, from the quest screen's board on the boss (the quest's start has turned the team list off).
+        run.Command("SceneManager RaidChallengeButton", "wait 100",
             Friends + "/Friend_2/leftButtonMessage OnClick", "wait 30", Friends + "/Friend_3/leftButtonMessage OnClick", "wait 30",
             "SceneManager RaidFriendSelectCallBack", "wait 100",
             Members + "/m_StockMonsters0/m_SelectButton OnClick", "wait 10", Places + "/14/m_SelectButton OnClick", "wait 10",
