@@ -106,7 +106,7 @@ namespace GameServer
             // Gacha
             User("gacha/getGachaNews", GachaNews);
             User("gacha/getStepInfo", r => GachaStepInfo(r, r.PathNumber(2)));
-            // Account (issue 15: serial codes, invitations, costumes, migration)
+            // Account: serial codes, invitations, costumes, migration
             User("invite/setId", InviteSetId);
             User("serial/setBonus", SerialSetBonus);
             User("user/setBody", SetBody);

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the account's endpoints of the menu (issue 15): serial codes and invitations, the
+// Stand-in for the game's server: the account's endpoints of the menu: serial codes and invitations, the
 // costume worn, the account moved to another device.
 using System;
 using System.Collections.Generic;

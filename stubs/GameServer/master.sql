@@ -204,7 +204,7 @@ INSERT INTO banner VALUES (1, 'banner_old', 'webview/help', 0, 0, 1, '2000-01-01
 CREATE TABLE serial (id INTEGER PRIMARY KEY, os_type INTEGER, serial_type INTEGER, name TEXT, detail TEXT, detail2 TEXT,
     api_path TEXT, open_date TEXT, end_date TEXT);
 INSERT INTO serial VALUES (1, -1, 1, 'Invitation', 'Enter a friend''s ID.', 'Both get a gift.', 'invite/setId/', '2000-01-01', '2099-12-31');
--- Account (issue 15): a campaign serial posted to its api_path; the bonus of each serial by its code (the server's
+-- Account: a campaign serial posted to its api_path; the bonus of each serial by its code (the server's
 -- table: the invitation's has no code); their present text and refusals at the end.
 INSERT INTO serial VALUES (2, -1, 2, 'Campaign code', 'Enter the code of the campaign.', 'Once per player.', 'serial/setBonus/', '2000-01-01', '2099-12-31');
 CREATE TABLE serial_bonus (id INTEGER PRIMARY KEY, serial_id INTEGER, code TEXT, item_type INTEGER, item_id INTEGER, count INTEGER, num INTEGER);
@@ -270,11 +270,11 @@ CREATE TABLE raid_ability_effect_nm (id INTEGER PRIMARY KEY, raid_id INTEGER, ef
 INSERT INTO raid_ability_effect_nm VALUES (1, 1, 1, 2, 1.5);
 CREATE TABLE raid_chain_rate (event_id INTEGER, chain_count INTEGER, duration INTEGER);
 INSERT INTO raid_chain_rate VALUES (1, 1, 600), (1, 2, 300);
--- Account (issue 15): the serial bonus's present text and the refusals the serial screen shows.
+-- Account: the serial bonus's present text and the refusals the serial screen shows.
 INSERT INTO present_text VALUES (6, 'Serial bonus');
 INSERT INTO error_text VALUES (40070, 'No player has this ID.'), (40071, 'This code has been used already.'),
     (40072, 'This code is not valid.');
--- Raid event now (issue 12): event 3 of type 1 (raid; event 2 would play the collaboration's encounter direction) with its
+-- Raid event now: event 3 of type 1 (raid; event 2 would play the collaboration's encounter direction) with its
 -- chain durations; its points are those of the event-point gacha 7 (type 5: the game's start reads each type-5 gacha's
 -- event as the user's event info, the raid's points and chain); raid 3, a small boss of the Meadow (quests 1-3), met during the event.
 INSERT INTO event VALUES (3, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
