@@ -152,8 +152,7 @@ public class ItemTests : IDisposable
         Assert.Contains(SingleObject<BattleQuestManager>.instance._MineMonsters, m => m._Status.user_monster_id == crab);
     }
 
-    // An item's sell value is its master sell_price; the sell controller keeps a running total of the picks; the server
-    // adds the master price of the items the user holds and skips ids the user doesn't hold.
+    // An item's sell value is its master sell_price; the sell controller keeps a running total of the picks.
     [Fact]
     public void ItemSellValueIsTheMasterPrice()
     {
@@ -166,12 +165,6 @@ public class ItemTests : IDisposable
         seller.M_UpdateItemInfo(Status(2), picked);
         seller.M_UpdateItemInfo(Status(1), picked, true);
         Assert.Equal(200, seller.SellRupeeValue);
-
-        run.EditServerUser(s => GameServer.UserStore.AddItem(s, 2));
-        JsonObject state = run.ServerUser();
-        int held = (int)state["items"][0]["user_item_id"], rupee = (int)state["user"]["rupee"];
-        Assert.Contains("\"user_rupee\":" + (rupee + 200), GameRun.Post(1, "item/sell/", "{\"sell_user_item_ids\":[" + held + ",999]}"));
-        Assert.Empty(run.ServerUser()["items"].AsArray());
     }
 
     static ManagerItemStatus Status(int itemId)

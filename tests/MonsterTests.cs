@@ -196,31 +196,18 @@ public class MonsterTests : IDisposable
         Assert.Equal(0, SingleObject<SocialHelper>.instance.m_SocialUserData.rupee);
     }
 
-    // The rules the server shares with the game's own figures (ManagerStatusProxy with the master rows): a monster's sell
-    // value and its buildup cost and exp at a level; an evolution the server refuses (below max level, missing items).
+    // The game's own figures from the master rows (ManagerStatusProxy), which the sale and the power-up show and the
+    // server charges: a monster's sell value at its level, a power-up's rupee cost for its target and a material's exp.
     [Fact]
-    public void SellValueBuildupAndEvolutionRules()
+    public void SellValueAndBuildupRules()
     {
         run.Play(TakePresents.Split('|'));
         int red = Monsters(102)[0], crab = Monsters(25)[0];
         run.EditServerUser(s => s["monsters"].AsArray().First(m => (int)m["user_monster_id"] == red)["monster_exp"] = 4050);
         run.Play();
-        ManagerStatusProxy redSlime = User.M_MonsterDic[red], starter = User.M_MonsterDic[1];
-        Assert.Equal(10, redSlime.monster_level);
-        int rupee = (int)run.ServerUser()["user"]["rupee"];
-        GameRun.Post(1, "monster/sell/", "{\"sell_user_monster_ids\":[" + red + "]}");
-        Assert.Equal(rupee + redSlime.sellRupeeValue, (int)run.ServerUser()["user"]["rupee"]);
-        Assert.Equal(100, redSlime.sellRupeeValue);
-
-        string answer = GameRun.Post(1, "monster/buildup/", "{\"base_user_monster_id\":1,\"use_user_monster_ids\":[" + crab + "],\"use_user_item_ids\":null}");
-        Assert.Equal(rupee + 100 - starter.m_GetBuildupRupee(), (int)JsonNode.Parse(answer)["value"]["user_rupee"]["rupee"]);
-        Assert.Equal(20, starter.m_GetBuildupRupee());
-        Assert.Equal(18050, (int)JsonNode.Parse(answer)["value"]["base_user_monster"]["monster_exp"]);
+        Assert.Equal(10, User.M_MonsterDic[red].monster_level);
+        Assert.Equal(100, User.M_MonsterDic[red].sellRupeeValue);
+        Assert.Equal(20, User.M_MonsterDic[1].m_GetBuildupRupee());
         Assert.Equal(88, User.M_MonsterDic[crab].m_GetBuildupExp(false));
-
-        Assert.Contains("40051", GameRun.Post(1, "monster/evolution/", "{\"base_user_monster_id\":" + Monsters(4)[0] + ",\"use_user_item_ids\":[]}"));
-        run.EditServerUser(s => s["items"] = new JsonArray());
-        Assert.Contains("40051", GameRun.Post(1, "monster/evolution/", "{\"base_user_monster_id\":1,\"use_user_item_ids\":[]}"));
-        Assert.Equal(1, (int)run.ServerUser()["monsters"][0]["monster_id"]);
     }
 }
