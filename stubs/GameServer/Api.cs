@@ -299,13 +299,13 @@ namespace GameServer
         private Reply FriendRequest(Request r)
         {
             int target = r.PathNumber(2), self = (int)r.User["user_id"];
-            JsonObject other = target == self ? null : store.Load(target);
+            JsonObject other = Other(r, target);
             if (other == null)
             {
                 return Reply.Fail(CodeNoUser);
             }
             JsonArray pending = other["friend_pending"].AsArray();
-            if (!pending.Any(id => (int)id == self) && !Holds(Friends(other), self))
+            if (!Holds(pending, self) && !Holds(Friends(other), self))
             {
                 pending.Add(self);
                 store.Save(other);
@@ -630,7 +630,7 @@ namespace GameServer
             int id = r.DataInt("achieve_id");
             JsonObject state = r.State, user = r.User;
             Dictionary<string, object> achieve = master.Rows("SELECT achieve_type, count, option_id FROM achieve WHERE id = @p0", id).FirstOrDefault();
-            if (achieve == null || user["achieve_history_ids"].AsArray().Any(n => (int)n == id)
+            if (achieve == null || Holds(user["achieve_history_ids"].AsArray(), id)
                 || AchieveProgress(state, Convert.ToInt32(achieve["achieve_type"]), Convert.ToInt32(achieve["option_id"])) < Convert.ToInt32(achieve["count"]))
             {
                 return Reply.Fail(CodeAchieveNotReady);

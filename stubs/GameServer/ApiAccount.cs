@@ -46,7 +46,7 @@ namespace GameServer
             List<Dictionary<string, object>> bonus = master.Rows("SELECT b.item_type, b.item_id, b.count, b.num FROM serial_bonus b"
                 + " JOIN serial s ON s.id = b.serial_id WHERE s.id = @p0 AND s.api_path = @p1 AND b.code = @p2", serial, r.Path + "/", r.DataString("serial_code"));
             JsonArray used = (r.State["serials"] ??= new JsonArray()).AsArray();
-            if (used.Any(id => (int)id == serial))
+            if (Holds(used, serial))
             {
                 return Reply.Fail(CodeSerialUsed);
             }

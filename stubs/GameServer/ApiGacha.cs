@@ -134,12 +134,9 @@ namespace GameServer
         private JsonArray BookBonusFormations(JsonObject state)
         {
             JsonArray owned = state["formations"].AsArray(), added = new JsonArray();
-            int[] book = state["book"].AsArray().Select(id => (int)id).ToArray();
-            foreach (Dictionary<string, object> row in master.Rows("SELECT monster_race_id, bonus_num, formation_id FROM formation_book_bonus ORDER BY id"))
+            foreach (int formation in ReachedBookBonuses(state).Select(row => Convert.ToInt32(row["formation_id"])))
             {
-                int formation = Convert.ToInt32(row["formation_id"]);
-                int have = book.Count(id => master.Int("SELECT monster_race_id FROM monster WHERE id = @p0", id) == Convert.ToInt32(row["monster_race_id"]));
-                if (have >= Convert.ToInt32(row["bonus_num"]) && !owned.Any(f => (int)f == formation))
+                if (!Holds(owned, formation))
                 {
                     owned.Add(formation);
                     added.Add(formation);

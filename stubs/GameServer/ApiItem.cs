@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the item box's endpoints, and the monster book as user/getInit gives it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -40,11 +41,16 @@ namespace GameServer
         // bonus_num owned monsters of (as the game's bonus detail counts them).
         private JsonArray FormationBookBonus(JsonObject state)
         {
+            return new JsonArray(ReachedBookBonuses(state).Select(b => (JsonNode)Convert.ToInt32(b["id"])).ToArray());
+        }
+
+        // The formation_book_bonus rows the user's book reaches: bonus_num owned monsters of the row's race.
+        private IEnumerable<Dictionary<string, object>> ReachedBookBonuses(JsonObject state)
+        {
             int[] owned = state["book"].AsArray().Select(id => (int)id).ToArray();
-            return new JsonArray(master.Rows("SELECT id, monster_race_id, bonus_num FROM formation_book_bonus ORDER BY id")
+            return master.Rows("SELECT id, monster_race_id, bonus_num, formation_id FROM formation_book_bonus ORDER BY id")
                 .Where(b => master.Rows("SELECT id FROM monster WHERE monster_race_id = @p0", b["monster_race_id"])
-                    .Count(m => owned.Contains(Convert.ToInt32(m["id"]))) >= Convert.ToInt32(b["bonus_num"]))
-                .Select(b => (JsonNode)Convert.ToInt32(b["id"])).ToArray());
+                    .Count(m => owned.Contains(Convert.ToInt32(m["id"]))) >= Convert.ToInt32(b["bonus_num"]));
         }
 
         // The monsters of a quest's floors (its quest/start answer) are seen in the user's monster book once the quest ends.
@@ -55,7 +61,7 @@ namespace GameServer
             {
                 foreach (JsonNode enemy in floor["quest_battle_monster_formation"].AsArray())
                 {
-                    if (!seen.Any(id => (int)id == (int)enemy["monster_id"]))
+                    if (!Holds(seen, (int)enemy["monster_id"]))
                     {
                         seen.Add((int)enemy["monster_id"]);
                     }

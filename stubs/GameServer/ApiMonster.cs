@@ -130,7 +130,7 @@ namespace GameServer
             target["monster_id"] = next;
             target["monster_exp"] = 0;
             target["updated"] = UserStore.Now();
-            if (!state["book"].AsArray().Any(id => (int)id == next))
+            if (!Holds(state["book"].AsArray(), next))
             {
                 state["book"].AsArray().Add(next);
             }

@@ -151,7 +151,7 @@ namespace GameServer
             int eventId = r.DataInt("event_id"), self = (int)r.User["user_id"];
             IEnumerable<JsonObject> own = Raids(r.State).Select(e => e.AsObject());
             IEnumerable<JsonObject> helped = store.UserIds().Where(id => id != self).SelectMany(id => Raids(store.Load(id)).Select(e => e.AsObject()))
-                .Where(e => e["help"].AsArray().Any(h => (int)h == self));
+                .Where(e => Holds(e["help"].AsArray(), self));
             return Reply.Ok(new JsonArray(own.Concat(helped).Where(e => Alive(e) && (int)e["event_id"] == eventId).Select(e => (JsonNode)EncounterValue(e)).ToArray()));
         }
 
@@ -319,9 +319,9 @@ namespace GameServer
             {
                 return Reply.Fail(CodeRaidGone);
             }
-            JsonArray friends = (r.State["friends"] as JsonArray) ?? new JsonArray();
+            JsonArray friends = Friends(r.State);
             JsonArray help = e["help"].AsArray();
-            foreach (int id in r.DataInts("member_ids").Where(id => friends.Any(f => (int)f == id) && !help.Any(h => (int)h == id)))
+            foreach (int id in r.DataInts("member_ids").Where(id => Holds(friends, id) && !Holds(help, id)))
             {
                 help.Add(id);
             }

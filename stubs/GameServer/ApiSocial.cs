@@ -13,6 +13,7 @@ namespace GameServer
             return (state["friends"] ??= new JsonArray()).AsArray();
         }
 
+        // Whether a list of ids (friends, requests, a book, claims) holds an id.
         private static bool Holds(JsonArray ids, int id)
         {
             return ids.Any(n => (int)n == id);
