@@ -85,9 +85,8 @@ public class AccountTests : IDisposable
     public void CostumeIsChanged()
     {
         run.Play(ToMyPage.Concat(ToSerials).Concat(Redeem(2, "KNIGHT2026")).Concat(new[] { "SceneSerialCode BackCallBack", "wait 30",
-            "SceneSerialCode BackCallBack", "wait 100", "SceneUserInfo ShortcutMyPageCallBack", "wait 100", "SceneMyPage PresentCallBack", "wait 200",
-            "ScenePresent m_PresentReceiveAllCallback", "wait 60", "m_DialogWindow Button00CallBack", "wait 30", "ScenePresent ListCloseCallback",
-            "wait 30", "ScenePresent BackCallBack", "wait 200", "SceneUserInfo ShortcutMenuCallBack", "wait 100", "SceneMenu CostumeCallBack",
+            "SceneSerialCode BackCallBack", "wait 100", "SceneUserInfo ShortcutMyPageCallBack", "wait 100" }).Concat(GameRun.TakePresents).Concat(new[] {
+            "SceneUserInfo ShortcutMenuCallBack", "wait 100", "SceneMenu CostumeCallBack",
             "wait 100", "Main/SceneManager/SceneCostume/m_CostumeList/2 ButtonCallBack", "wait 60" }).ToArray());
         Assert.EndsWith("SceneMenu SceneCostume", run.Scenes());
         Assert.Contains("request: http://127.0.0.1:8787/user/setBody/", run.output.ToString());

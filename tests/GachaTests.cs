@@ -51,10 +51,9 @@ public class GachaTests : IDisposable
             GameServer.UserStore.AddPresent(s, 3, 4, 0, 2500, 1);
         });
         int monsters = run.ServerUser()["monsters"].AsArray().Count;
-        run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200", "SceneMyPage PresentCallBack",
-            "wait 200", "ScenePresent m_PresentReceiveAllCallback", "wait 60", "m_DialogWindow Button00CallBack", "wait 30",
-            "ScenePresent ListCloseCallback", "wait 30", "ScenePresent BackCallBack", "wait 200", "m_DialogWindow Button00CallBack", "wait 100",
-            "SceneUserInfo ShortcutGatshaCallBack", "wait 200");
+        run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200");
+        run.Command(GameRun.TakePresents);
+        run.Command("m_DialogWindow Button00CallBack", "wait 100", "SceneUserInfo ShortcutGatshaCallBack", "wait 200");
         run.Command(Draw("m_GachaButtonColliders1#3", false));
         run.Command(Draw("m_GachaButtonColliders0#3", true));
         run.Command(Draw("m_GachaButtonColliders1#2", false));

@@ -52,6 +52,10 @@ public class GameRun : IDisposable
         }
     }
 
+    // From my page: every present taken from the present box, then back to my page.
+    public static readonly string[] TakePresents = { "SceneMyPage PresentCallBack", "wait 200", "ScenePresent m_PresentReceiveAllCallback",
+        "wait 60", "m_DialogWindow Button00CallBack", "wait 30", "ScenePresent ListCloseCallback", "wait 30", "ScenePresent BackCallBack", "wait 200" };
+
     // A user whose tutorial has ended: registered by the game's start, the tutorial ended on the server.
     public void ReturningUser()
     {

@@ -11,8 +11,6 @@ public class ItemTests : IDisposable
 {
     const string Box = "Main/SceneManager/SceneObjectLayer/UICamera/Anchor/UIEvent/BoxListManager/Grid/Contents/ListRow";
     const string Team = "Main/SceneManager/m_DeckListManager/m_DeckListBase/m_Contents/DeckListItem(Clone)/TeamManager/";
-    const string TakeAllPresents = "SceneMyPage PresentCallBack|wait 200|ScenePresent m_PresentReceiveAllCallback|wait 60|"
-        + "m_DialogWindow Button00CallBack|wait 30|ScenePresent ListCloseCallback|wait 30|ScenePresent BackCallBack|wait 200";
 
     readonly GameRun run = new GameRun();
 
@@ -57,7 +55,7 @@ public class ItemTests : IDisposable
     public void ItemBoxFavoursAndSellsItems()
     {
         Presents(2, 1, 2, 3);
-        run.Play(TakeAllPresents.Split('|'));
+        run.Play(GameRun.TakePresents);
         int rupee = (int)run.ServerUser()["user"]["rupee"];
         run.Command("SceneMyPage MonsterBoxCallBack", "wait 200", "SceneMonsterBox ItemBoxCallBack", "wait 200",
             Box + "[0]/0/M_SelectButton OnClick", "wait 30",
@@ -86,7 +84,7 @@ public class ItemTests : IDisposable
     {
         Presents(1, 3);
         run.EditServerUser(s => s["book_seen"] = new JsonArray(101, 102));
-        run.Play(TakeAllPresents.Split('|'));
+        run.Play(GameRun.TakePresents);
         run.Play("SceneUserInfo ShortcutMenuCallBack", "wait 200", "SceneMenu LibraryCallBack", "wait 200");
         SceneMonsterBook book = GameObject.Find("SceneMonsterBook").GetComponent<SceneMonsterBook>();
         NGUIMonsterBookBase[] entries = book.m_nGUIMonsterBook.GetComponentsInChildren<NGUIMonsterBookBase>();
@@ -118,7 +116,7 @@ public class ItemTests : IDisposable
     public void TeamFormationChangesTwoDecksAndTheQuestStartsWithThem()
     {
         Presents(1, 19, 25);
-        run.Play(TakeAllPresents.Split('|'));
+        run.Play(GameRun.TakePresents);
         JsonObject before = run.ServerUser();
         int golem = UserMonsterOf(before, 19), crab = UserMonsterOf(before, 25);
         run.Command("SceneMyPage OrganizationCallBack", "wait 200", "SceneLocation StatusCallBack", "wait 30", "SceneLocation BackCallBack", "wait 30",
@@ -190,7 +188,7 @@ public class ItemTests : IDisposable
         Assert.Equal(11, user.m_GetLocationCost(0));
 
         Presents(1, 244, 101);
-        run.Play(TakeAllPresents.Split('|'));
+        run.Play(GameRun.TakePresents);
         run.EditServerUser(s => s["user"]["cost"] = 10);
         JsonObject state = run.ServerUser();
         int drake = UserMonsterOf(state, 244), slime = UserMonsterOf(state, 101);

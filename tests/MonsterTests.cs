@@ -11,8 +11,6 @@ public class MonsterTests : IDisposable
 {
     readonly GameRun run = new GameRun();
 
-    const string TakePresents = "SceneMyPage PresentCallBack|wait 200|ScenePresent m_PresentReceiveAllCallback|wait 60|"
-        + "m_DialogWindow Button00CallBack|wait 30|ScenePresent ListCloseCallback|wait 30|ScenePresent BackCallBack|wait 200";
 
     // A returning user at my page whose present box holds six Green Slimes, four Red Slimes, two Reef Crabs, a King
     // Slime (3 stars), a Gale Chick, the two evolution items of the Pyro Pup and 2000 rupee (set up in the state file:
@@ -27,14 +25,7 @@ public class MonsterTests : IDisposable
                 .Concat(new[] { new[] { 2, 1, 1 }, new[] { 2, 2, 1 }, new[] { 3, 0, 2000 } }).ToArray();
             foreach (int[] p in presents)
             {
-                int id = (int)s["next_id"];
-                s["next_id"] = id + 1;
-                s["presents"].AsArray().Add(new JsonObject
-                {
-                    ["id"] = id, ["user_id"] = 1, ["action"] = 1, ["item_type"] = p[0], ["item_id"] = p[1], ["count"] = p[2], ["num"] = 1,
-                    ["ability_lv"] = 1, ["lv"] = 1, ["user_present_id"] = id, ["limit_date"] = "2099-01-01 00:00:00",
-                    ["created"] = "2020-01-01 00:00:00", ["updated"] = "2020-01-01 00:00:00",
-                });
+                GameServer.UserStore.AddPresent(s, 1, p[0], p[1], p[2], 1);
             }
             s["monsters"][0]["monster_exp"] = 18050;
         });
@@ -82,7 +73,7 @@ public class MonsterTests : IDisposable
     [Fact]
     public void MonsterBoxSortsFavoursAndSells()
     {
-        run.Play((TakePresents + "|SceneMyPage MonsterBoxCallBack|wait 100").Split('|'));
+        run.Play(GameRun.TakePresents.Concat(new[] { "SceneMyPage MonsterBoxCallBack", "wait 100" }).ToArray());
         Assert.EndsWith("SceneMonsterBox", run.Scenes());
         int[] slimes = Monsters(101), red = Monsters(102);
         int king = Monsters(103)[0];
@@ -138,7 +129,7 @@ public class MonsterTests : IDisposable
     [Fact]
     public void PowerUpWithTwoMaterials()
     {
-        run.Play(TakePresents.Split('|'));
+        run.Play(GameRun.TakePresents);
         // A user short of rupee (set up in the state file).
         run.EditServerUser(s => s["user"]["rupee"] = 30);
         int target = Monsters(271)[0], king = Monsters(103)[0];
@@ -172,7 +163,7 @@ public class MonsterTests : IDisposable
     [Fact]
     public void EvolutionAtMaxLevel()
     {
-        run.Play((TakePresents + "|SceneMyPage StrongCallBack|wait 100|SceneStrong ItemBoxCallBack|wait 100").Split('|'));
+        run.Play(GameRun.TakePresents.Concat(new[] { "SceneMyPage StrongCallBack", "wait 100", "SceneStrong ItemBoxCallBack", "wait 100" }).ToArray());
         Assert.EndsWith("SceneStrong SceneEvolution", run.Scenes());
         NGUIEvolutionCheck check = GameObject.Find("SceneEvolution").GetComponent<SceneEvolution>().m_EvolutionCheck;
         run.Command(Slot(Monsters(4)[0]), "wait 10", "ChangeDeckMonsterButton OnClick", "wait 60");
@@ -201,7 +192,7 @@ public class MonsterTests : IDisposable
     [Fact]
     public void SellValueAndBuildupRules()
     {
-        run.Play(TakePresents.Split('|'));
+        run.Play(GameRun.TakePresents);
         int red = Monsters(102)[0], crab = Monsters(25)[0];
         run.EditServerUser(s => s["monsters"].AsArray().First(m => (int)m["user_monster_id"] == red)["monster_exp"] = 4050);
         run.Play();

@@ -76,20 +76,11 @@ public class ShopTests : IDisposable
         // Set-up: the server holds a present of 300 (free) coins for the user, who has spent 7 action points.
         run.EditServerUser(s =>
         {
-            int id = (int)s["next_id"];
-            s["next_id"] = id + 1;
-            s["presents"].AsArray().Add(new JsonObject
-            {
-                ["id"] = id, ["user_id"] = 1, ["action"] = 1, ["item_id"] = 0, ["item_type"] = 7, ["count"] = 300, ["num"] = 1,
-                ["ability_lv"] = 1, ["lv"] = 1, ["user_present_id"] = id, ["limit_date"] = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"),
-                ["created"] = "", ["updated"] = "",
-            });
+            GameServer.UserStore.AddPresent(s, 1, 7, 0, 300, 1);
             s["user"]["action_point"] = 3;
         });
-        string output = run.Play("SceneMyPage PresentCallBack", "wait 200", "ScenePresent m_PresentReceiveAllCallback", "wait 60", Ok,
-            "wait 30", "ScenePresent ListCloseCallback", "wait 30", "ScenePresent BackCallBack", "wait 200",
-            "SceneUserInfo ShortcutShopCallBack", "wait 200", "stone_001 OnClick", "wait 30",
-            "SceneShop RestoreCallBack", "wait 30", Ok, "wait 30");
+        string output = run.Play(GameRun.TakePresents.Concat(new[] { "SceneUserInfo ShortcutShopCallBack", "wait 200", "stone_001 OnClick", "wait 30",
+            "SceneShop RestoreCallBack", "wait 30", Ok, "wait 30" }).ToArray());
         Assert.EndsWith("SceneShop", run.Scenes());
         Assert.DoesNotContain("paymentGoogle", output);
         string log = Logged("SceneShop LegalCallback", "SceneShop AttentionCallback");
