@@ -290,7 +290,8 @@ static class Layout
         // A team's places (Prefab/Location/DeckListItem, its NGUITeamFormation.LocationBaseList): each is named by its
         // index, the formation position less one (SceneManager.SelectLocationCallBack parses it), holds its monster's status (read from the place by its select
         // button, which climbs button -> place) and picks the place (SelectLocationCallBack, on the screen the team
-        // list messages).
+        // list messages). Its member boards (the team screen) are named by their slot and hold the member's status
+        // too; a board's button picks the member (the screen climbs from the button to the board).
         if (go.name == "DeckListItem(Clone)")
         {
             NGUIDeckItemBase deck = go.AddComponent<NGUIDeckItemBase>();
@@ -302,6 +303,14 @@ static class Layout
                 place.name = i.ToString();
                 place.m_ManagerStatus = place.GetComponent<ManagerStatus>() ?? place.gameObject.AddComponent<ManagerStatus>();
                 place.m_SelectButton.functionName = "SelectLocationCallBack";
+            }
+            for (int i = 0; i < deck.TeamManager.m_BoxDetailBaseList.Count; i++)
+            {
+                NGUIBoxDetailBase board = deck.TeamManager.m_BoxDetailBaseList[i];
+                board.name = i.ToString();
+                board.m_ManagerStatus = board.gameObject.AddComponent<ManagerStatus>();
+                board.m_ManagerStatus.status = new ManagerStatusProxy();
+                board.m_SelectButton.functionName = "SelectTeamMonsterCallBack";
             }
         }
         // The raid's member change: the four friends' monsters, each holding its status, picked by its select button
@@ -356,20 +365,6 @@ static class Layout
             foreach (NGUIStorageArrow arrow in location.m_StorageArrow)
             {
                 arrow.gameObject.AddComponent<UIButtonMessage>().functionName = "ChangeFormationCallback";
-            }
-        }
-        // A team of the team screen (Prefab/Location/DeckListItem): each member's board is named by its slot and holds
-        // the member's status itself; its button picks the member (the screen climbs from the button to the board).
-        NGUIDeckItemBase team = go.name == "DeckListItem(Clone)" ? go.GetComponent<NGUIDeckItemBase>() : null;
-        if (team != null)
-        {
-            for (int i = 0; i < team.TeamManager.m_BoxDetailBaseList.Count; i++)
-            {
-                NGUIBoxDetailBase board = team.TeamManager.m_BoxDetailBaseList[i];
-                board.name = i.ToString();
-                board.m_ManagerStatus = board.gameObject.AddComponent<ManagerStatus>();
-                board.m_ManagerStatus.status = new ManagerStatusProxy();
-                board.m_SelectButton.functionName = "SelectTeamMonsterCallBack";
             }
         }
         // A formation of the formation list (Prefab/NGUI/common/newFormationImageItem): its OK button tries it on the team
