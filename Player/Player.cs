@@ -1,6 +1,6 @@
 // The start: does the engine's part and no more. It sets persistentDataPath, loads the first level, drives the
-// engine stand-in's frame loop, prints each scene change and each request to and answer from the server, and reads
-// typed commands, one a line, for what a player's touch does:
+// engine stand-in's frame loop, prints each scene change, each dialog's text and each request to and answer from the
+// server, and reads typed commands, one a line, for what a player's touch does:
 //   <object> <function>   a button: sends its function name to its target, e.g. "SceneTitle StartCallBack"
 //   <object> <function> <value>   the same with a value: a scene name, a number or a word
 //                         <object> is a name, a path from a root (Main/SceneManager/...), or <name>#<n>: the n-th
@@ -20,6 +20,7 @@ public static class Player
 
     static SceneManager s_SceneManager;
     static e_Scene s_Scene = e_Scene.SceneNone;
+    static string s_Dialog;
 
     public static void Main(string[] args)
     {
@@ -47,6 +48,7 @@ public static class Player
     public static void Start(string persistentDataPath)
     {
         s_Scene = e_Scene.SceneNone;
+        s_Dialog = null;
         Directory.CreateDirectory(persistentDataPath);
         Application.persistentDataPath = persistentDataPath;
         Application.levelLoader = LoadLevel;
@@ -224,6 +226,14 @@ public static class Player
             {
                 s_Scene = s_SceneManager.m_PlayScene;
                 Out.WriteLine("scene: " + s_Scene);
+            }
+            // The dialog window's text, when it opens or its text changes (the label its pivot picks, as Initialize does).
+            NGUIPopUpWindow dialog = s_SceneManager == null ? null : s_SceneManager.m_DialogWindow;
+            string shown = dialog == null || !dialog.gameObject.active ? null
+                : (dialog.m_subHead.text + " | " + (dialog.m_text.pivot == UIWidget.Pivot.Center ? dialog.m_text.text : dialog.m_textLeft.text)).Replace("\n", " ");
+            if (shown != s_Dialog && (s_Dialog = shown) != null)
+            {
+                Out.WriteLine("dialog: " + shown);
             }
         }
     }
