@@ -276,12 +276,13 @@ INSERT INTO error_text VALUES (40070, 'No player has this ID.'), (40071, 'This c
     (40072, 'This code is not valid.');
 -- Raid event now: event 3 of type 1 (raid; event 2 would play the collaboration's encounter direction) with its
 -- chain durations; its points are those of the event-point gacha 7 (type 5: the game's start reads each type-5 gacha's
--- event as the user's event info, the raid's points and chain); raid 3, a small boss of the Meadow (quests 1-3), met during the event.
+-- event as the user's event info, the raid's points and chain); raid 2 (its loading, NGUIRaidLoading2, is in the code), a small
+-- boss of the Meadow (quests 1-3), met during the event.
 INSERT INTO event VALUES (3, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 INSERT INTO raid_chain_rate VALUES (3, 1, 600), (3, 3, 300);
-INSERT INTO raid VALUES (3, 244, 8, 0, 1);
-INSERT INTO raid_status VALUES (3, 1, 1500, 300, 100, 0.2, 10, 1.0, 100, 500, 1.1);
-INSERT INTO raid_parts VALUES (3, 3, 3, 103, 30);
-INSERT INTO raid_parts_status VALUES (3, 1, 300, 100, 50, 0.3);
+INSERT INTO raid VALUES (2, 244, 8, 0, 1);
+INSERT INTO raid_status VALUES (2, 1, 1500, 300, 100, 0.2, 10, 1.0, 100, 500, 1.1);
+INSERT INTO raid_parts VALUES (2, 2, 3, 103, 30);
+INSERT INTO raid_parts_status VALUES (2, 1, 300, 100, 50, 0.3);
 -- The raid boss's reward on its defeat: its master drops (itself, and a Growth Seed).
 UPDATE monster SET drop_monster_id = 244, drop_item_id = 1 WHERE id = 244;
