@@ -42,7 +42,7 @@ namespace GameServer
         private JsonObject RaidEncounter(JsonObject state, int questId)
         {
             Dictionary<string, object> raidEvent = RaidEvent();
-            if (raidEvent == null || Raids(state).Any(e => (int)e["active_hp"] > 0))
+            if (raidEvent == null || Raids(state).Any(e => Alive(e.AsObject())))
             {
                 return null;
             }
@@ -194,7 +194,7 @@ namespace GameServer
 
         // raid/start {encount_id, deck, members[{user_id, user_monster_id}]}: spends one event point, counts the battle on the
         // boss and the caller's party entry, and answers the boss with its parts and the members' monsters. The battle is
-        // kept for raid/end.
+        // kept for raid/end, with the HP the boss and each part had lost when it started.
         private Reply RaidStart(Request r)
         {
             int encountId = r.DataInt("encount_id");
@@ -224,20 +224,26 @@ namespace GameServer
             JsonArray members = (r.Data["members"] as JsonArray)?.DeepClone().AsArray() ?? new JsonArray();
             JsonArray memberMonsters = new JsonArray(members.Select(m => store.Load((int)m["user_id"]) is JsonObject friend
                 ? UserStore.Find(friend, "monsters", "user_monster_id", (int)m["user_monster_id"])?.DeepClone() : null).Where(m => m != null).ToArray());
-            r.State["raid_battle"] = new JsonObject { ["encount_id"] = encountId, ["first"] = first, ["members"] = members.DeepClone() };
+            JsonArray parts = PartsValue(e);
+            r.State["raid_battle"] = new JsonObject
+            {
+                ["encount_id"] = encountId, ["first"] = first, ["members"] = members.DeepClone(), ["lost"] = (int)e["max_hp"] - (int)e["active_hp"],
+                ["parts_lost"] = new JsonObject(parts.Select(p => KeyValuePair.Create(((int)p["parts_id"]).ToString(), (JsonNode)((int)p["max_hp"] - (int)p["active_hp"])))),
+            };
             return Reply.Ok(new JsonObject
             {
-                ["user_id"] = self, ["raid"] = new JsonObject { ["encount"] = EncounterValue(e), ["parts"] = PartsValue(e) }, ["deck"] = r.DataString("deck"),
+                ["user_id"] = self, ["raid"] = new JsonObject { ["encount"] = EncounterValue(e), ["parts"] = parts }, ["deck"] = r.DataString("deck"),
                 ["members"] = members, ["member_monsters"] = memberMonsters, ["continue_count"] = 0, ["point"] = (int)RaidPoints(r.State, (int)e["event_id"])["point"],
             });
         }
 
-        // raid/end {encount{encount_id, active_hp, damage}, parts[{parts_id, active_hp, damage}]}: the damage sent lowers the
-        // boss's and the parts' HP (not below 0); the battle's points are that damage times the raid status's point_rate
-        // (floored, as the continue dialog of SceneBattleQuest shows them), with its first_bonus_point for the user's first
-        // battle on the boss and its bonus_point for the one that defeats it. A defeat counts in the user's
-        // defeats and chain (one more when within the raid_chain_rate duration of the last defeat, else 1) and gives the
-        // boss's master drops (monster and item) as the reward.
+        // raid/end {encount{encount_id, active_hp, damage}, parts[{parts_id, active_hp, damage}]}: the damage sent is all the
+        // boss (or part) has lost (its max HP less its HP left), so the battle's damage is that less what it had lost at
+        // raid/start; it lowers the boss's and the parts' HP (not below 0); the battle's points are that damage times the
+        // raid status's point_rate (floored, as the continue dialog of SceneBattleQuest shows them), with its
+        // first_bonus_point for the user's first battle on the boss and its bonus_point for the one that defeats it. A defeat
+        // counts in the user's defeats and chain (one more when within the raid_chain_rate duration of the last defeat, else
+        // 1) and gives the boss's master drops (monster and item) as the reward.
         private Reply RaidEnd(Request r)
         {
             JsonObject state = r.State, user = r.User;
@@ -251,12 +257,12 @@ namespace GameServer
             }
             state["raid_battle"] = null;
             bool wasAlive = Alive(e);
-            int damage = Math.Max(0, (int)sent["damage"]);
+            int damage = Math.Max(0, (int)sent["damage"] - (int)battle["lost"]);
             e["active_hp"] = Math.Max(0, (int)e["active_hp"] - damage);
             foreach (JsonNode part in (r.Data["parts"] as JsonArray) ?? new JsonArray())
             {
                 JsonNode kept = e["parts"].AsArray().FirstOrDefault(p => (int)p["parts_id"] == (int)part["parts_id"]);
-                int partDamage = Math.Max(0, (int)part["damage"]);
+                int partDamage = Math.Max(0, (int)part["damage"] - ((int?)battle["parts_lost"][((int)part["parts_id"]).ToString()] ?? 0));
                 if (kept != null)
                 {
                     kept["active_hp"] = Math.Max(0, (int)kept["active_hp"] - partDamage);
