@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Raids, typed from the Player's start: a boss met in a quest during the raid event (master event 3, raid 3 of the Meadow),
+// Raids, typed from the Player's start: a boss met in a quest during the raid event (master event 3, raid 2 of the Meadow),
 // fought with two friends, points counted, help asked; the shop offered without event points and coins.
 [Collection("engine")]
 public class RaidTests : IDisposable
@@ -49,45 +49,71 @@ public class RaidTests : IDisposable
         return state["raids"].AsArray().Last().AsObject();
     }
 
-    // Quest 1 (the Meadow) cleared during the raid event meets raid 3; the board opens on the boss. The fight, from that
-    // board in the same session, takes both
-    // friends' leaders into the team, the raid battle runs out of turns (a Miss): raid/end lowers the boss's HP by the damage
-    // and counts the points (damage times point_rate, plus the first-battle bonus), which the game adds to the event info it
-    // holds; one event point is spent. Help asked of both friends shows the boss in their raid lists.
-    [Fact]
-    public void RaidBossMetFoughtAndHelpAsked()
+    // Quest 1 (the Meadow) from my page, played to its clear and through the result: a boss met opens the board.
+    void MeadowClear()
     {
-        TwoFriends();
-        run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200",
-            "SceneUserInfo ShortcutQuestCallBack", "wait 200", "QuestArea#1 OnClick", "wait 60", "StartButton OnClick", "wait 60",
+        run.Command("SceneUserInfo ShortcutQuestCallBack", "wait 200", "QuestArea#1 OnClick", "wait 60", "StartButton OnClick", "wait 60",
             "leftButtonMessage OnClick", "wait 60", "SceneQuest StartQuestCallBack", "wait 300");
-        for (int i = 0; i < 24 && !run.Scenes().Contains("SceneQuestResult"); i++)
+        for (int i = 0; i < 24 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
         {
             run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
         }
         run.Command("touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
             "SceneQuestResult CloseSceneCallback", "wait 120", "SceneQuestResult CancelPlayerCallback", "wait 300");
-        JsonObject met = Raid(run.ServerUser());
-        Assert.Equal(3, (int)met["raid_id"]);
-        Assert.Equal(1500, (int)met["active_hp"]);
+    }
 
-        // Right away, from the quest screen's board on the boss (the quest's start has turned the team list off).
-        run.Command("SceneManager RaidChallengeButton", "wait 100",
-            Friends + "/Friend_2/leftButtonMessage OnClick", "wait 30", Friends + "/Friend_3/leftButtonMessage OnClick", "wait 30",
+    // From the friend board: both friends' leaders into the team, the raid's start, its turns until the boss falls or
+    // they run out (then the continue dialog's "no" and the retire), the result, back to my page.
+    void RaidFight()
+    {
+        run.Command(Friends + "/Friend_2/leftButtonMessage OnClick", "wait 30", Friends + "/Friend_3/leftButtonMessage OnClick", "wait 30",
             "SceneManager RaidFriendSelectCallBack", "wait 100",
             Members + "/m_StockMonsters0/m_SelectButton OnClick", "wait 10", Places + "/14/m_SelectButton OnClick", "wait 10",
             Members + "/m_StockMonsters1/m_SelectButton OnClick", "wait 10", Places + "/6/m_SelectButton OnClick", "wait 10",
             "SceneManager StartRaidCallBack", "wait 300");
         Assert.EndsWith("SceneLoading SceneBattleQuest", run.Scenes());
-        // The raid's ten turns, then the continue dialog's "no" and the retire.
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < 12 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
         {
             run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
         }
-        run.Command("m_DialogWindow Button01CallBack", "wait 60", "SceneBattleQuest ExitBattleQuestCallBack", "wait 300",
-            "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
+        if (!run.Scenes().EndsWith("SceneQuestResult"))
+        {
+            run.Command("m_DialogWindow Button01CallBack", "wait 60", "SceneBattleQuest ExitBattleQuestCallBack", "wait 300");
+        }
+        run.Command("touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
             "SceneQuestResult CloseSceneCallback", "wait 300");
         Assert.EndsWith("SceneBattleQuest SceneQuestResult SceneMyPage", run.Scenes());
+    }
+
+    // Quest 1 (the Meadow) cleared during the raid event meets raid 2; left (my page's raid list, its escape), the next
+    // clear meets a new boss. The fight, from that board in the same session, takes both friends' leaders into the team;
+    // the raid's loading runs its script (NGUIRaidLoading2: its stones rise); the raid battle runs out of turns (a Miss):
+    // raid/end lowers the boss's HP by the damage and counts the points (damage times point_rate, plus the first-battle
+    // bonus), which the game adds to the event info it holds; one event point is spent. Help asked of both friends shows
+    // the boss in their raid lists. A second fight defeats the boss: the game sends all the HP the boss has lost, and the
+    // points are this fight's own damage (the HP the boss had left) plus the defeat bonus.
+    [Fact]
+    public void RaidBossMetFoughtAndHelpAsked()
+    {
+        TwoFriends();
+        run.Play("SceneLoginBonus StartCheckMarkCallBack", "wait 60", "SceneLoginBonus MyPageCallBack", "wait 200");
+        MeadowClear();
+        JsonObject left = Raid(run.ServerUser());
+        Assert.Equal(2, (int)left["raid_id"]);
+        run.Command("SceneManager RaidCloseCallBack", "wait 200", "SceneManager RaidCallBack", "wait 100", "RightButton#1 OnClick", "wait 60",
+            "m_DialogWindow Button00CallBack", "wait 60", "SceneManager RaidCloseCallBack", "wait 100");
+        Assert.True((bool)Raid(run.ServerUser())["escape"]);
+        MeadowClear();
+        JsonObject met = Raid(run.ServerUser());
+        Assert.NotEqual((int)left["encount_id"], (int)met["encount_id"]);
+        Assert.Equal(1500, (int)met["active_hp"]);
+
+        // Right away, from the quest screen's board on the boss (the quest's start has turned the team list off).
+        run.Command("SceneManager RaidChallengeButton", "wait 100");
+        RaidFight();
+        Assert.DoesNotContain("no class named NGUIRaidLoading", run.output.ToString());
+        NGUIRaidLoading2 loading = (NGUIRaidLoading2)UnityEngine.Object.FindObjectOfType(typeof(NGUIRaidLoading2));
+        Assert.Equal(196f, loading.transform.Find("stoneA").localPosition.y);
 
         JsonObject state = run.ServerUser();
         JsonObject fought = Raid(state);
@@ -109,6 +135,16 @@ public class RaidTests : IDisposable
         run.EditServerUser(s => { s["user"]["event_point"] = 0; s["user"]["stone_counts"]["beast_stone_lite_count"] = 0; });
         run.Play("SceneManager RaidCallBack", "wait 100", "LeftButton#1 OnClick", "wait 60", "m_DialogWindow Button00CallBack", "wait 200");
         Assert.EndsWith("SceneMyPage SceneShop", run.Scenes());
+
+        // The event point given back (as the shop's refill would), the second fight from my page's raid list.
+        run.EditServerUser(s => s["user"]["event_point"] = 1);
+        run.Play("SceneManager RaidCallBack", "wait 100", "LeftButton#1 OnClick", "wait 60");
+        RaidFight();
+        state = run.ServerUser();
+        JsonObject defeated = Raid(state);
+        Assert.Equal(0, (int)defeated["active_hp"]);
+        Assert.Equal(1500, (int)defeated["party"][0]["damage_amount"]);
+        Assert.Equal(damage + 500 + (1500 - damage) + 100, (int)state["raid_events"][RaidEvent.ToString()]["total_point"]);
     }
 
     // The chain's time limit (RaidChainCtrl's timer): the last defeat plus the duration of the raid_chain_rate row with the
