@@ -493,9 +493,10 @@ namespace GameServer
         }
 
         // quest/end {quest_status}: a clear (1) of the running quest goes into the quest history (first_clear_flag when it
-        // wasn't cleared before) with its next quests open, and the reward of quest/start is added: rupee, exp, the
-        // dropped monsters and items; during a raid event it may meet a raid boss (event_raid). Any end closes the running
-        // quest.
+        // wasn't cleared before) with its next quests open, its row counting the clear, the floors' enemies and the
+        // reward's monsters, items and rupee (quest/getQuestEvent), and the reward of quest/start is added: rupee, exp, the
+        // dropped monsters and items, and the book bonuses they reach; during a raid event it may meet a raid boss
+        // (event_raid). The answer gives the helper's points of quest/start. Any end closes the running quest.
         private Reply QuestEnd(Request r)
         {
             JsonObject state = r.State, user = r.User;
@@ -504,6 +505,7 @@ namespace GameServer
             BookSeen(state, running);
             bool first = false;
             JsonObject raid = null;
+            JsonArray bonus = new JsonArray();
             if (running != null && r.DataInt("quest_status") == 1)
             {
                 int questId = (int)running["quest_id"];
@@ -512,17 +514,21 @@ namespace GameServer
                 first = entry == null || (int)entry["status"] != 1;
                 if (entry == null)
                 {
-                    history.Add(new JsonObject { ["quest_id"] = questId, ["status"] = 1 });
-                }
-                else
-                {
-                    entry["status"] = 1;
+                    entry = new JsonObject { ["quest_id"] = questId, ["status"] = 0 };
+                    history.Add(entry);
                 }
                 if (first)
                 {
                     UserStore.Add(user, "clear_quest_count", 1);
                 }
                 JsonNode reward = running["reward"];
+                int[] counts = { 1, running["start"]["info"].AsObject().Sum(f => f.Value["quest_battle_monster_formation"].AsArray().Count),
+                    reward["monster"].AsArray().Count, reward["item"].AsArray().Count, (int)reward["rupee"] };
+                for (int c = 0; c < counts.Length; c++)
+                {
+                    entry[QuestEventCounters[c]] = QuestEventCounter(state, questId, QuestEventCounters[c]) + counts[c];
+                }
+                entry["status"] = 1;
                 user["rupee"] = Math.Min(999999999, (int)user["rupee"] + (int)reward["rupee"]);
                 UserStore.Add(user, "exp", (int)reward["exp"]);
                 foreach (JsonNode monster in reward["monster"].AsArray())
@@ -533,11 +539,13 @@ namespace GameServer
                 {
                     UserStore.AddItem(state, (int)item);
                 }
+                bonus = BookBonusFormations(state);
                 raid = RaidEncounter(state, questId);
             }
             return Reply.Ok(new JsonObject
             {
-                ["first_clear_flag"] = first, ["formation_book_bonus"] = new JsonArray(), ["invite_bonus"] = false, ["help_point"] = 0,
+                ["first_clear_flag"] = first, ["formation_book_bonus"] = bonus, ["invite_bonus"] = false,
+                ["help_point"] = running == null ? 0 : (int)running["start"]["help"]["help_point"],
                 ["add_formation_ids"] = new JsonArray(), ["event_raid"] = raid,
             });
         }
@@ -619,7 +627,7 @@ namespace GameServer
             {
                 ["rupee"] = received[3], ["friend_point"] = received[4], ["beast_stone"] = received[5], ["beast_stone_lite"] = received[7],
                 ["gacha_ticket"] = received[6], ["result_present"] = picked, ["user_monsters"] = monsters, ["user_items"] = items,
-                ["formation_book_bonus"] = new JsonArray(), ["player_body_ids"] = bodies,
+                ["formation_book_bonus"] = BookBonusFormations(state), ["player_body_ids"] = bodies,
             });
         }
 

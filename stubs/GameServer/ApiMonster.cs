@@ -138,7 +138,7 @@ namespace GameServer
             return Reply.Ok(new JsonObject
             {
                 ["base_user_monster"] = target.DeepClone(), ["user_rupee"] = new JsonObject { ["rupee"] = (int)user["rupee"] },
-                ["formation_book_bonus"] = new JsonArray(), ["big_win_flag"] = false, ["plus_ability_level"] = (int)target["ability_level"],
+                ["formation_book_bonus"] = BookBonusFormations(state), ["big_win_flag"] = false, ["plus_ability_level"] = (int)target["ability_level"],
             });
         }
     }

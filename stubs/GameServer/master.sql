@@ -165,7 +165,9 @@ INSERT INTO formation_position SELECT (f.n - 1) * 15 + p.n, f.n, p.n, (p.n - 1) 
     CASE WHEN p.n = (CASE f.n WHEN 21 THEN 7 WHEN 23 THEN 12 ELSE 1 END) THEN 1 ELSE 0 END,
     CASE WHEN p.n <= 5 THEN 2 ELSE 1 END FROM f, p;
 CREATE TABLE formation_book_bonus (id INTEGER PRIMARY KEY, monster_race_id INTEGER, bonus_num INTEGER, formation_id INTEGER);
-INSERT INTO formation_book_bonus VALUES (1, 1, 3, 2), (2, 2, 3, 3), (3, 3, 3, 4);
+INSERT INTO formation_book_bonus VALUES (1, 1, 3, 2), (2, 2, 3, 3), (3, 3, 3, 4), (4, 5, 3, 5);
+-- A book bonus's formation needs no user level (the formation dialog tells it as a book bonus).
+UPDATE formation SET formation_level = 0 WHERE id IN (SELECT formation_id FROM formation_book_bonus);
 
 -- Items, gacha, shop, texts
 CREATE TABLE item (id INTEGER PRIMARY KEY, resource_id TEXT, item_type INTEGER, name TEXT, detail TEXT, item_rarity INTEGER, sell_price INTEGER);
@@ -237,9 +239,10 @@ INSERT INTO quest_event_master VALUES (1, 'Spring Hunt', 'Old event.', 2, 1, '20
 INSERT INTO quest_event_master VALUES (3, 'Festival Days', 'Beat the festival dragon.', 5, 1, '2000-01-01 00:00:00', '2099-12-31 23:59:59');
 CREATE TABLE quest_event (id INTEGER PRIMARY KEY, sub_id INTEGER, quest_event_master_id INTEGER, name TEXT, detail TEXT,
     quest_event_type INTEGER, quest_event_tab INTEGER, count INTEGER, option_id INTEGER);
+-- Meadow Hunter's 6 monsters: two clears of First Steps (three enemies each), as ten action points allow.
 INSERT INTO quest_event VALUES (1, 1, 1, 'Hunter', 'Clear the event quest.', 1, 0, 1, 0),
     (2, 1, 2, 'Slime Tamer', 'Clear Slime Hill once.', 1, 0, 1, 2), (3, 2, 2, 'Meadow Regular', 'Clear First Steps 3 times.', 1, 0, 3, 1),
-    (4, 3, 2, 'Meadow Hunter', 'Defeat 30 monsters in the Meadow.', 7, 0, 30, 1);
+    (4, 3, 2, 'Meadow Hunter', 'Defeat 6 monsters in the Meadow.', 7, 0, 6, 1);
 INSERT INTO quest_event VALUES (5, 1, 3, 'Dragon Slayer', 'Clear Dragon Festival once.', 1, 0, 1, 16);
 CREATE TABLE quest_event_bonus (id INTEGER PRIMARY KEY, quest_event_id INTEGER, item_type INTEGER, item_id INTEGER, count INTEGER, num INTEGER);
 INSERT INTO quest_event_bonus VALUES (1, 1, 3, 0, 500, 1), (2, 2, 3, 0, 300, 1), (3, 3, 4, 0, 30, 1), (4, 4, 2, 1, 1, 1);
