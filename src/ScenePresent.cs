@@ -279,7 +279,9 @@ public class ScenePresent : SceneBase {
 		
 	}
 	
-	private void m_AlertFormationBook(){
+	// The received dialog closes itself after this callback, so the formation dialog opens a frame later.
+	private IEnumerator m_AlertFormationBook(){
+		yield return null;
 		sceneManager.m_SetFormationBonus(socialHelper.m_FormationBonusArray);
 	}
 	
