@@ -159,10 +159,13 @@ public class MonsterTests : IDisposable
     }
 
     // J19: the Gale Chick at level 1 is refused by the check board (level shortage: no request); the Pyro Pup at its max
-    // level with a Growth Seed and a Fire Stone and 3000 rupee (the Pyro Hound's evolution rupee) becomes a Pyro Hound.
+    // level with a Growth Seed and a Fire Stone and 3000 rupee (the Pyro Hound's evolution rupee) becomes a Pyro Hound,
+    // the book's third Beast: their book bonus's formation dialog (formation 2, the game's at the next start).
     [Fact]
     public void EvolutionAtMaxLevel()
     {
+        // The tutorial's draw (random, the fifth monster) is a Moss Golem here, not a Beast that would reach the bonus first.
+        run.EditServerUser(s => { s["monsters"][4]["monster_id"] = 19; s["book"][4] = 19; });
         run.Play(GameRun.TakePresents.Concat(new[] { "SceneMyPage StrongCallBack", "wait 100", "SceneStrong ItemBoxCallBack", "wait 100" }).ToArray());
         Assert.EndsWith("SceneStrong SceneEvolution", run.Scenes());
         NGUIEvolutionCheck check = GameObject.Find("SceneEvolution").GetComponent<SceneEvolution>().m_EvolutionCheck;
@@ -181,9 +184,11 @@ public class MonsterTests : IDisposable
         Assert.Equal(0, (int)state["user"]["rupee"]);
         Assert.Equal(2, User.M_MonsterDic[1].data.id);
         Assert.Empty(User.ItemList);
+        Assert.Contains(run.output.ToString().Split('\n'), l => l.StartsWith("dialog: ■圖鑑獎勵■") && l.Contains("Beast：3 個"));
 
         run.Play();
         Assert.Equal(2, User.M_MonsterDic[1].data.id);
+        Assert.Contains(User.m_UserFormationStatus, f => f.m_Formation.id == 2);
         Assert.Equal(0, SingleObject<SocialHelper>.instance.m_SocialUserData.rupee);
     }
 

@@ -88,7 +88,8 @@ public class MyPageTests : IDisposable
     }
 
     // The present box takes one present, then all the others; the server moves each into the user's state and the
-    // game holds the new amounts.
+    // game holds the new amounts. The book's Spirits reach three (with the Moss Golem at the latest): their book bonus's
+    // formation dialog (formation 5, owned from now on).
     [Fact]
     public void PresentBoxTakesOneThenAll()
     {
@@ -119,6 +120,8 @@ public class MyPageTests : IDisposable
         Assert.Equal(30, social.m_SocialUserData.friend_point);
         Assert.Equal(monsters + 1, SingleObject<UserData>.instance.M_MonsterDic.Count);
         Assert.EndsWith("ScenePresent SceneMyPage", run.Scenes());
+        Assert.Contains(run.output.ToString().Split('\n'), l => l.StartsWith("dialog: ■圖鑑獎勵■") && l.Contains("Spirit：3 個"));
+        Assert.Contains(5, state["formations"].AsArray().Select(f => (int)f));
     }
 
     // With the monster box full, the box refuses a monster present before any request, and a change to the quest

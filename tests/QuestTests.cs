@@ -35,7 +35,7 @@ public class QuestTests : IDisposable
     // Presses go until the battle ends (it is random), then goes on from the result to the quest screen.
     void FightToTheResult()
     {
-        for (int i = 0; i < 24 && !run.Scenes().Contains("SceneQuestResult"); i++)
+        for (int i = 0; i < 24 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
         {
             run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
         }
@@ -44,7 +44,9 @@ public class QuestTests : IDisposable
     }
 
     // Quest 4 (Forest Path, the second area, open once the tutorial's quests 1 to 3 are cleared): the server spends its
-    // action points, the battle clears its three floors, and quest/end adds the floors' rupee and exp and the drops.
+    // action points, the battle clears its three floors, and quest/end adds the floors' rupee and exp and the drops; the
+    // result shows the guest helper's points (HelperInfo) and the book bonus the dropped Green Slimes reach (the
+    // Spirits': formation 5), owned from now on.
     [Fact]
     public void QuestClearedAddsItsRewards()
     {
@@ -61,6 +63,9 @@ public class QuestTests : IDisposable
         Assert.Equal((int)before["user"]["exp"] + 120, (int)state["user"]["exp"]);
         Assert.True(state["monsters"].AsArray().Count > before["monsters"].AsArray().Count);
         Assert.Equal((int)state["user"]["rupee"], SingleObject<SocialHelper>.instance.m_SocialUserData.rupee);
+        Assert.Equal(5, SingleObject<SocialHelper>.instance.m_ResultHelpPoint);
+        Assert.Contains(run.output.ToString().Split('\n'), l => l.StartsWith("dialog: ■圖鑑獎勵■") && l.Contains("Spirit：3 個"));
+        Assert.Contains(5, state["formations"].AsArray().Select(f => (int)f));
     }
 
     // A quit in the middle of the battle: the next start goes from SceneLoading back into the same quest's battle (the
@@ -119,24 +124,39 @@ public class QuestTests : IDisposable
         Assert.Equal((int)state["user"]["action_point"], SingleObject<SocialHelper>.instance.m_SocialUserData.action_point);
     }
 
+    // The Meadow's First Steps (its third row: two floors, three enemies) from the quest screen.
+    const string StartFirstSteps = "QuestArea#1 OnClick|wait 60|StartButton#3 OnClick|wait 60|leftButtonMessage OnClick|wait 60|"
+        + "SceneQuest StartQuestCallBack|wait 300";
+
     // The event area's reward button: quest/getQuestEvent per played quest of each open event's area, the list; the Meadow
-    // event's tab, its reached goal (Slime Hill cleared once, by the tutorial) claimed: quest/setQuestEvent puts its
-    // quest_event_bonus row into the present box, and the row turns received.
+    // event's tab, its reached goals claimed (Slime Hill cleared once, by the tutorial; First Steps cleared three times,
+    // by the tutorial and twice here, whose floors beat six monsters): quest/setQuestEvent puts each goal's
+    // quest_event_bonus row into the present box, and the rows turn received.
     [Fact]
     public void QuestEventRewardClaimedIntoThePresentBox()
     {
         QuestsOneToThreeCleared();
-        run.Command(StartDragonFestival.Split('|').Take(10).ToArray());
-        run.Command("SceneQuest RewardCallBack", "wait 120", "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/2 TabCallBack", "wait 30",
-            "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/listContents/2/RewardItem(Clone) ButtonCallBack", "wait 60",
-            "m_DialogWindow Button00CallBack", "wait 30", "Reward_Object(Clone) BackCallback", "wait 30");
+        run.Command("SceneUserInfo ShortcutQuestCallBack", "wait 200");
+        for (int i = 0; i < 2; i++)
+        {
+            run.Command(StartFirstSteps.Split('|'));
+            FightToTheResult();
+        }
+        const string Goal = "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/listContents/2/RewardItem(Clone)#";
+        run.Command("SceneQuest SelectEventWorld", "wait 30", "QuestArea#1 OnClick", "wait 60",
+            "SceneQuest RewardCallBack", "wait 120", "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/2 TabCallBack", "wait 30",
+            Goal + "1 ButtonCallBack", "wait 60", "m_DialogWindow Button00CallBack", "wait 30", Goal + "2 ButtonCallBack", "wait 60",
+            "m_DialogWindow Button00CallBack", "wait 30", Goal + "3 ButtonCallBack", "wait 60", "m_DialogWindow Button00CallBack", "wait 30",
+            "Reward_Object(Clone) BackCallback", "wait 30");
         Assert.Contains("quest/getQuestEvent/", run.output.ToString());
 
         JsonObject state = run.ServerUser();
-        Assert.Equal(new[] { 2 }, state["quest_event_history"].AsArray().Select(h => (int)h["quest_event_id"]));
+        Assert.Equal(new[] { 2, 3, 4 }, state["quest_event_history"].AsArray().Select(h => (int)h["quest_event_id"]));
         Assert.Contains(state["presents"].AsArray(), p => (int)p["action"] == 5 && (int)p["item_type"] == 3 && (int)p["count"] == 300);
+        Assert.Contains(state["presents"].AsArray(), p => (int)p["action"] == 5 && (int)p["item_type"] == 4 && (int)p["count"] == 30);
+        Assert.Contains(state["presents"].AsArray(), p => (int)p["action"] == 5 && (int)p["item_type"] == 2 && (int)p["item_id"] == 1);
         var goals = SingleObject<SceneManager>.instance.m_RewardItemCache[2];
-        Assert.Equal(NGUIAchievementItem.BUTTON_MODE.ALREADY, goals.Single(g => g.m_AchieveData.m_Id == 2).m_ButtonMode);
+        Assert.All(goals, g => Assert.Equal(NGUIAchievementItem.BUTTON_MODE.ALREADY, g.m_ButtonMode));
     }
 
     // Action points: the server refuses a start the user's points don't cover (40030: here spent on another device since
