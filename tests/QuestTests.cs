@@ -53,6 +53,8 @@ public class QuestTests : IDisposable
         QuestsOneToThreeCleared();
         JsonObject before = run.ServerUser();
         run.Play(StartQuestFour.Split('|'));
+        // Rank 0 is the player's unit, not the helper's leader.
+        Assert.IsType<BattleQuestPlayer>(SingleObject<BattleQuestManager>.instance._PlayerData);
         FightToTheResult();
         Assert.EndsWith("SceneQuest SceneLoading SceneBattleQuest SceneQuestResult SceneQuest", run.Scenes());
 

@@ -63,8 +63,10 @@ public class RaidTests : IDisposable
     }
 
     // From the friend board: both friends' leaders into the team, the raid's start, its turns until the boss falls or
-    // they run out (then the continue dialog's "no" and the retire), the result, back to my page.
-    void RaidFight()
+    // they run out (then the continue dialog's "no" and the retire), the result, back to my page. The battle's rolls
+    // differ from run to run (the navigation hints draw with an unseeded System.Random); in the defence formation the
+    // ten turns did 1030 to 1150 damage in the runs, in the normal formation 1040 to 1500.
+    void RaidFight(bool defence)
     {
         run.Command(Friends + "/Friend_2/leftButtonMessage OnClick", "wait 30", Friends + "/Friend_3/leftButtonMessage OnClick", "wait 30",
             "SceneManager RaidFriendSelectCallBack", "wait 100",
@@ -72,6 +74,10 @@ public class RaidTests : IDisposable
             Members + "/m_StockMonsters1/m_SelectButton OnClick", "wait 10", Places + "/6/m_SelectButton OnClick", "wait 10",
             "SceneManager StartRaidCallBack", "wait 300");
         Assert.EndsWith("SceneLoading SceneBattleQuest", run.Scenes());
+        if (defence)
+        {
+            run.Command("SceneBattleQuest DefenceFormationCallback", "wait 60");
+        }
         for (int i = 0; i < 12 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
         {
             run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
@@ -87,10 +93,11 @@ public class RaidTests : IDisposable
 
     // Quest 1 (the Meadow) cleared during the raid event meets raid 2; left (my page's raid list, its escape), the next
     // clear meets a new boss. The fight, from that board in the same session, takes both friends' leaders into the team;
-    // the raid's loading runs its script (NGUIRaidLoading2: its stones rise); the raid battle runs out of turns (a Miss):
+    // the raid's loading runs its script (NGUIRaidLoading2: its stones rise); the raid battle, in the defence formation,
+    // runs out of turns (a Miss):
     // raid/end lowers the boss's HP by the damage and counts the points (damage times point_rate, plus the first-battle
     // bonus), which the game adds to the event info it holds; one event point is spent. Help asked of both friends shows
-    // the boss in their raid lists. A second fight defeats the boss: the game sends all the HP the boss has lost, and the
+    // the boss in their raid lists. A second fight, in the normal formation, defeats the boss: the game sends all the HP the boss has lost, and the
     // points are this fight's own damage (the HP the boss had left) plus the defeat bonus.
     [Fact]
     public void RaidBossMetFoughtAndHelpAsked()
@@ -110,7 +117,7 @@ public class RaidTests : IDisposable
 
         // Right away, from the quest screen's board on the boss (the quest's start has turned the team list off).
         run.Command("SceneManager RaidChallengeButton", "wait 100");
-        RaidFight();
+        RaidFight(true);
         Assert.DoesNotContain("no class named NGUIRaidLoading", run.output.ToString());
         NGUIRaidLoading2 loading = (NGUIRaidLoading2)UnityEngine.Object.FindObjectOfType(typeof(NGUIRaidLoading2));
         Assert.Equal(196f, loading.transform.Find("stoneA").localPosition.y);
@@ -139,7 +146,7 @@ public class RaidTests : IDisposable
         // The event point given back (as the shop's refill would), the second fight from my page's raid list.
         run.EditServerUser(s => s["user"]["event_point"] = 1);
         run.Play("SceneManager RaidCallBack", "wait 100", "LeftButton#1 OnClick", "wait 60");
-        RaidFight();
+        RaidFight(false);
         state = run.ServerUser();
         JsonObject defeated = Raid(state);
         Assert.Equal(0, (int)defeated["active_hp"]);

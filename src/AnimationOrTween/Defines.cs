@@ -319,7 +319,7 @@ public enum e_LocationEvent
 	StatusDetailInfo, ShortCutDetailEnd, XChangeFormation,
 }
 
-public enum e_MemberRankType { Leader, Normal, Player }
+public enum e_MemberRankType { Player, Leader, Normal }
 
 public enum e_MonsterPositionType { Detail, AddExp, Evolution, Gacha, ViewEvolution }
 

@@ -187,7 +187,8 @@ public class UIAtlas : MonoBehaviour
         public Rect inner = new Rect(0f, 0f, 1f, 1f);
     }
 
-    public Material spriteMaterial;
+    // Missing art: a blank atlas has a blank material, as a renderer has.
+    public Material spriteMaterial = new Material((Shader)null);
     public List<Sprite> sprites = new List<Sprite>();
 
     public List<Sprite> spriteList
