@@ -28,6 +28,10 @@ public class MonsterTests : IDisposable
                 GameServer.UserStore.AddPresent(s, 1, p[0], p[1], p[2], 1);
             }
             s["monsters"][0]["monster_exp"] = 18050;
+            // The tutorial's draw (random, the fifth monster) is a Moss Golem here: not a monster the tests look up
+            // (King Slime, Reef Crab, Gale Chick), nor a Beast that would reach the evolution's book bonus first.
+            s["monsters"][4]["monster_id"] = 19;
+            s["book"][4] = 19;
         });
     }
 
@@ -164,8 +168,6 @@ public class MonsterTests : IDisposable
     [Fact]
     public void EvolutionAtMaxLevel()
     {
-        // The tutorial's draw (random, the fifth monster) is a Moss Golem here, not a Beast that would reach the bonus first.
-        run.EditServerUser(s => { s["monsters"][4]["monster_id"] = 19; s["book"][4] = 19; });
         run.Play(GameRun.TakePresents.Concat(new[] { "SceneMyPage StrongCallBack", "wait 100", "SceneStrong ItemBoxCallBack", "wait 100" }).ToArray());
         Assert.EndsWith("SceneStrong SceneEvolution", run.Scenes());
         NGUIEvolutionCheck check = GameObject.Find("SceneEvolution").GetComponent<SceneEvolution>().m_EvolutionCheck;
