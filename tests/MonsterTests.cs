@@ -28,8 +28,8 @@ public class MonsterTests : IDisposable
                 GameServer.UserStore.AddPresent(s, 1, p[0], p[1], p[2], 1);
             }
             s["monsters"][0]["monster_exp"] = 18050;
-            // The tutorial's draw (random, the fifth monster) is a Moss Golem here: not a monster the tests look up
-            // (King Slime, Reef Crab, Gale Chick), nor a Beast that would reach the evolution's book bonus first.
+            // The tutorial's draw (random, the fifth monster) is a Moss Golem here: not a King Slime, which the tests look
+            // up as the present's, nor a Beast that would reach the evolution's book bonus first.
             s["monsters"][4]["monster_id"] = 19;
             s["book"][4] = 19;
         });
