@@ -105,6 +105,17 @@ public class GameRun : IDisposable
         });
     }
 
+    // Presses go until the quest's battle ends (it is random), then goes on from the result to the quest screen.
+    public void FightToTheResult()
+    {
+        for (int i = 0; i < 24 && !Scenes().EndsWith("SceneQuestResult"); i++)
+        {
+            Command("SceneBattleQuest GoBattleCallback", "wait 300");
+        }
+        Command("touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
+            "SceneQuestResult CloseSceneCallback", "wait 120", "SceneQuestResult CancelPlayerCallback", "wait 300");
+    }
+
     // The scenes the run went through, in order.
     public string Scenes()
     {

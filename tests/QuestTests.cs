@@ -32,17 +32,6 @@ public class QuestTests : IDisposable
     const string StartQuestFour = "SceneUserInfo ShortcutQuestCallBack|wait 200|QuestArea#2 OnClick|wait 60|StartButton OnClick|wait 60|"
         + "leftButtonMessage OnClick|wait 60|SceneQuest StartQuestCallBack|wait 300";
 
-    // Presses go until the battle ends (it is random), then goes on from the result to the quest screen.
-    void FightToTheResult()
-    {
-        for (int i = 0; i < 24 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
-        {
-            run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
-        }
-        run.Command("touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
-            "SceneQuestResult CloseSceneCallback", "wait 120", "SceneQuestResult CancelPlayerCallback", "wait 300");
-    }
-
     // Quest 4 (Forest Path, the second area, open once the tutorial's quests 1 to 3 are cleared): the server spends its
     // action points, the battle clears its three floors, and quest/end adds the floors' rupee and exp and the drops; the
     // result shows the guest helper's points (HelperInfo) and the book bonus the dropped Green Slimes reach (the
@@ -55,7 +44,7 @@ public class QuestTests : IDisposable
         run.Play(StartQuestFour.Split('|'));
         // Rank 0 is the player's unit, not the helper's leader.
         Assert.IsType<BattleQuestPlayer>(SingleObject<BattleQuestManager>.instance._PlayerData);
-        FightToTheResult();
+        run.FightToTheResult();
         Assert.EndsWith("SceneQuest SceneLoading SceneBattleQuest SceneQuestResult SceneQuest", run.Scenes());
 
         JsonObject state = run.ServerUser();
@@ -83,7 +72,7 @@ public class QuestTests : IDisposable
 
         run.Play();
         Assert.EndsWith("SceneLoading SceneBattleQuest", run.Scenes());
-        FightToTheResult();
+        run.FightToTheResult();
         Assert.EndsWith("SceneBattleQuest SceneQuestResult SceneQuest", run.Scenes());
         JsonObject state = run.ServerUser();
         Assert.Contains(state["quest_history"].AsArray(), q => (int)q["quest_id"] == 4 && (int)q["status"] == 1);
@@ -142,7 +131,7 @@ public class QuestTests : IDisposable
         for (int i = 0; i < 2; i++)
         {
             run.Command(StartFirstSteps.Split('|'));
-            FightToTheResult();
+            run.FightToTheResult();
         }
         const string Goal = "Main/SceneManager/m_ObjectLayerEvent/Reward_Object(Clone)/listContents/2/RewardItem(Clone)#";
         run.Command("SceneQuest SelectEventWorld", "wait 30", "QuestArea#1 OnClick", "wait 60",

@@ -54,12 +54,7 @@ public class RaidTests : IDisposable
     {
         run.Command("SceneUserInfo ShortcutQuestCallBack", "wait 200", "QuestArea#1 OnClick", "wait 60", "StartButton OnClick", "wait 60",
             "leftButtonMessage OnClick", "wait 60", "SceneQuest StartQuestCallBack", "wait 300");
-        for (int i = 0; i < 24 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
-        {
-            run.Command("SceneBattleQuest GoBattleCallback", "wait 300");
-        }
-        run.Command("touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30", "touch", "wait 30",
-            "SceneQuestResult CloseSceneCallback", "wait 120", "SceneQuestResult CancelPlayerCallback", "wait 300");
+        run.FightToTheResult();
     }
 
     // From the friend board: both friends' leaders into the team, the raid's start, its turns until the boss falls or
@@ -94,11 +89,11 @@ public class RaidTests : IDisposable
     // Quest 1 (the Meadow) cleared during the raid event meets raid 2; left (my page's raid list, its escape), the next
     // clear meets a new boss. The fight, from that board in the same session, takes both friends' leaders into the team;
     // the raid's loading runs its script (NGUIRaidLoading2: its stones rise); the raid battle, in the defence formation,
-    // runs out of turns (a Miss):
-    // raid/end lowers the boss's HP by the damage and counts the points (damage times point_rate, plus the first-battle
-    // bonus), which the game adds to the event info it holds; one event point is spent. Help asked of both friends shows
-    // the boss in their raid lists. A second fight, in the normal formation, defeats the boss: the game sends all the HP the boss has lost, and the
-    // points are this fight's own damage (the HP the boss had left) plus the defeat bonus.
+    // runs out of turns (a Miss): raid/end lowers the boss's HP by the damage and counts the points (damage times
+    // point_rate, plus the first-battle bonus), which the game adds to the event info it holds; one event point is spent.
+    // Help asked of both friends shows the boss in their raid lists. A second fight, in the normal formation, defeats the
+    // boss: the game sends all the HP the boss has lost, and the points are this fight's own damage (the HP the boss had
+    // left) plus the defeat bonus.
     [Fact]
     public void RaidBossMetFoughtAndHelpAsked()
     {
