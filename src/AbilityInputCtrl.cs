@@ -227,6 +227,8 @@ public class AbilityInputCtrl : MonoBehaviour
 		if ( m_TargetUnit != null )
 		{
 			m_UnitCtrl.SetUseAbility( m_TargetUnit );
+			m_TargetUnit = null;
+			m_OKBoxCollider.enabled = false;
 			m_CurSlideAnim.AnimAction = e_AnimAction.Out;
 			m_SceneBattleQuest.EndAbilityInput();
 
