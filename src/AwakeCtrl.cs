@@ -79,6 +79,12 @@ public class AwakeCtrl : MonoBehaviour {
 		}
 		GameObject target;
 		int nNum = nNextGauge - 1;
+		if (nNum < 0) {
+			m_nMoral = nNextMoral;
+			m_nGauge = nNextGauge;
+			m_bEffect = false;
+			yield break;
+		}
 		// At five or more steps the fifth segment is lit and the extra last list entry (index 5)
 		// blinks; m_GaugeList needs at least six entries.
 		if (nNum >= 4) {
