@@ -358,7 +358,10 @@ public class BattleQuestFloor : SingleObject<BattleQuestFloor>
 	{
 		_Stage.localRotation = Quaternion.AngleAxis(_RoundRotate * c_OneLineAngle + _DefStageRot, Vector3.up);
 		// The background turns at a quarter of the stage rate for a parallax effect.
-		_SlowRot.localRotation = Quaternion.AngleAxis(_RoundRotate * c_OneLineAngle / 4 + _DefBackRot, Vector3.up);
+		if(_SlowRot != null)
+		{
+			_SlowRot.localRotation = Quaternion.AngleAxis(_RoundRotate * c_OneLineAngle / 4 + _DefBackRot, Vector3.up);
+		}
 	}
 
 	void ColorUpdate()
