@@ -467,7 +467,11 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 
 		if( !isMonsterAllFreeCheck() ) return;
 		if( !_Quest.isObjectAllFreeCheck() ) return;
-		if( !_LeaderMonster ) return;
+		if( !_LeaderMonster )
+		{
+			_AwakeningCall = null;
+			return;
+		}
 		// With an awakening partner, the switch waits while the leader is dead; after a last-quest
 		// floor ends, the callback is dropped without being run.
 		if( _AwakeningMonster != null && !_LeaderMonster._isAlive ) return;
@@ -982,8 +986,9 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 				}
 
 				// The first spawned enemy becomes the enemy leader.
-				if( enemies.Count != 0 )
-					enemies[0]._Status.leader_flag = true;
+				int leaderIndex = enemies.FindIndex( e => e != null );
+				if( leaderIndex != -1 )
+					enemies[leaderIndex]._Status.leader_flag = true;
 			}
 		}
 
