@@ -8,7 +8,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 	private int _NowHPLimit;//レイド時のHP上限値の入れ替え用
 	public e_TeamType _TeamID;//モンスターの所属チーム
 
-	public int _nowLayer = LayerMask.NameToLayer("3d");
+	public int _nowLayer;
 	public bool _ResetAnimationSet;//アニメーションの再登録をするか
 
 	private BattleQuestMonsterAbility _Ability=new BattleQuestMonsterAbility();
@@ -192,6 +192,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 		MonsterMotion.DEAD_FLY,
 	};//位相がズレないアニメーション判定用
 	protected override void Awake(){
+		_nowLayer=LayerMask.NameToLayer("3d");
 		base.Awake();
 		_RaidType=e_RaidType.Monster;
 		SetAnimation(MonsterMotion.STAND);
