@@ -101,7 +101,7 @@ public class BattleQuestRaid : BattleQuestBattle
             var rand_p = Random.Range(0, ProbabilityMax);
             foreach (var m in Parts)
             {
-                var rev = _iAbilityState.IntervalSet(m, target, rand_p < m._Probability);
+                var rev = _iAbilityState.IntervalSet(m, target, rand_p >= 0 && rand_p < m._Probability);
                 if (rev != 0)
                 {
                     // ここでフィールド効果.
