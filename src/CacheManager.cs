@@ -1119,7 +1119,7 @@ internal class CacheManager : SingleObject<CacheManager>
     }
 	/// <summary>
 	/// When a quest event banner already exists, null is passed and the delegate reuses its own
-	/// copy. Otherwise a fresh copy of the My Page template is made. This branch does not wait for
+	/// copy. Otherwise a fresh copy of the My Page template is made. This branch waits for
 	/// that template to load.
 	/// </summary>
 	public IEnumerator m_GetCacheQuestEventBannerInfo(SceneManager _delegate, Transform _Parent, int _quest_event_master_id)
@@ -1129,7 +1129,7 @@ internal class CacheManager : SingleObject<CacheManager>
             _delegate.m_CreateQuestEventBanner(null, _Parent, _quest_event_master_id);
             yield break;
         }
-        while (!Caching.ready)
+        while (!Caching.ready || !this.sceneManager.m_myPageBanner)
         {
             yield return null;
         }
