@@ -43,11 +43,11 @@ public class CameraStorage : SingleObject<CameraStorage>
     {
         var myInstance = SingleObject<CameraStorage>.instance;
 
-        // Matching is by substring, so the first cached name that contains LoadCameraName wins; a
-        // short name can pick the wrong camera.
+        // Matching is by exact name, so the first cached camera whose name equals LoadCameraName
+        // wins.
         int nIdx = Array.FindIndex<Transform>(myInstance.datas, (ef) =>
         {
-            return ef != null && ef.name.IndexOf(LoadCameraName) != -1;
+            return ef != null && ef.name == LoadCameraName;
         });
 
         // On a cache miss this falls back to Resources.Load, so a camera that is not cached still
