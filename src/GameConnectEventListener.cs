@@ -70,15 +70,21 @@ public class GameConnectEventListener : MonoBehaviour {
 	// platform supported
 	void OnSupported(string _response)
 	{
-		// Throws if no handler is subscribed, which happens when SocialHelper did not exist when
-		// this object was enabled.
-		onLoginSuccess(_response);
+		// Goes to SocialHelper directly if no handler is subscribed, which happens when SocialHelper
+		// did not exist when this object was enabled.
+		if(onLoginSuccess != null)
+			onLoginSuccess(_response);
+		else if(SingleObject<SocialHelper>.isInstance())
+			SingleObject<SocialHelper>.instance.GC_LoginSuccess(_response);
 	}
 	// platform not supported
 	void OnNotSupported(string _response)
 	{
 		DebugManager.G_SetDebugError(_response);
-		onLoginFailure();
+		if(onLoginFailure != null)
+			onLoginFailure();
+		else if(SingleObject<SocialHelper>.isInstance())
+			SingleObject<SocialHelper>.instance.GC_LoginFailure();
 	}
 
 	// on register request succeeded
