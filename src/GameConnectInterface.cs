@@ -84,9 +84,9 @@ public class GameConnectInterface {
 	{
 		switch(Application.platform)
 		{
-        // Activity is only resolvable on Android; on iOS SafeCall returns early, but Activity is
-        // read before that.
+        // Activity is only resolvable on Android; on iOS nothing is called here.
         case RuntimePlatform.IPhonePlayer:
+			break;
 		case RuntimePlatform.Android:
 			{
 				// The application context is passed along with the keys and the debug flag.
