@@ -150,9 +150,9 @@ public class LineObject : SingleObject<LineObject>
 			int idx = Mathf.Max(0, param.idx);
 			int count = view - idx;
 
-			// This returns instead of continuing, so lines after this one are not updated in this
+			// This skips only this line, so lines after this one are still updated in this
 			// frame.
-			if (count <= 0) return;
+			if (count <= 0) continue;
 
 			// NOTE : 読み込んだマテリアルをクローンしてテクスチャを張り替える.
 			Material newMat = param.line.material;
