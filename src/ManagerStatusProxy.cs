@@ -655,9 +655,9 @@ public class ManagerStatusProxy {
 	public int m_set_status( e_StatusType _StatusType ,int _level = 0 )
 
 	{
-		// A max_level of 0 or less falls back to a divisor of 1, which keeps the division below
+		// A max_level of 1 or less falls back to a divisor of 1, which keeps the division below
 		// from hitting zero.
-		var MaxLevel = ( data.max_level > 0 )? data.max_level - 1 : 1;
+		var MaxLevel = ( data.max_level > 1 )? data.max_level - 1 : 1;
 		// The level is normalised against max_level - 1, so level 0 of a 50-level monster gives
 		// the min stat and 49 gives the max; with _level < 1 it uses monster_level - 1, so stored
 		// level 1 maps to 0. Example: min_hp 100, max_hp 590, max_level 50, monster_level 25 gives
