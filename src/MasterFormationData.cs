@@ -117,11 +117,11 @@ public class MasterFormationData : ModelMaster
 		t_result.line = (int)row["formation_line"];	// ライン追加
 
 		// The position effect is left-joined, so a formation_position row without an effect row
-		// yields DBNull here and the casts throw.
+		// yields null here, which is read as null or 0.
 		t_result.position_effect_name = (string)row["formation_position_effect_name"];
-		t_result.position_effect_attack = (float)(double)row["formation_position_effect_attack_count"];
-		t_result.position_effect_defense = (float)(double)row["formation_position_effect_defense_count"];;
-		t_result.position_effect_cure = (float)(double)row["formation_position_effect_cure_count"];;
+		t_result.position_effect_attack = (row["formation_position_effect_attack_count"] == null) ? 0f : (float)(double)row["formation_position_effect_attack_count"];
+		t_result.position_effect_defense = (row["formation_position_effect_defense_count"] == null) ? 0f : (float)(double)row["formation_position_effect_defense_count"];;
+		t_result.position_effect_cure = (row["formation_position_effect_cure_count"] == null) ? 0f : (float)(double)row["formation_position_effect_cure_count"];;
 
 		return t_result;
 	}
