@@ -131,7 +131,7 @@ public class ModelQuestData : ModelBase
 				_monster.current_hp, 
 				m_Escape(_monster.state.Serialize()),
 				_monster.ability_select_point,
-				_monster.add_attack_select
+				_monster.add_attack_select.ToString(System.Globalization.CultureInfo.InvariantCulture)
 				) + where;
 			m_Execute(query);
 		}
@@ -160,7 +160,7 @@ public class ModelQuestData : ModelBase
 			m_Escape(_monster.position_ids),
 			m_Escape(_monster.state.Serialize()),
 			_monster.ability_select_point ,
-			_monster.add_attack_select
+			_monster.add_attack_select.ToString(System.Globalization.CultureInfo.InvariantCulture)
 			);
 		m_Execute(query);
 	}
@@ -219,7 +219,7 @@ public class ModelQuestData : ModelBase
 				_quest.battle_turn, 
 				_quest.ability,
 				_quest.em_ability,
-				_quest.morale,
+				_quest.morale.ToString(System.Globalization.CultureInfo.InvariantCulture),
 				_quest.item_rupee,
 				_quest.item_exp,
 				_quest.item_crystal,
