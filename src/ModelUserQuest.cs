@@ -77,15 +77,15 @@ public class ModelUserQuest : ModelBase
 	public void m_SaveQuest(s_UserQuest _quest)
 	{
 		// friend_response is not written. INSERT OR REPLACE rewrites the whole row, so it comes
-		// back null. morale is formatted with the current culture, so a comma decimal separator
-		// would break the VALUES list. A null quest_response becomes the empty text '' and not
+		// back null. morale is formatted with the invariant culture, so the decimal separator is
+		// always a point. A null quest_response becomes the empty text '' and not
 		// NULL.
 		string _sql = string.Format("INSERT OR REPLACE INTO user_battle_quest (turn, battle_turn, ability, em_ability, morale, item_rupee, item_exp, item_crystal, item_treasure, quest_response) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, '{9}')"
 			, _quest.turn
 			, _quest.battle_turn
 			, _quest.ability
 			, _quest.em_ability
-			, _quest.morale
+			, _quest.morale.ToString(System.Globalization.CultureInfo.InvariantCulture)
 			, _quest.item_rupee
 			, _quest.item_exp
 			, _quest.item_crystal
