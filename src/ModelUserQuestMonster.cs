@@ -102,7 +102,7 @@ public class ModelUserQuestMonster : ModelBase
 				_monster.current_hp, 
 				m_Escape(_monster.state.Serialize()),
 				_monster.ability_select_point,
-				_monster.add_attack_select
+				_monster.add_attack_select.ToString(System.Globalization.CultureInfo.InvariantCulture)
 				) + where;
 			m_Execute(query);
 		}
@@ -131,7 +131,7 @@ public class ModelUserQuestMonster : ModelBase
 			m_Escape(_monster.position_ids),
 			m_Escape(_monster.state.Serialize()),
 			_monster.ability_select_point ,
-			_monster.add_attack_select
+			_monster.add_attack_select.ToString(System.Globalization.CultureInfo.InvariantCulture)
 			);
 		m_Execute(query);
 	}
