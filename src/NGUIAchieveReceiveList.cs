@@ -94,8 +94,9 @@ public class NGUIAchieveReceiveList : MonoBehaviour
                 beastCoinLabel.text = _achievementInfo.m_AchieveData.m_ItemCount.ToString();
                 break;
             default:
-                // In this single-entry overload the row always goes at listFirstPosY, which is not
+                // In this single-entry overload the row always goes at listFirstPosY, which is
                 // reset from cacheFirstPosY here.
+                listFirstPosY = cacheFirstPosY;
                 GameObject gObject1 = Instantiate(Resources.Load("Prefab/NGUI/common/AchieveConfirmItem")) as GameObject;
                 gObject1.transform.parent = listParent;
                 gObject1.transform.localPosition = new Vector3(0, listFirstPosY, 0);
