@@ -30,7 +30,7 @@ public class NGUIBannerManager : MonoBehaviour
         MasterBannerData.s_Banner banner = bannerData.m_GetEventBanner(type);
 
         GameObject  bannerObj = GameObject.Instantiate( Resources.Load( "Prefab/System/banner" ) ) as GameObject;
-        _bannerSprite.transform.parent = transform;
+        bannerObj.transform.parent = transform;
         // During the tutorial the banner's collider is turned off, so it cannot be tapped.
         if ( sceneManager.m_TutorialFlag )
         {
@@ -43,7 +43,7 @@ public class NGUIBannerManager : MonoBehaviour
     void Update()
     {
         // 処理をしていいフラグが立っていない時、または、バナーが無かったら終了
-        if ( !initFlag || banner.Length < 1 ) { return; }
+        if ( !initFlag || banner == null || banner.Length < 1 ) { return; }
 
         // チュートリアルじゃない時、MyPage以外での処理をしない
         if ( !sceneManager.m_TutorialFlag && SingleObject<SceneManager>.instance.m_PlayScene != e_Scene.SceneMyPage ) { return; }
