@@ -279,10 +279,16 @@ public class NGUIBoxItemBase : MonoBehaviour {
 		
 		switch(_IconType){
 		case e_IconType.Monster:
-			// Unlike m_SetObjectStatus, this indexes M_MonsterDic directly with no fallback to
-			// master data, so an id that is not in the dictionary throws KeyNotFoundException
-			// here.
-			ManagerStatusProxy managerStatus = userData.M_MonsterDic[m_UserMonsterId];
+			// Like m_SetObjectStatus, an id that is not in M_MonsterDic falls back to master
+			// data at its default_level.
+			ManagerStatusProxy managerStatus = null;
+			if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
+				managerStatus = userData.M_MonsterDic[m_UserMonsterId];
+			} else {
+				managerStatus = new ManagerStatusProxy();
+				managerStatus.m_SetMasterData(m_UserMonsterId);
+				managerStatus.level = managerStatus.data.default_level;
+			}
 			M_EveryStar.SetActiveRecursively(managerStatus.favorite);
 			M_managerStatus.status.m_SetParam(managerStatus);
 
