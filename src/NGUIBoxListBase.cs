@@ -134,7 +134,7 @@ public class NGUIBoxListBase : MonoBehaviour {
 
         int _boxCurrentPage = (_option.boxType == e_BoxListType.ItemBox) ? userData.m_CurrentItemBoxPage : userData.m_CurrentMonsterBoxPage;
         // Pages are 100 slots each. A box count of 150 gives (149 / 100) + 1 = 2 pages.
-        int _totalPage = (userData.MonsterBoxCount - 1) / 100 + 1;
+        int _totalPage = (((_option.boxType == e_BoxListType.ItemBox) ? userData.ItemBoxCount : userData.MonsterBoxCount) - 1) / 100 + 1;
 
         // Index of the page's first entry in the data: page 2 starts at 100.
         int _pageItemSelect = (_boxCurrentPage - 1) * 100;
@@ -142,7 +142,7 @@ public class NGUIBoxListBase : MonoBehaviour {
 
         // Entries held beyond box capacity are added only on the last page. For example, 160
         // monsters in a 150 box on page 2 adds 10.
-        int _addListCount = _totalPage != _boxCurrentPage ? 0 : Mathf.Max(0, userData.M_MonsterDic.Count - userData.MonsterBoxCount);
+        int _addListCount = _totalPage != _boxCurrentPage ? 0 : Mathf.Max(0, _MapCount - ((_option.boxType == e_BoxListType.ItemBox) ? userData.ItemBoxCount : userData.MonsterBoxCount));
         // Continuing that example: 160 - 100 = 60, clamped to 0..110, gives 60. Pages past the
         // data give 0.
         m_ItemCount = Mathf.Clamp((_MapCount - _pageItemSelect), 0, 100 + _addListCount);
