@@ -48,6 +48,7 @@ public class NGUIButtonBase : MonoBehaviour
 		if (isPressed)
 		{
 			this.m_HoldTimer = this.m_TriggerHoldTime;
+			m_CurrentScene = SingleObject<SceneManager>.instance.m_PlayScene;
 		}
 		
 		Transform ParentObject = this.transform.parent;
@@ -60,7 +61,6 @@ public class NGUIButtonBase : MonoBehaviour
 		if (ParentObject.GetComponentInChildren<UIButton>())
 			return;
 		
-		m_CurrentScene = SingleObject<SceneManager>.instance.m_PlayScene;
 		SetOnHoldCallback(delegate(Transform trans)
 		{
 			SingleObject<SceneManager>.instance.m_OpenDetailWindow(ParentObject.GetComponentInChildren<ManagerStatus>().status);
@@ -83,6 +83,7 @@ public class NGUIButtonBase : MonoBehaviour
 	private void OnDisable()
 	{
 		this.m_HoldTimer = 0.0f;
+		this.m_IsHold = false;
 	}
 	
 }
