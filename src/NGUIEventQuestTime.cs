@@ -118,6 +118,7 @@ public class NGUIEventQuestTime : MonoBehaviour
 
             if (_TenValue > 0)
             {
+                _DigitSprite[0].gameObject.SetActiveRecursively(true);
                 _DigitSprite[0].spriteName = _PREFIX + n_view_value.Substring(0, 1);
                 Transform _transform = _DigitSprite[0].transform;
                 _transform.localScale = new Vector3(_DigitSprite[0].sprite.outer.width, _DigitSprite[0].sprite.outer.height, 1f);
