@@ -74,9 +74,9 @@ public class NGUIFadeAnim : NGUIAnimationBase
 			}
 		}while( current != after );
 
-		// After Out the black overlay stays active; for In, Black and the default case it hides
+		// After Out and Black the black overlay stays active; for In and the default case it hides
 		// itself once done.
-		if( _mode != e_FadeMode.Out ){
+		if( _mode != e_FadeMode.Out && _mode != e_FadeMode.Black ){
 			this.gameObject.SetActiveRecursively( false );
 		}
 	}	
