@@ -75,6 +75,9 @@ public class NGUIFormationSubList : MonoBehaviour
 
         userData = SingleObject<UserData>.instance;
 
+        user_formation_list.Clear();
+        FormationList.Clear();
+
         List<int> datas = new List<int>();
         // Ids of the three formations in the current deck (M_UseDeck); these are excluded from the
         // list.
@@ -83,7 +86,7 @@ public class NGUIFormationSubList : MonoBehaviour
 
         for (int ii = 0; ii < userData.m_UserFormationStatus.Count; ii++)
         {
-            // user_formation_list and FormationList persist across calls. A formation id already
+            // user_formation_list and FormationList are rebuilt on each call. A formation id already
             // added is never added again, and the first status with a given id wins.
             if (datas.Contains(userData.m_UserFormationStatus[ii].m_Formation.id) == false 
                 && user_formation_list.Contains(userData.m_UserFormationStatus[ii].m_Formation.id) == false)
