@@ -219,7 +219,7 @@ public class NGUIGachaAnimaterTen : MonoBehaviour
 			fadeOutSprite.color = Color.Lerp(fadeOutSprite.color, Color.white, Time.deltaTime * fadeOutSpeed);
 			// Color.Lerp only closes in on white, so 0.98 alpha is the threshold. Finish sets mode
 			// to END, so the skip does not finish twice.
-			if (fadeOutSprite.color.a >= 0.98 && mode != MODE.FINISH)
+			if (fadeOutSprite.color.a >= 0.98 && mode != MODE.END)
 			{
 				Finish();	
 			}
