@@ -94,14 +94,16 @@ public class NGUIGachaListItem : MonoBehaviour
         _ButtonSprite.spriteName = m_GetButtonSpriteName(data);
         NGUIHelper.g_SetSpriteScale(_ButtonSprite, 1);
 
-        // Only a count of exactly two splits the buttons into Left and Right. One or three entries
-        // all map to Center, so with three they share a position and overwrite each other in the
-        // container.
+        // Two entries split into Left and Right, three into Left, Center and Right. A single
+        // entry maps to Center.
         e_ButtonPosition buttonPos = e_ButtonPosition.Center;
         switch(_buttonData.Count)
         {
             case 2:     
                 buttonPos = (_index == 0) ? e_ButtonPosition.Left : e_ButtonPosition.Right;
+                break;
+            case 3:
+                buttonPos = (_index == 0) ? e_ButtonPosition.Left : (_index == 1) ? e_ButtonPosition.Center : e_ButtonPosition.Right;
                 break;
             default:    
                 break;
