@@ -172,10 +172,10 @@ public class NGUIHelper : MonoBehaviour {
                 // the same digit sheet.
                 _DigitSprite[i].spriteName = (_Critical ? g_CriticalNumbers :
                                              (tMinusFlag ? g_DamageNumbers  : g_HeelNumbers))  + tString.Substring(i, 1);
+                _DigitSprite[i].gameObject.SetActiveRecursively(true);
             } else {
-                // Sprites past the digit count are hidden but sprites within it are not
-                // reactivated here, so a list hidden by a shorter earlier value stays hidden
-                // unless the caller reactivates it.
+                // Sprites past the digit count are hidden; sprites within it are reactivated
+                // above, so a list hidden by a shorter earlier value shows again.
                 _DigitSprite[i].gameObject.SetActiveRecursively(false);
             }
         }
@@ -1065,7 +1065,7 @@ public class NGUIHelper : MonoBehaviour {
     // <param name="_Sprite">変更するスプライト</param>
     // <param name="_HaveFormation">boolの番号次第でイメージ切り替え</param>
     public static void g_SetFormationBonusPlate(UISprite _Sprite, bool _HaveFormation) {
-        _Sprite.spriteName = _HaveFormation ? g_NoFormationBonus : g_NoFormationBonus;
+        _Sprite.spriteName = _HaveFormation ? g_OkFormationBonus : g_NoFormationBonus;
     }
 
     /// <summary>
