@@ -36,7 +36,7 @@ public class NGUIMailWindow : MonoBehaviour
 	public void m_InitSendWindow(string _UserName)
 	{
 		m_UserName.text = _UserName;
-		m_MailText.text = string.Empty;
+		m_SendMailText.text = string.Empty;
 		
 		StartCoroutine(m_SendMailScrollBar.Initialize(196.0f));
 		m_ActiveMailObject(e_MailType.Send);
