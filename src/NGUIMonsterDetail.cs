@@ -244,6 +244,7 @@ public class NGUIMonsterDetail : MonoBehaviour {
 				m_mMonsterInfoLabel.gameObject.SetActiveRecursively(false) ;//ステータス説明文
 				m_maxLevel.gameObject.SetActiveRecursively(false) ;
 				m_itemIconObject.SetActiveRecursively(false) ;
+				cacheText = sceneManager.m_SceneUserInfo.m_NewsInfo.text ;
 
 				m_playerOnlySprite.FindChild("_Rank").GetComponent<NGUILevelBoard>().m_SetLevelValue( socialHelper.m_SocialUserData.level,99999, 3 , false, e_FontType.OutLine) ;
 				m_playerOnlyLabel.FindChild("pPlayerInfoLabel").GetComponent<UILabel>().text = managerStatus.data.detail ;
