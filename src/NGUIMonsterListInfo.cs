@@ -64,7 +64,7 @@ public class NGUIMonsterListInfo : MonoBehaviour {
 
 	public void M_UpdateMonsterInfo(ManagerStatusProxy _managerStatus, e_ListInfoMode _ListInfoMode)
 	{
-		Vector3 l_Offset = new Vector3(_managerStatus.data.list_icon_x,_managerStatus.data.list_icon_x ,- 50);
+		Vector3 l_Offset = new Vector3(_managerStatus.data.list_icon_x,_managerStatus.data.list_icon_y ,- 50);
 		cacheManager.m_GetCacheMonsterIcon(_managerStatus,m_MonsterIconParent.gameObject, l_Offset);
 		//アイコンのパラメータ取得
 		m_nGUIMonsterListStatus.m_SetParam(_managerStatus);
