@@ -48,7 +48,7 @@ public class NGUINaviCharacter : SingleObject<NGUINaviCharacter> {
 		messageIdx = 0 ;
 		transform.localScale = new Vector3( 0f, 0f, 1f);
 		
-		messageList.Clear() ;
+		if( messageList != _messageList ) messageList.Clear() ;
 		messageList = _messageList ;
 		naviMessageLabel.text = messageList[0] ;
 		messageCount = _messageList.Count - 1 ;
@@ -113,7 +113,7 @@ public class NGUINaviCharacter : SingleObject<NGUINaviCharacter> {
 				transform.localScale = Vector3.zero ;
 				mode = MODE.FINISH ;
 				
-				sendTarget.SendMessage( sendFuntcion , SendMessageOptions.DontRequireReceiver ) ; 
+				if( sendTarget != null ) sendTarget.SendMessage( sendFuntcion , SendMessageOptions.DontRequireReceiver ) ; 
 			}
 			break;
 			
@@ -127,7 +127,7 @@ public class NGUINaviCharacter : SingleObject<NGUINaviCharacter> {
 		// Each press before the last notifies the sender and shows the next message; once none
 		// remain, the next press starts shrinking.
 		if( messageCount != 0 ){
-			sendTarget.SendMessage( sendFuntcion , SendMessageOptions.DontRequireReceiver ) ; // メッセージリストをカウント毎に再生
+			if( sendTarget != null ) sendTarget.SendMessage( sendFuntcion , SendMessageOptions.DontRequireReceiver ) ; // メッセージリストをカウント毎に再生
 			
 			messageIdx ++ ; // メッセージリストの番号
 			naviMessageLabel.text = messageList[messageIdx] ; // navi名のLabelを逐次書き換え
