@@ -38,7 +38,7 @@ public class NGUIQuestEventTabButton : MonoBehaviour
 
 	public bool m_GetNewMark{
 		get{
-			return m_NewMark.active;
+			return m_NewMark != null && m_NewMark.active;
 		}
 	}
 
