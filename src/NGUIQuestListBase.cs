@@ -90,6 +90,7 @@ public class NGUIQuestListBase : MonoBehaviour
 			{	
 				// The list was sorted in place above, so the caller's list order changes too. Item
 				// i shows the i-th quest after sorting.
+				m_ListItemContainer[i].gameObject.SetActiveRecursively(true);
 				m_ListItemContainer[i].m_SetParam(_questList[i]);
 			}
 			else
