@@ -18,6 +18,7 @@ public class NGUISellNumbers : MonoBehaviour {
 			m_OneDigit.gameObject.SetActiveRecursively(false);
 		} else {
 			NGUIHelper.g_GetNumberSprite(m_TenDigit , 1);
+			m_OneDigit.gameObject.SetActiveRecursively(true);
 			NGUIHelper.g_GetNumberSprite(m_OneDigit , 0);
 		}
 	}
