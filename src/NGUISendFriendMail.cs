@@ -64,11 +64,11 @@ public class NGUISendFriendMail : MonoBehaviour
 
 
 		//文字エンコード
-		m_comment.text = SocialHelper.HtmlEncode(m_comment.text);
+		string encodedComment = SocialHelper.HtmlEncode(m_comment.text);
 
 		//ワードチェック
 		//禁止ワードチェック
-		isBanWord = BM_Common.WordCheck(m_comment.text);
+		isBanWord = BM_Common.WordCheck(encodedComment);
 
 		//いったんすべて非表示に
 		m_banWord.enabled = false;
@@ -106,7 +106,7 @@ public class NGUISendFriendMail : MonoBehaviour
 	/// </summary>
 	private void m_SendMailExecute()
 	{
-		sendParams.mail_body = m_comment.text;
+		sendParams.mail_body = SocialHelper.HtmlEncode(m_comment.text);
 
 		// Completion is also reported by string name, so m_MailSendDoneCallback must keep that
 		// name.
