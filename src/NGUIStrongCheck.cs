@@ -136,6 +136,7 @@ public class NGUIStrongCheck : MonoBehaviour
             m_frameAndArrow.gameObject.SetActiveRecursively (false);
         }
 
+        MaterialCount = 0;
         for (int i = 0; i < strong_monsters.Count; i++)
         {
             if (strong_monsters == null)
@@ -172,9 +173,10 @@ public class NGUIStrongCheck : MonoBehaviour
 
         for (int i = 0; i < strong_monsters.Count; i++)
         {
-            // Every slot is first given the material's status, then only the slot at MaterialCount
+            // Only the slot at MaterialCount is first given the material's status, then it
             // gets its own proxy.
-            strong_monsters[i].m_SetMonster(_ms.status);
+            if (i == MaterialCount)
+                strong_monsters[i].m_SetMonster(_ms.status);
         }
 
         // The limit of 5 must match the number of strong_monsters slots, or indexing goes out of
