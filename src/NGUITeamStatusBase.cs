@@ -15,10 +15,18 @@ public class NGUITeamStatusBase : MonoBehaviour
 		//モンスター情報が無ければ、表示しない。
 		if(_ms == null || _ms.organizaition_id < 0 || _ms.monster_hp_value <=0)
 		{
-			// The labels are hidden here, and nothing in this class turns them back on.
+			// The labels are hidden here, and shown again when a monster is set.
 			m_NoActive();
 			return;
 		}
+
+		m_Hp.gameObject.SetActiveRecursively (true);
+		m_Attack.gameObject.SetActiveRecursively (true);
+		m_Defense.gameObject.SetActiveRecursively (true);
+		m_Cost.gameObject.SetActiveRecursively (true);
+		m_LineType.gameObject.SetActiveRecursively (true);
+		m_ILevelBoard.gameObject.SetActiveRecursively (true);
+		m_RaceBoard.gameObject.SetActiveRecursively (true);
 
 		UserData userdata = SingleObject<UserData>.instance;
 
