@@ -50,6 +50,12 @@ public class NGUITutorialArrow : MonoBehaviour
         distanceMax = distance;
     }
 
+    private void Start()
+    {
+        Initialize(transform.localPosition, pointTarget, arrowSpeed);
+        startFlag = true;
+    }
+
     private void Update()
     {
 		if(startFlag){
