@@ -194,8 +194,8 @@ public class NaviInfoCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A nType of 0 means no type has been seen yet. The first unit is read without a null check on
-	/// m_Monster, and if its type_id is 0 the next unit becomes the reference instead. An empty
+	/// A nType of 0 means no type has been seen yet. Units with no m_Monster are skipped, and if the
+	/// first unit's type_id is 0 the next unit becomes the reference instead. An empty
 	/// array returns true.
 	/// </summary>
 	bool IsEnemyAttrSame()
@@ -205,7 +205,7 @@ public class NaviInfoCtrl : MonoBehaviour
 		int nType = 0;
 		foreach( UnitCtrl uctrl in m_SceneBattleQuest.m_EnemryFormationCtrl.m_UnitArray )
 		{
-			if( nType == 0 )
+			if( nType == 0 && uctrl.m_Monster )
 			{
 				nType = uctrl.m_Monster._Status.data.type_id;
 			}
