@@ -90,7 +90,7 @@ public class QuestManager
 				else
 				{
 					// Values 0 to 6 cover TYPE_NONE to TYPE_END; the cap only blocks plain
-					// battles, and only boss battles raise the count.
+					// battles, and plain, boss and raid battles raise the count.
 					int new_rand = rand.Next(7);
 					if(new_rand == (int)QUEST_TYPE.TYPE_BATTLE)
 					{
@@ -99,7 +99,9 @@ public class QuestManager
 							new_rand = (int)QUEST_TYPE.TYPE_NONE;
 						}
 					}
-					if(new_rand == (int)QUEST_TYPE.TYPE_BOSS_BATTLE)
+					if(new_rand == (int)QUEST_TYPE.TYPE_BATTLE
+					|| new_rand == (int)QUEST_TYPE.TYPE_BOSS_BATTLE
+					|| new_rand == (int)QUEST_TYPE.TYPE_RAID_BATTLE)
 					{
 						m_nBattleCount++;
 					}
