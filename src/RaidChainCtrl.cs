@@ -153,9 +153,9 @@ public class RaidChainCtrl : MonoBehaviour
 			// Only the largest nonzero unit is shown. Once it runs out, it slides out during a
 			// raid; otherwise it hides.
 			TimeSpan limiter = (m_Limit - DateTime.Now);
-			if(limiter.Hours > 0)
+			if((int)limiter.TotalHours > 0)
 			{
-				remainingTime.text = string.Format("還有 {0}時", limiter.Hours);
+				remainingTime.text = string.Format("還有 {0}時", (int)limiter.TotalHours);
 			}
 			else if(limiter.Minutes > 0)
 			{
