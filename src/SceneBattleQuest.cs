@@ -1693,6 +1693,10 @@ public class SceneBattleQuest : SceneBase
 	}
 	public void CloseMenu()
 	{
+		if( socialHelper.m_BattleResultType == e_BattleResultType.Abort )
+		{
+			socialHelper.m_BattleResultType = e_BattleResultType.None;
+		}
 		m_BattleMenuInfo.SetActiveRecursively(false);
 		m_DisablePanel.SetActiveRecursively(false);
 		Time.timeScale = m_BattleQuestManager._GameSpeed;
