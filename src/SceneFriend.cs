@@ -264,8 +264,8 @@ public class SceneFriend : SceneBase
             else
 				StartCoroutine(m_ScrollBar.Initialize(458));
 			
-			// The Top tab hides the content area when empty, but the Approval tab never changes
-			// it, so the area stays hidden until the scene is initialized again.
+			// The Top tab hides the content area when empty; the Approval tab shows it again
+			// when requests are pending.
 			if(socialHelper.m_FriendList.Count == 0)
 			{
 				m_boardText.gameObject.SetActiveRecursively(true);
@@ -291,6 +291,8 @@ public class SceneFriend : SceneBase
 			e_FriendScene = E_FriendScene.Approval;
 			TabSpriteChange(false, true, false);
 		
+			if(socialHelper.m_FriendPendingList.Count != 0)
+				m_contents.gameObject.SetActiveRecursively(true);
 			m_searchSection.gameObject.SetActiveRecursively(false);
 			M_nguiFriendListManager.gameObject.SetActiveRecursively(true);
 
