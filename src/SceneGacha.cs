@@ -353,14 +353,15 @@ public class SceneGacha : SceneBase
 	#region BackButtonCallBack
 	private void BackCallBack()
 	{
-		// In the tutorial this screen and the tutorial object are destroyed, but the switch below
-		// still runs on the destroyed instance.
+		// In the tutorial this screen and the tutorial object are destroyed, and the switch below
+		// is skipped.
 		if( sceneManager.m_TutorialFlag )
 		{
 			sceneManager.OnTutorialGachaCallDestory();
 			m_SceneEnd( e_Scene.SceneLoading );
 			UnityEngine.Object.Destroy( this.gameObject );
 			UnityEngine.Object.Destroy( sceneManager.GetComponentInChildren<SceneTutorial>().gameObject );
+			return;
 		}
 		
 		switch(e_subScene)
