@@ -215,7 +215,7 @@ public class SceneItemBox : SceneBase
 	/// <param name="_CheckReset"></param>
 	void M_UpdateBoxList(bool _CheckReset = true)
 	{
-		if(!sceneManager.m_MonsterBoxManager.gameObject) sceneManager.m_MonsterBoxManager.gameObject.SetActiveRecursively(true);
+		if(!sceneManager.m_MonsterBoxManager.gameObject.active) sceneManager.m_MonsterBoxManager.gameObject.SetActiveRecursively(true);
 
 		SetSelectOption();
 
