@@ -247,7 +247,10 @@ public class ScenePresent : SceneBase {
 	private void m_SendPresentReceive(List<int> presentIds, Dictionary<e_ItemType, int> resultContainer, int getMask){
 		
 		// 受取できるプレゼントチェック
-		if(presentIds.Count == 0 && !m_CheckPresentBox(resultContainer, getMask)) return;
+		if(presentIds.Count == 0) {
+			m_CheckPresentBox(resultContainer.ToDictionary(kvp => kvp.Key, kvp => 0), getMask);
+			return;
+		}
 		StartCoroutine(socialHelper.m_SendPresentPick(presentIds, this));
 	}
 	
