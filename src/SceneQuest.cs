@@ -762,7 +762,7 @@ public class SceneQuest : SceneBase
 			{
 				// Locked normal lands are hidden and left out of m_MaxMapCount, so the counter
 				// shows only the lands the player can challenge.
-				if(masterQuest.m_CheckChallengeLand(landList[i].id, socialHelper.m_ProgressHistory)) {
+				if(i < landList.Count && masterQuest.m_CheckChallengeLand(landList[i].id, socialHelper.m_ProgressHistory)) {
 					m_MaxMapCount++;
 					WorldMap[i].gameObject.SetActiveRecursively(true);
 					WorldMap[i].Initialize(this, m_Camera, landList[i], i);
@@ -780,9 +780,13 @@ public class SceneQuest : SceneBase
 			List<MasterQuestData.s_Land> SpecialLandList = masterQuest.m_GetLandList(e_LandType.Special);
 			m_worldMapManager.GetComponent<NGUIWorldStoragePosition>().m_UpdateWorkdName();
 			m_MaxMapCount = 0;
-			// Special and event maps are all counted, with no challenge check.
+			// Special and event maps with master data are counted, with no challenge check.
 			for(int i = 0; i < WorldMap.Count; ++i)
 			{
+				if(i >= SpecialLandList.Count) {
+					WorldMap[i].gameObject.SetActiveRecursively(false);
+					continue;
+				}
 				m_MaxMapCount++;
 				WorldMap[i].Initialize(this, m_Camera, SpecialLandList[i], i);
 				if ( WorldMap[i].WorldName != null ) GameObject.Destroy( WorldMap[i].WorldName.gameObject );
@@ -797,6 +801,10 @@ public class SceneQuest : SceneBase
 			m_MaxMapCount = 0;
 			for(int i = 0; i < WorldMap.Count; ++i)
 			{
+				if(i >= EventLandList.Count) {
+					WorldMap[i].gameObject.SetActiveRecursively(false);
+					continue;
+				}
 				m_MaxMapCount++;
 				WorldMap[i].Initialize(this, m_Camera, EventLandList[i], i);
 				if ( WorldMap[i].WorldName != null ) GameObject.Destroy( WorldMap[i].WorldName.gameObject );
