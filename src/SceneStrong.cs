@@ -789,23 +789,30 @@ public class SceneStrong : SceneBase {
 				sceneManager.m_EndMonsterDetail(false);
 				
 				StrongCheck.gameObject.SetActiveRecursively(false);
-				ControllerSlideAnim.AnimAction = e_AnimAction.Out;
-				
-				
-				BoxListBase.m_ResetStrongCheck(false, false);
+				// The list step keeps its target, fodder and controller.
+				if(e_StrongSceneEvent != e_SceneEvent.ListSelect)
+				{
+					ControllerSlideAnim.AnimAction = e_AnimAction.Out;
+					
+					
+					BoxListBase.m_ResetStrongCheck(false, false);
+				}
 				
 				sceneManager.m_SceneUserInfo.m_NewsInfo.text = m_sceneInfoDic[e_StrongSceneEvent.ToString()];
 					
 				
-				materialList.Clear();
-				m_nGUIBoxItemBase.Clear();
-				materialmonsterIDList.Clear();
-				
-				
-				StrongCheck.SetMaterial = 0;
-				StrongCheck.TargetUserMonsterId = 0;
-				
-				BoxListBase.m_ResetStrongCheck(false, false);
+				if(e_StrongSceneEvent != e_SceneEvent.ListSelect)
+				{
+					materialList.Clear();
+					m_nGUIBoxItemBase.Clear();
+					materialmonsterIDList.Clear();
+					
+					
+					StrongCheck.SetMaterial = 0;
+					StrongCheck.TargetUserMonsterId = 0;
+					
+					BoxListBase.m_ResetStrongCheck(false, false);
+				}
 				
 				M_UpdateBoxList();
 				
