@@ -98,6 +98,7 @@ public class ScrollCamera : SingleObject<ScrollCamera>
     private void Start()
     {
         Parent = new GameObject("ScrollCamera");
+        DontDestroyOnLoad(Parent);
         Parent.transform.localPosition = transform.localPosition;
         transform.parent = Parent.transform;
         // The camera orbits by sitting Size units behind its parent and rotating the parent.
@@ -197,9 +198,9 @@ public class ScrollCamera : SingleObject<ScrollCamera>
             case e_ZoomState.Custom:
                 // customSize / 0.1 converts the target scale back into pinch units; 0.75 becomes
                 // 7.5.
-                currentPinch = Mathf.Lerp(currentPinch, customSize / 0.1f, Time.deltaTime * ZoomStrength);
+                currentPinch = EaseTo(currentPinch, customSize / 0.1f, Time.deltaTime * ZoomStrength);
                 device.Pinch = currentPinch;
-                _pos = new Vector3(_pos.x, Mathf.Lerp(_pos.y, mainPosY, Time.deltaTime * ZoomStrength), _pos.z);
+                _pos = new Vector3(_pos.x, EaseTo(_pos.y, mainPosY, Time.deltaTime * ZoomStrength), _pos.z);
                 ScrollCamera.Parent.transform.localPosition = _pos;
                 break;
             case e_ZoomState.Move:
@@ -211,6 +212,12 @@ public class ScrollCamera : SingleObject<ScrollCamera>
         }
 
         return currentPinch * 0.1f;
+    }
+
+    private static float EaseTo(float from, float to, float t)
+    {
+        float next = Mathf.Lerp(from, to, t);
+        return (next == from && t > 0f) ? to : next;
     }
 
     /// <summary>
