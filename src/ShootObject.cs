@@ -28,6 +28,7 @@ public class ShootObject : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
+		if(m_Obj == null) return;
 		Vector3 pos = new Vector3(0f, 0f, 0f);
 		m_Step += Time.deltaTime;
 		// Progress of the flight; ratio 1 means the set flight time has elapsed, and it is not
