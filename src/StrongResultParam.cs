@@ -86,8 +86,9 @@ public class StrongResultParam{
 		}
 
 		int nextLevelExp = _resultStatus.needExpForNextLevel;
-		// Example: 500 needed for the next level with 320 now gives 180; zero or less shows "-".
-		LastExp = nextLevelExp - m_NowExp;
+		// needExpForNextLevel already subtracts the exp held. Example: 500 needed for the next
+		// level with 320 now gives 180; zero or less shows "-".
+		LastExp = nextLevelExp;
 	}
 
 	public class m_UpStatus{
