@@ -147,7 +147,7 @@ public class SystemAudio : MonoBehaviour
 				if( sm_bgm[i] == null || sm_bgm[i].Audio == null ) { continue; }
 				// Linear fade: with max time 0.5 and 0.25 left at max volume 1, the old track is
 				// at 0.5 and the new one at 1 - 0.5 = 0.5.
-				float volume = sm_bgmFadeTime / sm_bgmFadeTimeMax * sm_bgmVolumeMax;
+				float volume = sm_bgmFadeTimeMax > 0 ? sm_bgmFadeTime / sm_bgmFadeTimeMax * sm_bgmVolumeMax : 0;
 				if( i != sm_bgmPlayIndex )
 				{
 					sm_bgm[i].Audio.volume = volume;
