@@ -254,14 +254,11 @@ public class SystemPlayerPrefs : SingleObject<SystemPlayerPrefs>
     /// </summary>
     public bool m_SaveLogin(DateTime _Time)
     {
-        // Saves and returns true only when the stored time is later than _Time. With no stored
+        // Saves _Time and returns true when its date differs from the stored one. With no stored
         // time, Now is compared instead.
-        if (DateTime.Compare(m_LoadLogin(), _Time) > 0)
-        {
-            m_SaveData(g_LastLogin, _Time.ToString());
-            return true;
-        }
-        return false;
+        DateTime _Last = m_LoadLogin();
+        m_SaveData(g_LastLogin, _Time.ToString());
+        return _Last.Date != _Time.Date;
     }
     private DateTime m_LoadLogin()
     {
