@@ -32,11 +32,11 @@ public class TakeSnapshot : MonoBehaviour
 	{
 		Texture2D texture = new Texture2D((int)width, (int)height,TextureFormat.RGB24, false);
 
-		texture.ReadPixels(rect, 0, 0);
-		
 		// The texture is applied only after the frame ends. Shot is cleared only after this yield,
 		// so it stays true until then.
 		yield return new WaitForEndOfFrame();
+
+		texture.ReadPixels(rect, 0, 0);
 
 		texture.SetPixel(0, 0, Color.white);
 		texture.Apply();
@@ -68,7 +68,7 @@ public class TakeSnapshot : MonoBehaviour
 	{
 		if (Shot)
 		{
-			StartCoroutine(Snapshot(rect.width - rect.x, rect.height - rect.y));
+			StartCoroutine(Snapshot(rect.width, rect.height));
 			Taking = true;
 		}
 	}
