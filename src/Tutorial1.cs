@@ -421,9 +421,9 @@ public class Tutorial1 : TutorialBase
 			
 			// The name is HTML-encoded before the banned-word check, so the check and the stored
 			// name both see the encoded text.
-			inputPlayerName.text = SocialHelper.HtmlEncode(inputPlayerName.text);
+			string encodedName = SocialHelper.HtmlEncode(inputPlayerName.text);
 			
-			banWord = BM_Common.WordCheck(inputPlayerName.text);
+			banWord = BM_Common.WordCheck(encodedName);
 			
 			if(banWord)
 			{
@@ -435,7 +435,7 @@ public class Tutorial1 : TutorialBase
 				banLabel.enabled = false;
 				// The same encoded text is shown on the label and written into the social user
 				// data.
-				playerName.text = socialHelper.m_SocialUserData.name = inputPlayerName.text;
+				playerName.text = socialHelper.m_SocialUserData.name = encodedName;
 				scene[0].SetActiveRecursively(false);
 				scene[1].SetActiveRecursively(true);
 			}
