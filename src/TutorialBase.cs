@@ -52,7 +52,7 @@ public class TutorialBase : MonoBehaviour{
 	void ModelLayerChange(GameObject _model){
 		_model.layer	= 19;
 		foreach ( Transform child in _model.transform.GetComponentsInChildren<Transform>() ){
-			child.gameObject.layer = 10;
+			child.gameObject.layer = 19;
 		}
 	}
 	
