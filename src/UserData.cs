@@ -478,6 +478,7 @@ public class UserData : SingleObject<UserData>
                                                1.0f);       // なんかまだ不明.
             // 生成したモンスターをGameObjectに格納.
             GameObject _addPicParam = _ParentObject.transform.GetChild(0).gameObject;
+            _returnItemList = _addPicParam;
             Transform _tfPicMonster = _addPicParam.transform;
             // タイプ別座標.
             switch (_TutorialIconType)
@@ -1670,10 +1671,10 @@ public class UserData : SingleObject<UserData>
     public string m_GetUseDeckCost(int _deck_index)
     {
         int _count = 0;
-        ManagerStatusProxy[] _MonsterStatusArray = new ManagerStatusProxy[6];//GetActiveMonsterDeckを正常に動作させるためにNULLの配列にしました.
+        ManagerStatusProxy[] _MonsterStatusArray = m_LocationDeck[_deck_index].m_Monsters;//GetActiveMonsterDeckを呼ばずにデッキの配列を直接参照します.
         for (int i = 0; i < 6; i++)
         {
-            if (_MonsterStatusArray[i] != null) { _count += _MonsterStatusArray[i].data.cost; }
+            if (_MonsterStatusArray[i] != null && _MonsterStatusArray[i].m_CheckPutLocation()) { _count += _MonsterStatusArray[i].data.cost; }
         }
         return	string.Format("{0} / {1}"	,_count	,socialHelper.m_SocialUserData.cost);
     }
@@ -1775,7 +1776,7 @@ public class UserData : SingleObject<UserData>
     public void M_DeleteDeckMonster(int _formation, int _deck_no, ManagerStatusProxy _managerStatusProxy)
     {
         _managerStatusProxy.Position[_deck_no].Position[_formation] = -1;
-        m_UpdateMonster(M_UseDeck, _managerStatusProxy);
+        m_UpdateMonster(_deck_no, _managerStatusProxy);
     }
 	
 	public void M_DeleteItem( int _user_item_id )
@@ -1844,6 +1845,14 @@ public class UserData : SingleObject<UserData>
 					_i = _i + 1;
 				}
 				
+				// 順位から対象メンバーのindexへ変換.
+				int[] _order = new int[_TeamMonster.Length];
+				for( int j = 1 ; j < _TeamMonster.Length; j++ )
+				{
+					_order[sortList[j]] = j;
+				}
+				sortList = _order;
+				
 				// sortList[j] is then used directly as an index into _TeamMonster, so the
 				// highest-attack member is placed first. A rank equal to the array length would
 				// index past the end.
@@ -1889,7 +1898,7 @@ public class UserData : SingleObject<UserData>
 		ManagerStatusProxy[] _monsterLocationArray = m_GetActiveMonsterDeck(SingleObject<UserData>.instance.M_UseDeck,e_formation_type.normal, e_StatusType.None);
         for (int j = 0; j < 6; j++)
         {
-			if( _monsterLocationArray != null )
+			if( _monsterLocationArray[j] != null )
 			{
 				_count++;
 			}
@@ -2049,7 +2058,7 @@ public class UserData : SingleObject<UserData>
 	{
 		m_LocationDeckDic = m_StockDeckDic;
 		
-		m_StockDeckDic = null;
+		m_StockDeckDic = new Dictionary<int, List<int>>();
 	}
 	#endregion
 	
@@ -2399,9 +2408,9 @@ public class UserData : SingleObject<UserData>
     /// </summary>
     public void SetMonsterBook(int _monsterId, bool _getFlag)
     {
-        // Only ids not already in the book are touched, so an existing entry is never flipped back
-        // to false.
-        if (!SingleObject<SocialHelper>.instance.m_MonsterBookContainer.ContainsKey(_monsterId))
+        // New ids are added, and an obtained monster is always set to true, so an existing entry
+        // is never flipped back to false.
+        if (_getFlag || !SingleObject<SocialHelper>.instance.m_MonsterBookContainer.ContainsKey(_monsterId))
         {
             if (_getFlag)
             {
