@@ -28,7 +28,7 @@ public class lossy : MonoBehaviour
 			// infinity.
 			this.scaleMultuply = 1/this.beforeLS.x;
 			this.afterLS = this.beforeLS;
-			transform.localScale = new Vector3(this.scaleMultuply, this.scaleMultuply, this.scaleMultuply);
+			transform.localScale = transform.localScale * this.scaleMultuply;
 			this.gameObject.layer = 22;
 		}
 	}
