@@ -122,15 +122,15 @@ public class Tutorial3 : TutorialBase
 		_monster.transform.localPosition = Vector3.zero;
 	}
 	/// <summary>
-	/// The root goes to layer 19 but every child, including the root itself as returned by
-	/// GetComponentsInChildren, is then set to layer 10, so the root ends up on layer 10 as well.
+	/// The root and every child, including the root itself as returned by GetComponentsInChildren,
+	/// go to layer 19.
 	/// </summary>
 	void ModelLayerChange(GameObject _model)
 	{
 		_model.layer = 19;
 		foreach (Transform _root in _model.transform.GetComponentsInChildren<Transform>())
 		{
-			_root.gameObject.layer = 10;
+			_root.gameObject.layer = 19;
 		}
 	}
 

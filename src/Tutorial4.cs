@@ -127,8 +127,8 @@ public class Tutorial4 : TutorialBase
 	}
 
 	/// <summary>
-	/// GetComponentsInChildren includes the root's own Transform, so the loop also rewrites the
-	/// root's layer after it is set to 19.
+	/// GetComponentsInChildren includes the root's own Transform, so the loop sets the root's
+	/// layer to 19 again.
 	/// </summary>
 	private void ModelLayerChange(GameObject _model)
 	{
@@ -137,7 +137,7 @@ public class Tutorial4 : TutorialBase
 		Transform[] array = componentsInChildren;
 		foreach (Transform transform in array)
 		{
-			transform.gameObject.layer = 10;
+			transform.gameObject.layer = 19;
 		}
 	}
 

@@ -119,11 +119,11 @@ public class Tutorial7 : TutorialBase{
 	///エフェクト調整：モデルのレイヤー情報
 	///</summary>
 	void ModelLayerChange(GameObject _model){
-		// The root goes on layer 19 and every descendant on layer 10. GetComponentsInChildren also
-		// returns the root, so the loop sets the root to 10 as well.
+		// The root and every descendant go on layer 19. GetComponentsInChildren also returns the
+		// root, so the loop sets the root to 19 again.
 		_model.layer	= 19;
 		foreach ( Transform child in _model.transform.GetComponentsInChildren<Transform>() ){
-			child.gameObject.layer = 10;
+			child.gameObject.layer = 19;
 		}
 	}
 
