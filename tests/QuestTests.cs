@@ -57,6 +57,8 @@ public class QuestTests : IDisposable
         Assert.Equal(5, SingleObject<SocialHelper>.instance.m_ResultHelpPoint);
         Assert.Contains(run.output.ToString().Split('\n'), l => l.StartsWith("dialog: ■圖鑑獎勵■") && l.Contains("Spirit：3 個"));
         Assert.Contains(5, state["formations"].AsArray().Select(f => (int)f));
+        // The Green Slime, seen in the battle before it dropped, is owned in the book.
+        Assert.True(SingleObject<SocialHelper>.instance.m_MonsterBookContainer[101]);
     }
 
     // A quit in the middle of the battle: the next start goes from SceneLoading back into the same quest's battle (the

@@ -71,7 +71,8 @@ public class RaidTests : IDisposable
         Assert.EndsWith("SceneLoading SceneBattleQuest", run.Scenes());
         if (defence)
         {
-            run.Command("SceneBattleQuest DefenceFormationCallback", "wait 60");
+            // The battle menu, opened and closed first, leaves the fight's end a Miss (an abort would send no damage).
+            run.Command("SceneBattleQuest OpenMenu", "wait 30", "SceneBattleQuest CloseMenu", "wait 30", "SceneBattleQuest DefenceFormationCallback", "wait 60");
         }
         for (int i = 0; i < 12 && !run.Scenes().EndsWith("SceneQuestResult"); i++)
         {
