@@ -1431,7 +1431,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 		public void TurnUpdate(){//ターン更新
 			// This is sampled before _StopTurn is decremented, so the stack timer only counts down
 			// on turns that began with no stop in effect.
-			bool isNotZero=this._StopTurn==0;
+			bool noStopAtTurnStart=this._StopTurn==0;
 			this._StopTurn=Mathf.Max(0,_StopTurn-1);
 			this._CutCount=Mathf.Max(0,_CutCount-1);
 			if(this._CutCount==0){this._DamageCut=0;}
@@ -1451,7 +1451,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 			_MultiAttackCnt=Mathf.Max(0,_MultiAttackCnt-1);
 			if(_MultiAttackCnt==0){_MultiAttack=1f;}
 
-			if(isNotZero){//毎ターンごとに動く
+			if(noStopAtTurnStart){//毎ターンごとに動く
 				_StackAttackTurn=Mathf.Max(-1,_StackAttackTurn-1);
 			}
 			// -1 is the expired value: once the timer reaches it, both stack multipliers go back
