@@ -89,12 +89,12 @@ public class NGUIPresentItem : MonoBehaviour {
 	private void SetCount( int aCount ){
 		// A new count widget is added on each call, so calling m_SetParam twice on one row stacks
 		// counts.
-		GameObject girl = Instantiate(Resources.Load("Prefab/Present/PresentValue")) as GameObject;
-		girl.transform.parent = transform;
-		girl.transform.localScale = Vector3.one;
-		girl.transform.localPosition = valueVector;
+		GameObject valueObject = Instantiate(Resources.Load("Prefab/Present/PresentValue")) as GameObject;
+		valueObject.transform.parent = transform;
+		valueObject.transform.localScale = Vector3.one;
+		valueObject.transform.localPosition = valueVector;
 		
-		girl.GetComponent<NGUIPresentValue>().Initialize( aCount );
+		valueObject.GetComponent<NGUIPresentValue>().Initialize( aCount );
 	}
 	
 	void OnDestory(){
