@@ -307,10 +307,10 @@ public class SceneItemBox : SceneBase
 	/// </summary>
 	void SelectItemCallBack()
 	{
-		Transform todo = SceneManager.g_ActiveButton.transform.parent;
+		Transform activePanel = SceneManager.g_ActiveButton.transform.parent;
 
-        NGUIBoxItemBase boxItemBase = todo.GetComponent<NGUIBoxItemBase>();
-		ManagerItemStatus managerItemStatus = todo.GetComponent<ManagerItemStatus>();
+        NGUIBoxItemBase boxItemBase = activePanel.GetComponent<NGUIBoxItemBase>();
+		ManagerItemStatus managerItemStatus = activePanel.GetComponent<ManagerItemStatus>();
 		switch(e_itemBox) {
 		case e_SceneEvent.Top:
 			// 選択画面へ
@@ -368,10 +368,10 @@ public class SceneItemBox : SceneBase
 	/// <param name="_SellFlag"></param>
 	void M_UpdateSellList(bool _SellFlag)
 	{
-		Transform todo = SceneManager.g_ActiveButton.transform.parent;
+		Transform activePanel = SceneManager.g_ActiveButton.transform.parent;
 
-		NGUIBoxItemBase boxItemBase = todo.GetComponent<NGUIBoxItemBase>();
-		ManagerItemStatus managerItemStatus = todo.GetComponent<ManagerItemStatus>();
+		NGUIBoxItemBase boxItemBase = activePanel.GetComponent<NGUIBoxItemBase>();
+		ManagerItemStatus managerItemStatus = activePanel.GetComponent<ManagerItemStatus>();
 		if(_SellFlag) {
 			// 選択
 			if((M_SellList.Count < 10) && !M_CheckSellList(managerItemStatus) && !managerItemStatus.status.favorite)
