@@ -54,7 +54,7 @@ public class LineObject : SingleObject<LineObject>
 	/// <summary>
 	/// 特殊描画時のマテリアル.
 	/// </summary>
-	private Material _rgkMat;
+	private Material _additiveMat;
 
 	/// <summary>
 	/// ラインのリスト.
@@ -76,11 +76,11 @@ public class LineObject : SingleObject<LineObject>
 		_mat.shader.hideFlags = HideFlags.HideAndDontSave;
 	
 		// NOTE : _rgkMat初期化
-		_rgkMat = new Material(Shader.Find("Transparent/Diffuse Map Addtive"));
-		_rgkMat.hideFlags = HideFlags.HideAndDontSave;
+		_additiveMat = new Material(Shader.Find("Transparent/Diffuse Map Addtive"));
+		_additiveMat.hideFlags = HideFlags.HideAndDontSave;
 		
 		// NOTE : _rgkMatのshader初期化
-		_rgkMat.shader.hideFlags = HideFlags.HideAndDontSave;
+		_additiveMat.shader.hideFlags = HideFlags.HideAndDontSave;
 	}
 
 	/// <summary>
@@ -104,7 +104,7 @@ public class LineObject : SingleObject<LineObject>
 		LineParam _param = new LineParam();
 		
 		// NOTE : 特殊描画かどうかで描画マテリアルを変更.
-		Material _updatemat = special ? _rgkMat : _mat;
+		Material _updatemat = special ? _additiveMat : _mat;
 
 		// The line object is not parented, so it lives at scene root until it is marked lost.
 		_param.line = new GameObject("line", new Type[]{typeof(LineRenderer)}).GetComponent<LineRenderer>();
@@ -209,8 +209,8 @@ public class LineObject : SingleObject<LineObject>
 		Destroy(_mat);
 		_mat = null;
 		
-		Destroy(_rgkMat);
-		_rgkMat = null;
+		Destroy(_additiveMat);
+		_additiveMat = null;
 		
 		_lines.Clear();
 	}
