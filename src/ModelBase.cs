@@ -19,7 +19,7 @@ public class ModelBase
     public string m_databasePath { get; private set; }
     protected string m_CreateTable;
 
-    protected SQLiteDB rj = new SQLiteDB();
+    protected SQLiteDB m_Db = new SQLiteDB();
     private string m_QueryKey;
     /// <summary>
     /// With no path given, the user database under persistentDataPath is used. A file that does not
@@ -40,12 +40,12 @@ public class ModelBase
 
         if (!File.Exists(_db))
         {
-            rj.Open(_db);
+            m_Db.Open(_db);
             if (SocialHelper.m_DatabaseEncryptFlag)
             {
-                rj.Rekey(this.m_QueryKey);
+                m_Db.Rekey(this.m_QueryKey);
             }
-            rj.Close();
+            m_Db.Close();
         }
     }
 
@@ -63,15 +63,15 @@ public class ModelBase
             _db = this.m_databasePath;
         }
 
-        if (rj.isOpen)
+        if (m_Db.isOpen)
             return;
 
         // The key must be set right after opening and before any statement, or an encrypted file
         // cannot be read.
-        rj.Open(_db);
+        m_Db.Open(_db);
         if (SocialHelper.m_DatabaseEncryptFlag)
         {
-            rj.Key(this.m_QueryKey);
+            m_Db.Key(this.m_QueryKey);
         }
     }
 
@@ -80,7 +80,7 @@ public class ModelBase
     /// </summary>
     public void m_Close()
     {
-        rj.Close();
+        m_Db.Close();
     }
 
     /// <summary>
@@ -88,7 +88,7 @@ public class ModelBase
     /// </summary>
     public void BeginTransaction()
     {
-        SQLiteQuery queryObj = new SQLiteQuery(rj, "BEGIN TRANSACTION");
+        SQLiteQuery queryObj = new SQLiteQuery(m_Db, "BEGIN TRANSACTION");
         queryObj.Step();
         queryObj.Release();
     }
@@ -98,7 +98,7 @@ public class ModelBase
     /// </summary>
     public void Commit()
     {
-        SQLiteQuery queryObj = new SQLiteQuery(rj, "COMMIT TRANSACTION");
+        SQLiteQuery queryObj = new SQLiteQuery(m_Db, "COMMIT TRANSACTION");
         queryObj.Step();
         queryObj.Release();
     }
@@ -108,7 +108,7 @@ public class ModelBase
     /// </summary>
     protected DataTable m_Select(string _query)
     {
-        if (!rj.isOpen)
+        if (!m_Db.isOpen)
         {
             DebugManager.G_SetDebugError("Database not opened");
             return null;
@@ -119,7 +119,7 @@ public class ModelBase
 
         try
         {
-            queryObj = new SQLiteQuery(rj, _query);
+            queryObj = new SQLiteQuery(m_Db, _query);
             ret = m_BuildDataTable(queryObj);
             queryObj.Release();
         }
@@ -136,7 +136,7 @@ public class ModelBase
     /// </summary>
     protected void m_Execute(string _query)
     {
-        if (!rj.isOpen)
+        if (!m_Db.isOpen)
         {
             DebugManager.G_SetDebugError("Database not opened");
             return;
@@ -147,7 +147,7 @@ public class ModelBase
             try
             {
                 DebugManager.G_SetDebugLog("Query Run: " + _query);
-                queryObj = new SQLiteQuery(rj, _query);
+                queryObj = new SQLiteQuery(m_Db, _query);
                 queryObj.Step();
             }
             catch (Exception ex)
@@ -155,18 +155,18 @@ public class ModelBase
                 DebugManager.G_SetDebugWarning(ex);
                 try
                 {
-                    queryObj = new SQLiteQuery(rj, m_CreateTable);
+                    queryObj = new SQLiteQuery(m_Db, m_CreateTable);
                     queryObj.Step();
                     queryObj.Release();
 
-                    queryObj = new SQLiteQuery(rj, _query);
+                    queryObj = new SQLiteQuery(m_Db, _query);
                     queryObj.Step();
                 }
                 catch (Exception e)
                 {
                     DebugManager.G_SetDebugWarning(_query);
                     DebugManager.G_SetDebugError(e);
-                    int errCode = rj.Connection().errCode;
+                    int errCode = m_Db.Connection().errCode;
                 }
             }
             finally
