@@ -252,13 +252,13 @@ public class BattleQuestMonsterAbility
 		
 		foreach (var effect in ability.effect_data) {
 			float time = effect.time;
-			float defence = effect.correction;
+			float correction = effect.correction;
 
 			// Effect entries sharing a time merge into one hit; the last entry's correction wins.
 			if ( deflist.ContainsKey(time) ){
-				deflist[time] = defence;
+				deflist[time] = correction;
 			}else{
-				deflist.Add(time, defence);
+				deflist.Add(time, correction);
 			}
 
 			lastDefTime = Mathf.Max(lastDefTime, time);
