@@ -88,11 +88,11 @@ public class IconList : MonoBehaviour
 		treasure._MultiScale = 1.0f;
 		treasure._MoveY = false;
 		treasure.transform.parent = m_ListParent;
-		Vector3 npc = new Vector3(0, 0, 30);
+		Vector3 slotPos = new Vector3(0, 0, 30);
 		// Four columns. Example: slot 5 gives x = 1*1.85-2.8 = -0.95 and y = 0.8 - 1*1.7 = -0.9.
-		npc.x = m_DispCnt % 4 * 1.85f - 2.8f;
-		npc.y = 0.8f - (m_DispCnt / 4) * 1.7f;
-		treasure.transform.localPosition = npc;
+		slotPos.x = m_DispCnt % 4 * 1.85f - 2.8f;
+		slotPos.y = 0.8f - (m_DispCnt / 4) * 1.7f;
+		treasure.transform.localPosition = slotPos;
 		int layer = 11;
 		ChangeObjectLayer(treasure.gameObject, layer);
 		m_TreasureBoxList.Add(treasure);
