@@ -25,10 +25,9 @@ public class BattleQuestRaid : BattleQuestBattle
             // レイド情報获取. 一律処理なので妥協
             if (m is BattleQuestRaidBoss)
             {
-                var fm = m as BattleQuestRaidBoss;
-                Boss = fm;
+                Boss = m as BattleQuestRaidBoss;
                 // パーツの情報取得
-                Parts = fm.RaidSetting(battleQuest._RaidContents);
+                Parts = Boss.RaidSetting(battleQuest._RaidContents);
                 list.AddRange(Parts);
                 battleQuest._RaidResult = new BattleQuestManager.RaidResultContents();
                 battleQuest._RaidResult.boss = Boss;
