@@ -502,7 +502,7 @@ public class SceneLoading : SceneBase {
 
 	//次の階層へシーンマネージャーから移動したオブジェクト
 	private void OnDestroy() {
-		//SingleObject内からgameObject.transformを呼び出してる影響でDestroyの際にnullになるので破棄:Bug#15879
+		//SingleObject内からgameObject.transformを呼び出してる影響でDestroyの際にnullになるので破棄
 		socialHelper = null;
 		cacheManager = null;
 		dialogWindow = null;
