@@ -66,8 +66,8 @@ public class MasterFormationData : ModelMaster
 		t_result.type_id = (int)row["formation_type_id"];
 		t_result.monster_race_id = (int)row["monster_race_id"];	// 適正種族ID
 		t_result.formation_level = (int)row["formation_level"];	// 必要レベル
-		// DataRow returns DBNull rather than null for a SQL NULL, so a missing left-joined effect
-		// row still reaches the cast.
+		// m_BuildDataTable stores a SQL NULL as null, so a missing left-joined effect row leaves
+		// these fields unset.
 		if( row["formation_type_effect_name"] != null )
 		{
 			t_result.type_effect_name = (string)row["formation_type_effect_name"];

@@ -36,7 +36,7 @@ public class MasterLoginBonusData : ModelMaster
 
         param.id = (int)row["id"];
         param.login_stamp_id = (int)row["login_stamp_id"];
-        // DBNull is not null, so this guard never applies; a SQL NULL still reaches the cast.
+        // m_BuildDataTable stores a SQL NULL as null, so a missing stamp number reads as 0.
         param.stamp_number = (row["stamp_number"] != null) ? (int)row["stamp_number"] : 0;
         param.item_type = (int)row["item_type"];
         param.item_id = (int)row["item_id"];
