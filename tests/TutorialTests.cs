@@ -46,6 +46,8 @@ public class TutorialTests : IDisposable
             Player.Command(command);
         }
         log = run.output.ToString();
+        // Every command of the second file met its button: the lessons went as it expects (lesson 5's ability acts on OK).
+        Assert.DoesNotContain("no such button", log);
         foreach (int step in new[] { 3, 4, 5, 6 })
         {
             Assert.Contains("request: http://127.0.0.1:8787/tutorial/count0" + step + "/", log);
