@@ -52,7 +52,7 @@ public class NGUISceneInfo : MonoBehaviour
 				foreach (string xmlTagName in SceneInfoList.g_SceneMypage) {
 					// The XPath is built from the enum name. For example, SceneMyPage with tag
 					// "Title" gives "data/Scene/SceneMyPage/Title".
-					mypageXMLNodeList[(int)SceneInfoList.g_SceneMypage.IndexOf (xmlTagName)] = xmlDoc.SelectNodes (g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneMypage[xmlCnt]);
+					mypageXMLNodeList[SceneInfoList.g_SceneMypage.IndexOf (xmlTagName)] = xmlDoc.SelectNodes (g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneMypage[xmlCnt]);
 					xmlCnt++;
 				}
 
@@ -61,7 +61,7 @@ public class NGUISceneInfo : MonoBehaviour
 					// Each tag must match at least one node, and only the first match's InnerText
 					// is kept. Tag names must be unique within a list, because Dictionary.Add
 					// throws on a duplicate key.
-					retData.Add (xmlTagName, mypageXMLNodeList [(int)SceneInfoList.g_SceneMypage.IndexOf (xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, mypageXMLNodeList [SceneInfoList.g_SceneMypage.IndexOf (xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -71,13 +71,13 @@ public class NGUISceneInfo : MonoBehaviour
 				foreach (string xmlTagName in SceneInfoList.g_SceneMonsterBox) {
 					// The counter is advanced in both loops here. Only the first loop reads it, so
 					// the extra steps change nothing.
-					monsterBoxXMLNodeList[(int)SceneInfoList.g_SceneMonsterBox.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneMonsterBox[xmlCnt]);
+					monsterBoxXMLNodeList[SceneInfoList.g_SceneMonsterBox.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneMonsterBox[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneMonsterBox) {
-					retData.Add (xmlTagName, monsterBoxXMLNodeList [(int)SceneInfoList.g_SceneMonsterBox.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, monsterBoxXMLNodeList [SceneInfoList.g_SceneMonsterBox.IndexOf(xmlTagName)] [0].InnerText);
 					xmlCnt++;
 				}
 				break;
@@ -86,13 +86,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneItemBox:
 				XmlNodeList[] itemBoxXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneItemBox.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneItemBox) {
-					itemBoxXMLNodeList[(int)SceneInfoList.g_SceneItemBox.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneItemBox[xmlCnt]);
+					itemBoxXMLNodeList[SceneInfoList.g_SceneItemBox.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneItemBox[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneItemBox) {
-					retData.Add (xmlTagName, itemBoxXMLNodeList [(int)SceneInfoList.g_SceneItemBox.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, itemBoxXMLNodeList [SceneInfoList.g_SceneItemBox.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -100,13 +100,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneStrong:
 				XmlNodeList[] strongXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneStrong.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneStrong) {
-					strongXMLNodeList[(int)SceneInfoList.g_SceneStrong.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneStrong[xmlCnt]);
+					strongXMLNodeList[SceneInfoList.g_SceneStrong.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneStrong[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneStrong) {
-					retData.Add (xmlTagName, strongXMLNodeList [(int)SceneInfoList.g_SceneStrong.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, strongXMLNodeList [SceneInfoList.g_SceneStrong.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -114,13 +114,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneEvolution:
 				XmlNodeList[] evolutionXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneEvolution.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneEvolution) {
-					evolutionXMLNodeList[(int)SceneInfoList.g_SceneEvolution.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneEvolution[xmlCnt]);
+					evolutionXMLNodeList[SceneInfoList.g_SceneEvolution.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneEvolution[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneEvolution) {
-					retData.Add (xmlTagName, evolutionXMLNodeList [(int)SceneInfoList.g_SceneEvolution.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, evolutionXMLNodeList [SceneInfoList.g_SceneEvolution.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -128,13 +128,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneLocation:
 				XmlNodeList[] locationXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneLocation.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneLocation) {
-					locationXMLNodeList[(int)SceneInfoList.g_SceneLocation.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneLocation[xmlCnt]);
+					locationXMLNodeList[SceneInfoList.g_SceneLocation.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneLocation[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneLocation) {
-					retData.Add (xmlTagName, locationXMLNodeList [(int)SceneInfoList.g_SceneLocation.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, locationXMLNodeList [SceneInfoList.g_SceneLocation.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -142,13 +142,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.ScenePresent:
 				XmlNodeList[] presentXMLNodeList = new XmlNodeList[SceneInfoList.g_ScenePresent.Count];
 				foreach (string xmlTagName in SceneInfoList.g_ScenePresent) {
-					presentXMLNodeList[(int)SceneInfoList.g_ScenePresent.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_ScenePresent[xmlCnt]);
+					presentXMLNodeList[SceneInfoList.g_ScenePresent.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_ScenePresent[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_ScenePresent) {
-					retData.Add (xmlTagName, presentXMLNodeList [(int)SceneInfoList.g_ScenePresent.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, presentXMLNodeList [SceneInfoList.g_ScenePresent.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -156,13 +156,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneQuest:
 				XmlNodeList[] questXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneQuest.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneQuest) {
-					questXMLNodeList[(int)SceneInfoList.g_SceneQuest.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneQuest[xmlCnt]);
+					questXMLNodeList[SceneInfoList.g_SceneQuest.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneQuest[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneQuest) {
-					retData.Add (xmlTagName, questXMLNodeList [(int)SceneInfoList.g_SceneQuest.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, questXMLNodeList [SceneInfoList.g_SceneQuest.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -170,13 +170,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneShop:
 				XmlNodeList[] shopXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneShop.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneShop) {
-					shopXMLNodeList[(int)SceneInfoList.g_SceneShop.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneShop[xmlCnt]);
+					shopXMLNodeList[SceneInfoList.g_SceneShop.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneShop[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneShop) {
-					retData.Add (xmlTagName, shopXMLNodeList [(int)SceneInfoList.g_SceneShop.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, shopXMLNodeList [SceneInfoList.g_SceneShop.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -184,13 +184,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneGacha:
 				XmlNodeList[] gachaXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneGacha.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneGacha) {
-					gachaXMLNodeList[(int)SceneInfoList.g_SceneGacha.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneGacha[xmlCnt]);
+					gachaXMLNodeList[SceneInfoList.g_SceneGacha.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneGacha[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneGacha) {
-					retData.Add (xmlTagName, gachaXMLNodeList [(int)SceneInfoList.g_SceneGacha.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, gachaXMLNodeList [SceneInfoList.g_SceneGacha.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -198,13 +198,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneMenu:
 				XmlNodeList[] menuXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneMenu.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneMenu) {
-					menuXMLNodeList[(int)SceneInfoList.g_SceneMenu.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneMenu[xmlCnt]);
+					menuXMLNodeList[SceneInfoList.g_SceneMenu.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneMenu[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneMenu) {
-					retData.Add (xmlTagName, menuXMLNodeList [(int)SceneInfoList.g_SceneMenu.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, menuXMLNodeList [SceneInfoList.g_SceneMenu.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -212,13 +212,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneFriend:
 				XmlNodeList[] friendXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneFriend.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneFriend) {
-					friendXMLNodeList[(int)SceneInfoList.g_SceneFriend.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneFriend[xmlCnt]);
+					friendXMLNodeList[SceneInfoList.g_SceneFriend.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneFriend[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneFriend) {
-					retData.Add (xmlTagName, friendXMLNodeList [(int)SceneInfoList.g_SceneFriend.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, friendXMLNodeList [SceneInfoList.g_SceneFriend.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -226,13 +226,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneMonsterBook:
 				XmlNodeList[] monsterBookXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneMonsterBook.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneMonsterBook) {
-					monsterBookXMLNodeList[(int)SceneInfoList.g_SceneMonsterBook.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneMonsterBook[xmlCnt]);
+					monsterBookXMLNodeList[SceneInfoList.g_SceneMonsterBook.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneMonsterBook[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneMonsterBook) {
-					retData.Add (xmlTagName, monsterBookXMLNodeList [(int)SceneInfoList.g_SceneMonsterBook.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, monsterBookXMLNodeList [SceneInfoList.g_SceneMonsterBook.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -240,13 +240,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneSerialCode:
 				XmlNodeList[] serialCodeXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneSerialCode.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneSerialCode) {
-					serialCodeXMLNodeList[(int)SceneInfoList.g_SceneSerialCode.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneSerialCode[xmlCnt]);
+					serialCodeXMLNodeList[SceneInfoList.g_SceneSerialCode.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneSerialCode[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneSerialCode) {
-					retData.Add (xmlTagName, serialCodeXMLNodeList [(int)SceneInfoList.g_SceneSerialCode.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, serialCodeXMLNodeList [SceneInfoList.g_SceneSerialCode.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -254,13 +254,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneMailBox:
 				XmlNodeList[] mailBoxXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneMailBox.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneMailBox) {
-					mailBoxXMLNodeList[(int)SceneInfoList.g_SceneMailBox.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneMailBox[xmlCnt]);
+					mailBoxXMLNodeList[SceneInfoList.g_SceneMailBox.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneMailBox[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneMailBox) {
-					retData.Add (xmlTagName, mailBoxXMLNodeList [(int)SceneInfoList.g_SceneMailBox.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, mailBoxXMLNodeList [SceneInfoList.g_SceneMailBox.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -268,13 +268,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneAchievement:
 				XmlNodeList[] achievementXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneAchievement.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneAchievement) {
-					achievementXMLNodeList[(int)SceneInfoList.g_SceneAchievement.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneAchievement[xmlCnt]);
+					achievementXMLNodeList[SceneInfoList.g_SceneAchievement.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneAchievement[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneAchievement) {
-					retData.Add (xmlTagName, achievementXMLNodeList [(int)SceneInfoList.g_SceneAchievement.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, achievementXMLNodeList [SceneInfoList.g_SceneAchievement.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
@@ -282,13 +282,13 @@ public class NGUISceneInfo : MonoBehaviour
 			case e_Scene.SceneEvent:
 				XmlNodeList[] eventXMLNodeList = new XmlNodeList[SceneInfoList.g_SceneEvent.Count];
 				foreach (string xmlTagName in SceneInfoList.g_SceneEvent) {
-					eventXMLNodeList[(int)SceneInfoList.g_SceneEvent.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + (string)SceneInfoList.g_SceneEvent[xmlCnt]);
+					eventXMLNodeList[SceneInfoList.g_SceneEvent.IndexOf(xmlTagName)] = xmlDoc.SelectNodes(g_DataSceneInfo + _sceneNum + "/" + SceneInfoList.g_SceneEvent[xmlCnt]);
 					xmlCnt++;
 				}
 
 				//Dictionaryにデータを格納
 				foreach (string xmlTagName in SceneInfoList.g_SceneEvent) {
-					retData.Add (xmlTagName, eventXMLNodeList [(int)SceneInfoList.g_SceneEvent.IndexOf(xmlTagName)] [0].InnerText);
+					retData.Add (xmlTagName, eventXMLNodeList [SceneInfoList.g_SceneEvent.IndexOf(xmlTagName)] [0].InnerText);
 				}
 				break;
 
