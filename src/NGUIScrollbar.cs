@@ -55,12 +55,12 @@ public class NGUIScrollbar : MonoBehaviour
 		scrollButton.transform.localPosition = new Vector3(0, 0, 22);
 
 		ListManager = _List;
-		(ListManager.GetComponent<UIDraggablePanel>() as UIDraggablePanel).enabled = true;
+		ListManager.GetComponent<UIDraggablePanel>().enabled = true;
 		// コンポーネントをアクティブに
 		gameObject.active = true;
 
 		// Panel内、カメラからはみ出ている領域なども正確に取得できるコルーチン関数とのこと
-		yield return StartCoroutine((ListManager.GetComponent<UIDraggablePanel>() as UIDraggablePanel).InitBounds());
+		yield return StartCoroutine(ListManager.GetComponent<UIDraggablePanel>().InitBounds());
 
 		barHeight = scrollButton.gameObject.transform.localScale.y;
 		barFrameHeight = barFrameSprite.gameObject.transform.localScale.y;
@@ -68,24 +68,24 @@ public class NGUIScrollbar : MonoBehaviour
 		barMaxMove = (barFrameHeight - barHeight) * -1.0f;
 
 		// リストの大きさを取得
-		listSizeY = ((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.w;
+		listSizeY = ListManager.GetComponent<UIPanel>().clipRange.w;
 		cacheSize = listSizeY;
-		draggablePanelHeight = ((UIDraggablePanel)ListManager.GetComponent<UIDraggablePanel>()).height;
+		draggablePanelHeight = ListManager.GetComponent<UIDraggablePanel>().height;
 		// Negative when the content is shorter than the visible clip area, which disables
 		// scrolling below.
 		listMaxMove = draggablePanelHeight - listSizeY;
-		listFirstCenterY = ((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.y;
+		listFirstCenterY = ListManager.GetComponent<UIPanel>().clipRange.y;
 		listFirstPosY = ListManager.transform.localPosition.y;
 		// Bar travel per percent of list scroll; e.g. barMaxMove -45 gives 0.45.
 		barRatio = barMaxMove / 100 * -1;
 
-		((UIPanel)GetComponent<UIPanel>()).clipRange = new Vector4(0, ((UISlicedSprite)barFrameSprite.transform.GetComponent<UISlicedSprite>()).transform.localScale.y / 2 * -1, scrollButton.transform.localScale.x, ((UISlicedSprite)barFrameSprite.transform.GetComponent<UISlicedSprite>()).transform.localScale.y);
+		GetComponent<UIPanel>().clipRange = new Vector4(0, barFrameSprite.transform.GetComponent<UISlicedSprite>().transform.localScale.y / 2 * -1, scrollButton.transform.localScale.x, barFrameSprite.transform.GetComponent<UISlicedSprite>().transform.localScale.y);
 
 		// Content fits, so the button, dragging and the bar sprite are all turned off and Update
 		// skips movement.
 		if(listMaxMove < 0) {
 			scrollButton.gameObject.SetActiveRecursively(false);
-			((UIDraggablePanel)ListManager.GetComponent<UIDraggablePanel>()).enabled = false;
+			ListManager.GetComponent<UIDraggablePanel>().enabled = false;
 			_isMove = false;
             barSprite.enabled = false;
 		}
@@ -113,7 +113,7 @@ public class NGUIScrollbar : MonoBehaviour
 
 		yield return 0;
 
-		UIDraggablePanel Panel = (UIDraggablePanel)ListManager.GetComponent<UIDraggablePanel>();
+		UIDraggablePanel Panel = ListManager.GetComponent<UIDraggablePanel>();
 		Panel.enabled = true;
 		yield return StartCoroutine(Panel.InitBounds());
 
@@ -122,19 +122,19 @@ public class NGUIScrollbar : MonoBehaviour
 		barMaxMove = (barFrameHeight - barHeight) * -1.0f;
 
 		// リストの大きさを取得
-		listSizeY = ((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.w;
+		listSizeY = ListManager.GetComponent<UIPanel>().clipRange.w;
 		cacheSize = listSizeY;
-		draggablePanelHeight = ((UIDraggablePanel)ListManager.GetComponent<UIDraggablePanel>()).height;
+		draggablePanelHeight = ListManager.GetComponent<UIDraggablePanel>().height;
 		listMaxMove = draggablePanelHeight - listSizeY;
-		listFirstCenterY = ((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.y;
+		listFirstCenterY = ListManager.GetComponent<UIPanel>().clipRange.y;
 		listFirstPosY = ListManager.transform.localPosition.y;
 		barRatio = barMaxMove / 100 * -1;
 
-		((UIPanel)GetComponent<UIPanel>()).clipRange = new Vector4(0, ((UISlicedSprite)barFrameSprite.transform.GetComponent<UISlicedSprite>()).transform.localScale.y / 2 * -1, scrollButton.transform.localScale.x, ((UISlicedSprite)barFrameSprite.transform.GetComponent<UISlicedSprite>()).transform.localScale.y);
+		GetComponent<UIPanel>().clipRange = new Vector4(0, barFrameSprite.transform.GetComponent<UISlicedSprite>().transform.localScale.y / 2 * -1, scrollButton.transform.localScale.x, barFrameSprite.transform.GetComponent<UISlicedSprite>().transform.localScale.y);
 
 		if(listMaxMove < 0) {
 			scrollButton.gameObject.SetActiveRecursively(false);
-			((UIDraggablePanel)ListManager.GetComponent<UIDraggablePanel>()).enabled = false;
+			ListManager.GetComponent<UIDraggablePanel>().enabled = false;
 			_isMove = false;
             barSprite.enabled = false;
 		}
@@ -176,14 +176,14 @@ public class NGUIScrollbar : MonoBehaviour
 		if(_isMove && initflg && listMaxMove > 0) {
 			// 押してない時にスクロールする
 			if(scrollButton.onPress == false) {
-				if(((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.y <= listFirstCenterY) {
+				if(ListManager.GetComponent<UIPanel>().clipRange.y <= listFirstCenterY) {
 					// Clip centre moving below its first value means scrolled down; the ratio runs
 					// 0 to 1, e.g. 90 units down of 300 gives 0.3.
-					listPosYRatio = (((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.y - listFirstCenterY) / listMaxMove *-1;
+					listPosYRatio = (ListManager.GetComponent<UIPanel>().clipRange.y - listFirstCenterY) / listMaxMove *-1;
 				}
 
 				// Overscrolling past the top pins the button at the top.
-				if(((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.y >= listFirstCenterY) {
+				if(ListManager.GetComponent<UIPanel>().clipRange.y >= listFirstCenterY) {
 					listPosYRatio = 0;
 				}
 
@@ -204,14 +204,14 @@ public class NGUIScrollbar : MonoBehaviour
 				ListManager.transform.localPosition = new Vector3(ListManager.transform.localPosition.x, listMovePosY, ListManager.transform.localPosition.z);
 
 				// クリップレンジを動かす
-				ListManager.GetComponent<UIPanel>().clipRange = new Vector4(((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.x, listMoveCenterY, ((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.z, ((UIPanel)ListManager.GetComponent<UIPanel>()).clipRange.w);
+				ListManager.GetComponent<UIPanel>().clipRange = new Vector4(ListManager.GetComponent<UIPanel>().clipRange.x, listMoveCenterY, ListManager.GetComponent<UIPanel>().clipRange.z, ListManager.GetComponent<UIPanel>().clipRange.w);
 			}
 		}
 	}
 
 	public void BarColliderOff () 
 	{
-		((BoxCollider)barSprite.transform.GetComponent<BoxCollider>()).enabled = false;
+		barSprite.transform.GetComponent<BoxCollider>().enabled = false;
 	}
 
 }
