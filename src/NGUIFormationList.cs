@@ -30,7 +30,7 @@ public class NGUIFormationList : MonoBehaviour
         {
             int _Index = _nCount + ii;
 
-            GameObject _gameObject = (GameObject)(GameObject)Instantiate(Resources.Load("Prefab/NGUI/common/FormationListParent"));
+            GameObject _gameObject = (GameObject)Instantiate(Resources.Load("Prefab/NGUI/common/FormationListParent"));
 
             if (_gameObject.GetComponent<UIPanel>() != null)
                 Destroy(_gameObject.GetComponent<UIPanel>());

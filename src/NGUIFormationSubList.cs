@@ -44,7 +44,7 @@ public class NGUIFormationSubList : MonoBehaviour
         {
             int _Index = _nCount + ii;
 
-            GameObject _gameObject = (GameObject)(GameObject)Instantiate(Resources.Load("Prefab/NGUI/common/newFormationImageItem"));
+            GameObject _gameObject = (GameObject)Instantiate(Resources.Load("Prefab/NGUI/common/newFormationImageItem"));
 
             if (_gameObject.GetComponent<UIPanel>() != null)
                 Destroy(_gameObject.GetComponent<UIPanel>());
