@@ -73,8 +73,8 @@ public class NGUIEvolutionAnimater : MonoBehaviour
 		directionFBX.animation["Take 001"].time = 0f;
 		directionFBX.animation["Take 001"].speed = animSpeed;
 		directionFBX.animation.Stop();
-		BattleQuestMonster bqmBaseMonster = (BattleQuestMonster)_baseMonster.GetComponent<BattleQuestMonster>();
-		BattleQuestMonster bqmEvoMonster = (BattleQuestMonster)_evoMonster.GetComponent<BattleQuestMonster>();
+		BattleQuestMonster bqmBaseMonster = _baseMonster.GetComponent<BattleQuestMonster>();
+		BattleQuestMonster bqmEvoMonster = _evoMonster.GetComponent<BattleQuestMonster>();
 
 		bqmBaseMonster.SetAnimation(MonsterMotion.STAND);
 		bqmEvoMonster.SetAnimation(MonsterMotion.STAND);
@@ -102,7 +102,7 @@ public class NGUIEvolutionAnimater : MonoBehaviour
 		// rotation.
 		baseMonster.parent = MonsterParent;
 		baseMonster.rotation = MonsterParent.rotation;
-		SkinnedMeshRenderer[]	mesh_list = (SkinnedMeshRenderer[])baseMonster.GetComponentsInChildren<SkinnedMeshRenderer>();
+		SkinnedMeshRenderer[]	mesh_list = baseMonster.GetComponentsInChildren<SkinnedMeshRenderer>();
 		foreach( SkinnedMeshRenderer mTrans in mesh_list ){
 			// The CutScene layer keeps the models on the cutscene camera; FinishDirection moves
 			// the evolved model back to Default.
@@ -112,13 +112,13 @@ public class NGUIEvolutionAnimater : MonoBehaviour
 		evoMonster = _evoMonster;
 		evoMonster.parent = MonsterParent;
 		evoMonster.rotation = MonsterParent.rotation;
-		mesh_list = (SkinnedMeshRenderer[])evoMonster.GetComponentsInChildren<SkinnedMeshRenderer>();
+		mesh_list = evoMonster.GetComponentsInChildren<SkinnedMeshRenderer>();
 		foreach( SkinnedMeshRenderer mTrans in mesh_list ){
 			mTrans.gameObject.layer = (int)E_LayerTags.CutScene;
 		}
 
-		SceneManager.g_SetMonsterModelPosition(e_MonsterPositionType.Evolution,(BattleQuestMonster)bqmBaseMonster );
-		SceneManager.g_SetMonsterModelPosition(e_MonsterPositionType.Evolution,(BattleQuestMonster)bqmEvoMonster );
+		SceneManager.g_SetMonsterModelPosition(e_MonsterPositionType.Evolution,bqmBaseMonster );
+		SceneManager.g_SetMonsterModelPosition(e_MonsterPositionType.Evolution,bqmEvoMonster );
 		SceneManager.g_DeleteMonsterShadow(baseMonster.gameObject);
 		SceneManager.g_DeleteMonsterShadow(evoMonster.gameObject);
 		// 進化後のモンスターは予め非表示にしておく
@@ -288,8 +288,8 @@ public class NGUIEvolutionAnimater : MonoBehaviour
 		BattleQuestArrangeBase.g_SceneScaleType = SceneScaleType.Detail;
 		evoMonster.localScale = Vector3.one;
 		bqmEvoMonster.ChangeUpdateMultiSize();
-		SceneManager.g_SetMonsterModelPosition(e_MonsterPositionType.Detail,(BattleQuestMonster)bqmEvoMonster );
-		SkinnedMeshRenderer[] mesh_list = (SkinnedMeshRenderer[])evoMonster.transform.GetComponentsInChildren<SkinnedMeshRenderer>();
+		SceneManager.g_SetMonsterModelPosition(e_MonsterPositionType.Detail,bqmEvoMonster );
+		SkinnedMeshRenderer[] mesh_list = evoMonster.transform.GetComponentsInChildren<SkinnedMeshRenderer>();
 		foreach( SkinnedMeshRenderer mTrans in mesh_list ){
 			mTrans.gameObject.layer = (int)E_LayerTags.Default;
 		}
