@@ -15,7 +15,7 @@ public class NGUIFadeAnim : NGUIAnimationBase
 	/// Starts fully transparent so nothing is covered until a fade is requested.
 	/// </summary>
 	void Start(){
-		UISprite[]	uiSprites	= (UISprite[])this.transform.GetComponentsInChildren<UISprite>();
+		UISprite[]	uiSprites	= this.transform.GetComponentsInChildren<UISprite>();
 		foreach(UISprite uiSpr in uiSprites){
 			uiSpr.color = Color.clear;
 		}
@@ -51,7 +51,7 @@ public class NGUIFadeAnim : NGUIAnimationBase
 		}
 
 		// 色の初期化
-		UISprite[]	uiSprites	= (UISprite[])this.transform.GetComponentsInChildren<UISprite>();
+		UISprite[]	uiSprites	= this.transform.GetComponentsInChildren<UISprite>();
 
 		foreach(UISprite uiSpr in uiSprites){
 			uiSpr.color		= current;
