@@ -354,7 +354,7 @@ public class SceneAchievement : SceneBase
 		{
 			if (item.achievementInfo.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
 			{
-				((NGUIAchievementItem)item.GetComponent<NGUIAchievementItem>()).ReceivedSetParam();
+				item.GetComponent<NGUIAchievementItem>().ReceivedSetParam();
 			}
 		}
 		paramList = achievementBase.m_GetParams(e_TabType.Center);
@@ -363,7 +363,7 @@ public class SceneAchievement : SceneBase
 		{
 			if (item.achievementInfo.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
 			{
-				((NGUIAchievementItem)item.GetComponent<NGUIAchievementItem>()).ReceivedSetParam();
+				item.GetComponent<NGUIAchievementItem>().ReceivedSetParam();
 			}
 		}
 
@@ -373,7 +373,7 @@ public class SceneAchievement : SceneBase
 		{
 			if (item.achievementInfo.m_ButtonMode == NGUIAchievementItem.BUTTON_MODE.NO_RECEIVE)
 			{
-				((NGUIAchievementItem)item.GetComponent<NGUIAchievementItem>()).ReceivedSetParam();
+				item.GetComponent<NGUIAchievementItem>().ReceivedSetParam();
 			}
 		}
 	}
