@@ -153,7 +153,7 @@ public class FormationViewCtrl : MonoBehaviour {
 		// "UI15018_00".
 		int	id = 17+m_FormID[m_nSelectForm];
 		string	formation = "UI150" + id + "_00";
-		UISprite	sprite = m_FormationInfo.GetComponent<UISprite>() as UISprite;
+		UISprite	sprite = m_FormationInfo.GetComponent<UISprite>();
 		if ( sprite != null ) {
 			sprite.spriteName = formation;
 		}
@@ -190,7 +190,7 @@ public class FormationViewCtrl : MonoBehaviour {
 		
 		int	id = 17 + (int)formation;
 		string	path = "UI150" + id + "_00";
-		UISprite	sprite = m_EnemyFormation.GetComponent<UISprite>() as UISprite;
+		UISprite	sprite = m_EnemyFormation.GetComponent<UISprite>();
 		if ( sprite != null ) {
 			sprite.spriteName = path;
 		}
