@@ -523,7 +523,7 @@ public class BattleQuestMonster:BattleQuestArrangeBase{
 			// live hit effect, which avoids stacking effects.
 			if(_Manager._AttackCache==null||!_Target._DamageEffect){
 				int atrid=_Status.data.type_id;
-				string effectBase="VFX_BTL"+((int)_AttackData.Value.effect).ToString("000");
+				string effectBase="VFX_BTL"+_AttackData.Value.effect.ToString("000");
 				string effectName=effectBase+"_1_"+atrid;//通常の攻撃エフェクト
 				string[] array=BM_Common.GetEffectAttachNamesArray(effectName);//通常の攻撃エフェクト
 				if(_RaidType!=e_RaidType.Parts){UseAbilityCancel();}//予約を開始させる場合はアビリティをキャンセル
