@@ -232,9 +232,9 @@ public class NGUIGachaListItem : MonoBehaviour
             if (_data.payment_type == e_PaymentType.Ticket) {
                 // Paid rare draws show the ticket count for that draw's value. Otherwise the free
                 // ticket count is shown.
-                useItem.SetParam(NGUIGachaUseItem.USEITEM.TICKET, (int)socialHelper.m_SocialUserData.GetGachaTicket(_data.value), _yMax);
+                useItem.SetParam(NGUIGachaUseItem.USEITEM.TICKET, socialHelper.m_SocialUserData.GetGachaTicket(_data.value), _yMax);
             } else {
-                useItem.SetParam(NGUIGachaUseItem.USEITEM.TICKET, (int)socialHelper.m_SocialUserData.GetGachaTicketForFree(), _yMax);
+                useItem.SetParam(NGUIGachaUseItem.USEITEM.TICKET, socialHelper.m_SocialUserData.GetGachaTicketForFree(), _yMax);
             }
             break;
         case e_GachaType.Event:
