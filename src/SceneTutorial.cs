@@ -468,7 +468,7 @@ public class SceneTutorial : SceneBase {
 		maskMode		= MASKMODE.FADE_OUT;
 		
 		isAfterBattle	= true;
-		battleNum		= (int) _playScene;
+		battleNum		= _playScene;
 	}
 
 
