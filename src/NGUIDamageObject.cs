@@ -220,7 +220,7 @@ public class NGUIDamageObject : MonoBehaviour
         for (int j = 0; j < m_nDigitCnt; j++)
         {
             // Digit j starts 0.2 s after digit j - 1 and reaches full size after another 0.5 s.
-            float fDigitTime = (float)EventTime - 0.2f * j;
+            float fDigitTime = EventTime - 0.2f * j;
             float fDigitValue = fDigitTime / 0.5f;
 
             // In this branch the shrink uses EventTime, not fDigitTime. Digit 0 shrinks from 1.7 s
