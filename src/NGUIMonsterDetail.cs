@@ -352,7 +352,7 @@ public class NGUIMonsterDetail : MonoBehaviour {
 				// 種族アイコン
 				NGUIHelper.g_GetDetailRaceBoard( m_mDetailRaceBoard, managerStatus ) ;
 				// 次のレベルまでゲージ
-				scale.x = (float)managerStatus.m_GetExpPercentForNext( 0 );
+				scale.x = managerStatus.m_GetExpPercentForNext( 0 );
 				if( scale.x > 1f ){
 					scale.x = 1f ;
 				}
