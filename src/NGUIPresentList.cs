@@ -86,8 +86,8 @@ public class NGUIPresentList : MonoBehaviour
 
 			// The collider grows 120 per item while its centre moves down 60, so its top edge
 			// stays put as the list extends.
-			m_contents.size = new Vector3(640.0f, (float)m_contents.size.y + 120.0f, 1.0f);
-			m_contents.center = new Vector3(0, (float)m_contents.center.y - 60.0f, 0);
+			m_contents.size = new Vector3(640.0f, m_contents.size.y + 120.0f, 1.0f);
+			m_contents.center = new Vector3(0, m_contents.center.y - 60.0f, 0);
 
 			++CreateCounter;
 		}
