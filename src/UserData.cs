@@ -1641,7 +1641,7 @@ public class UserData : SingleObject<UserData>
 		// Experience = 870*(1 + level/4.5) + floor(level^2.2)*24, truncated to int. Example: level
 		// 1 gives 870*1.222 + 1*24 = 1087. Level 0 or below gives 0.
 		return _currentLevel > 0 ?
-		(int)((float)original * ( 1 + ((float)_currentLevel / cut)) + ( (int)Math.Floor( Math.Pow( (float)_currentLevel, up ) ) * (float)plus ) ) : 0;
+		(int)((float)original * ( 1 + ((float)_currentLevel / cut)) + ( (int)Math.Floor( Math.Pow( (float)_currentLevel, up ) ) * plus ) ) : 0;
 	}
 
     public GameObject m_GetStrengthTarget()
