@@ -921,7 +921,7 @@ public class UnitCtrl : MonoBehaviour
         m_IconObject.transform.localScale = vec;
 
         // iconObj切り抜き
-        GameObject parentObj = (GameObject)m_IconPos.gameObject;
+        GameObject parentObj = m_IconPos.gameObject;
         StartCoroutine(NGUIHelper.g_SetIconClipping(parentObj, spr, new Vector4(0, -6, 93, 56),
             new Vector3(nPosX, nPosY, 0)));
 
