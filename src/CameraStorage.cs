@@ -54,7 +54,7 @@ public class CameraStorage : SingleObject<CameraStorage>
         // loads, only more slowly.
         if (nIdx == -1)
         {
-            return (UnityEngine.Object)Resources.Load("Prefab/Battle/" + LoadCameraName);
+            return Resources.Load("Prefab/Battle/" + LoadCameraName);
         }
         return myInstance.datas[nIdx].gameObject;
     }
