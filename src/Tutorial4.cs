@@ -134,8 +134,7 @@ public class Tutorial4 : TutorialBase
 	{
 		_model.layer = 19;
 		Transform[] componentsInChildren = _model.transform.GetComponentsInChildren<Transform>();
-		Transform[] array = componentsInChildren;
-		foreach (Transform transform in array)
+		foreach (Transform transform in componentsInChildren)
 		{
 			transform.gameObject.layer = 19;
 		}
