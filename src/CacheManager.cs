@@ -874,10 +874,9 @@ internal class CacheManager : SingleObject<CacheManager>
 		    ModelObject = playerParameter._catch;
 			ModelObject.layer = 17;
 			Transform[] allChildren = ModelObject.GetComponentsInChildren<Transform>();
-			Transform[] array = allChildren;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < allChildren.Length; i++)
 			{
-				Transform child = array[i];
+				Transform child = allChildren[i];
 				child.gameObject.layer = 17;
 			}
 			BattleQuestMonster QuestMonster = ModelObject.AddComponent<BattleQuestPlayer>();
@@ -1381,10 +1380,9 @@ internal class CacheManager : SingleObject<CacheManager>
 		// inherited by its children.
 		ModelObject.layer = 17;
 		Transform[] allChildren = ModelObject.GetComponentsInChildren<Transform>();
-		Transform[] array = allChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < allChildren.Length; i++)
 		{
-			Transform child = array[i];
+			Transform child = allChildren[i];
 			child.gameObject.layer = 17;
 		}
 		BattleQuestMonster QuestMonster = ModelObject.AddComponent<BattleQuestPlayer>();
@@ -1451,10 +1449,9 @@ internal class CacheManager : SingleObject<CacheManager>
 					ModelObject.layer = 17;
 					ModelObject.transform.parent = ManagerModelPlayer;
 					Transform[] allChildren = ModelObject.GetComponentsInChildren<Transform>();
-					Transform[] array = allChildren;
-					for (int i2 = 0; i2 < array.Length; i2++)
+					for (int i2 = 0; i2 < allChildren.Length; i2++)
 					{
-						Transform child = array[i2];
+						Transform child = allChildren[i2];
 						child.gameObject.layer = 17;
 					}
 					BattleQuestMonster QuestMonster = ModelObject.AddComponent<BattleQuestPlayer>();
@@ -1481,10 +1478,9 @@ internal class CacheManager : SingleObject<CacheManager>
 						ModelObject.layer = 17;
 						ModelObject.transform.parent = ManagerModelPlayer;
 						Transform[] allChildren = ModelObject.GetComponentsInChildren<Transform>();
-						Transform[] array = allChildren;
-						for (int i2 = 0; i2 < array.Length; i2++)
+						for (int i2 = 0; i2 < allChildren.Length; i2++)
 						{
-							Transform child = array[i2];
+							Transform child = allChildren[i2];
 							child.gameObject.layer = 17;
 						}
 						DebugManager.G_DebugLogTestIphone("monster:" + ModelObject.name);
@@ -1576,10 +1572,9 @@ internal class CacheManager : SingleObject<CacheManager>
 				AssetBundle assetBundle = www.assetBundle;
 				GameObject MonsterObject = (GameObject)UnityEngine.Object.Instantiate(assetBundle.mainAsset);
 				Transform[] allChildren = MonsterObject.GetComponentsInChildren<Transform>();
-				Transform[] array = allChildren;
-				for (int i2 = 0; i2 < array.Length; i2++)
+				for (int i2 = 0; i2 < allChildren.Length; i2++)
 				{
-					Transform child = array[i2];
+					Transform child = allChildren[i2];
 					child.gameObject.layer = 17;
 				}
 				MonsterObject.name = status.resource_name;
