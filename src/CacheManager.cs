@@ -749,10 +749,8 @@ internal class CacheManager : SingleObject<CacheManager>
 		}
 		GameObject playerIcon = UnityEngine.Object.Instantiate(SceneManager.g_mPlayerSheet[this.socialHelper.m_SocialUserData.sex - 1].gameObject) as GameObject;
 		string playerRes = this.userData.m_PlayerIconSpriteName;
-		GameObject gameObject = playerIcon;
-		string text = playerRes;
-		_ParentObject.name = text;
-		gameObject.name = text;
+		_ParentObject.name = playerRes;
+		playerIcon.name = playerRes;
 		playerIcon.layer = _ParentObject.layer;
 		Transform IconTransform = playerIcon.transform;
 		IconTransform.parent = _ParentObject.transform;
