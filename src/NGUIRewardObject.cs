@@ -122,9 +122,8 @@ public class NGUIRewardObject : SingleObject<NGUIRewardObject>{
         // A stored event index not in the id list is replaced by the first id.
         int q =  (_quest_event_master_ids.Contains( SceneQuest.g_QuestEventIndex )) ? SceneQuest.g_QuestEventIndex : _quest_event_master_ids[0];
         SceneQuest.g_QuestEventIndex =  q;
-        int index = q;
         // 指定されたIDのバナーが見つからなかったら、インデックスの0を取得する
-        yield return StartCoroutine(cacheManager.m_GetCacheQuestEventBannerInfo(sceneManager,this.transform, index < 1 ? _quest_event_master_ids[0] : index));
+        yield return StartCoroutine(cacheManager.m_GetCacheQuestEventBannerInfo(sceneManager,this.transform, q < 1 ? _quest_event_master_ids[0] : q));
     }
     private void TabCallBack(){
         int i = 0;
