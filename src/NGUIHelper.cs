@@ -313,7 +313,6 @@ public class NGUIHelper : MonoBehaviour {
             _HundDigitSprite == null || _ThousandDigitSprite == null) {
             return 0;
         } else {
-            int tValue = _Value;
             // 数字を二つに分ける
             string tNumber = string.Format("{0:D4}", _Value);
 
@@ -324,17 +323,17 @@ public class NGUIHelper : MonoBehaviour {
             _ThousandDigitSprite.spriteName = tNumbers + tNumber.Substring(0, 1);
             // Each place is hidden when the number has fewer digits than that place needs, so
             // leading zeros never show.
-            _ThousandDigitSprite.enabled = tValue.ToString().Length < 4 ? false : true;
+            _ThousandDigitSprite.enabled = _Value.ToString().Length < 4 ? false : true;
 
             _HundDigitSprite.spriteName = tNumbers + tNumber.Substring(1, 1);
-            _HundDigitSprite.enabled = tValue.ToString().Length < 3 ? false : true;
+            _HundDigitSprite.enabled = _Value.ToString().Length < 3 ? false : true;
 
             _TenDigitSprite.spriteName = tNumbers + tNumber.Substring(2, 1);
-            _TenDigitSprite.enabled = tValue.ToString().Length < 2 ? false : true;
+            _TenDigitSprite.enabled = _Value.ToString().Length < 2 ? false : true;
 
             _OneDigitSprite.spriteName = tNumbers + tNumber.Substring(3, 1);
             // A value's string length is never below 1, so the ones sprite is always enabled.
-            _OneDigitSprite.enabled = tValue.ToString().Length < 1 ? false : true;
+            _OneDigitSprite.enabled = _Value.ToString().Length < 1 ? false : true;
 
             // 幅と高さを取得
             g_SetSpriteScale(_OneDigitSprite, 1.0f);
@@ -344,7 +343,7 @@ public class NGUIHelper : MonoBehaviour {
 
             // Returns the digit count so callers can lay out the visible sprites; it is 0 only
             // when a sprite is missing.
-            return tValue.ToString().Length;
+            return _Value.ToString().Length;
         }
     }
 
