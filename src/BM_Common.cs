@@ -913,7 +913,7 @@ public static class BM_Common
 							ascending,
 							arg._Status.isBoss ? (arg._LIFE <= computer.GetDamage(arg) ? -1 : 1) : 0 ascending,
 							BM_Common.AttributeMagnification(type_id, arg._Status.data.type_id) descending,
-							(int)arg._Rank == 0 ? 0 : 1 ascending,
+							arg._Rank == e_MemberRankType.Player ? 0 : 1 ascending,
 							selectPOWER ? -arg._LIFE : arg._POWER descending
 							select arg;
 					break;

@@ -347,7 +347,7 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 
 			m.SetUseAbilityDecrementGaugeFunction( ( int decrement ) => { _NowAbilityGauge = Mathf.Max( 0, _NowAbilityGauge - decrement ); } );
 
-			if( m._Rank == 0 )
+			if( m._Rank == e_MemberRankType.Player )
 				_PlayerData = m;
 		}
 
@@ -630,7 +630,7 @@ public partial class BattleQuestManager : SingleObject<BattleQuestManager>
 
 		foreach( BattleQuestMonster addMonster in _MineMonsters.Where( m => m._isAlive && m != mainMonster ) )
 		{
-			if( addMonster._Rank == 0 )
+			if( addMonster._Rank == e_MemberRankType.Player )
 				addMonster.ChangeRank( -1, false );
 			else
 				addMonster.Attack( _select );

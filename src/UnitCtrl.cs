@@ -253,7 +253,7 @@ public class UnitCtrl : MonoBehaviour
 
         // レアリティ
         Transform rarityObj = transform.FindChild("Rarity");
-        if (m_Monster._Rank == 0)
+        if (m_Monster._Rank == e_MemberRankType.Player)
         {
             rarityObj.gameObject.SetActiveRecursively(false);
         }
@@ -274,7 +274,7 @@ public class UnitCtrl : MonoBehaviour
             {
                 nLevel = questMonster._Status.monster_level;
             }
-            if (m_Monster._Rank == 0)
+            if (m_Monster._Rank == e_MemberRankType.Player)
             {
                 // Rank 0 shows the account level from the social data instead of a monster level.
                 nLevel = SingleObject<SocialHelper>.instance.m_SocialUserData.level;
@@ -285,7 +285,7 @@ public class UnitCtrl : MonoBehaviour
             {
                 var x_position = -27.0f;
                 var number_x_position = -19.5f;
-                if (m_Monster._Rank == 0)
+                if (m_Monster._Rank == e_MemberRankType.Player)
                 {
                     level_sprite.spriteName = "UI23008_00";
                     // The player level badge is wider. Its x offsets depend on whether the level
@@ -351,7 +351,7 @@ public class UnitCtrl : MonoBehaviour
 
         // 属性
         Transform attrObj = transform.FindChild("Attr");
-        if (m_Monster._Rank == 0)
+        if (m_Monster._Rank == e_MemberRankType.Player)
         {
             attrObj.gameObject.SetActiveRecursively(false);
         }
@@ -417,7 +417,7 @@ public class UnitCtrl : MonoBehaviour
         m_Arrow.gameObject.SetActiveRecursively(false);
         m_AbilityInfo.gameObject.SetActiveRecursively(false);
         m_bPlayerChara = false;
-        if (m_Monster._Rank == 0)			// プレイヤーキャラ
+        if (m_Monster._Rank == e_MemberRankType.Player)			// プレイヤーキャラ
         {
             m_bPlayerChara = true;
         }
@@ -1092,7 +1092,7 @@ public class UnitCtrl : MonoBehaviour
     {
         // Rank 0 marks the player's own character, which has no rarity frame. Its star sprite is
         // shown only while a status icon applies.
-        if (m_Monster._Rank == 0)
+        if (m_Monster._Rank == e_MemberRankType.Player)
         {
             if (spriteName == "UI23002_00")
             {
