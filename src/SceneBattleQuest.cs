@@ -1022,7 +1022,7 @@ public class SceneBattleQuest : SceneBase
 		if( MODE.START_WAIT != m_nMode )
 		if( MODE.LEADER_ABI_WAIT != m_nMode )
 		if( (null == m_BattleTutorial)
-		||  ( 0 == (int)m_BattleTutorial.m_CurButtonLimit )
+		||  ( BattleTutorialBase.ButtonLimit.None == m_BattleTutorial.m_CurButtonLimit )
 		||  ( BattleTutorialBase.ButtonLimit.GoBattle == m_BattleTutorial.m_CurButtonLimit ) )
 		{
 			if (m_LeaderAbilityCtrl.IsEndDisp())
@@ -1306,7 +1306,7 @@ public class SceneBattleQuest : SceneBase
 			// During a tutorial a formation change needs both location changes allowed and the
 			// current button lock to be none or this formation.
 			if ((!m_BattleTutorial.m_bLocation)
-			||  ((0 != (int)m_BattleTutorial.m_CurButtonLimit)
+			||  ((BattleTutorialBase.ButtonLimit.None != m_BattleTutorial.m_CurButtonLimit)
 			&&  (BattleTutorialBase.ButtonLimit.Form1 != m_BattleTutorial.m_CurButtonLimit)))
 			{
 				return;
@@ -1354,7 +1354,7 @@ public class SceneBattleQuest : SceneBase
 		if (m_BattleTutorial != null)
 		{
 			if ((!m_BattleTutorial.m_bLocation)
-			||  ((0 != (int)m_BattleTutorial.m_CurButtonLimit)
+			||  ((BattleTutorialBase.ButtonLimit.None != m_BattleTutorial.m_CurButtonLimit)
 			&&  (BattleTutorialBase.ButtonLimit.Form2 != m_BattleTutorial.m_CurButtonLimit)))
 			{
 				return;
@@ -1399,7 +1399,7 @@ public class SceneBattleQuest : SceneBase
 		if (m_BattleTutorial != null)
 		{
 			if ((!m_BattleTutorial.m_bLocation)
-			||  ((0 != (int)m_BattleTutorial.m_CurButtonLimit)
+			||  ((BattleTutorialBase.ButtonLimit.None != m_BattleTutorial.m_CurButtonLimit)
 			&&  (BattleTutorialBase.ButtonLimit.Form3 != m_BattleTutorial.m_CurButtonLimit)))
 			{
 				return;
@@ -1455,7 +1455,7 @@ public class SceneBattleQuest : SceneBase
 	public void SetMonsterClick(UnitCtrl unit)
 	{
 		if ((m_BattleTutorial != null)
-		&&  ((0 != (int)m_BattleTutorial.m_CurButtonLimit)
+		&&  ((BattleTutorialBase.ButtonLimit.None != m_BattleTutorial.m_CurButtonLimit)
 		&&  (BattleTutorialBase.ButtonLimit.Player1 != m_BattleTutorial.m_CurButtonLimit)
 		&&  (BattleTutorialBase.ButtonLimit.Enemy1 != m_BattleTutorial.m_CurButtonLimit)))
 		{
@@ -1524,7 +1524,7 @@ public class SceneBattleQuest : SceneBase
 							m_bTutorial = m_BattleTutorial.IsCheckStartMsg(BattleTutorialBase.TIMING.PlayerSelect, null, string.Empty);
 							
 							// With a button lock active the ability input cannot be cancelled.
-							if (0 != (int)m_BattleTutorial.m_CurButtonLimit)
+							if (BattleTutorialBase.ButtonLimit.None != m_BattleTutorial.m_CurButtonLimit)
 							{
 								m_AbilityInputCtrl.SetCancelEnable(false);
 							}
