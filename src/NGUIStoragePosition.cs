@@ -85,7 +85,7 @@ public class NGUIStoragePosition : MonoBehaviour
 
 		// An Ivent of 0 means no touch input, so the deck is chosen only while the user is
 		// interacting.
-		if((int)inputDevice.Ivent == 0)
+		if(inputDevice.Ivent == TouchAction.NONE)
 		{
 			return;
 		}
@@ -111,7 +111,7 @@ public class NGUIStoragePosition : MonoBehaviour
 					userData.M_UseDeck = i;
 
 					// When the touch ends, the panel snaps to the chosen deck's center.
-					if(inputDevice.Ivent == TouchAction.END || (int)inputDevice.Ivent == 0)
+					if(inputDevice.Ivent == TouchAction.END || inputDevice.Ivent == TouchAction.NONE)
 					{
 						m_springPanel.target.x = -640 * userData.M_UseDeck;
 						m_springPanel.enabled = true;
