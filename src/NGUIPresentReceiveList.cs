@@ -48,7 +48,7 @@ public class NGUIPresentReceiveList : MonoBehaviour {
 			foreach( SocialPresentData presentData in _response.result_present ){
 				// Only gifts with item_type 6 appear as tickets, and only when the response
 				// reports tickets at all.
-				if( presentData.item_type != 6 ) continue;
+				if( presentData.item_type != (int)e_ItemType.GachaTicket ) continue;
 				GameObject dataObj = this.m_GetPresentItem( ref posY );
 				NGUIPresentConfirmItem item = dataObj.GetComponent<NGUIPresentConfirmItem>();
 				item.Initialize( presentData );
