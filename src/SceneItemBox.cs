@@ -374,7 +374,7 @@ public class SceneItemBox : SceneBase
 		ManagerItemStatus managerItemStatus = activePanel.GetComponent<ManagerItemStatus>();
 		if(_SellFlag) {
 			// 選択
-			if((M_SellList.Count < 10) && !M_CheckSellList(managerItemStatus) && !managerItemStatus.status.favorite)
+			if((M_SellList.Count < ProjectData.G_SellSelectMax) && !M_CheckSellList(managerItemStatus) && !managerItemStatus.status.favorite)
 			{
 				M_SellList.Add(managerItemStatus.status.user_item_id);
 				sceneManager.m_SellController.M_UpdateItemInfo(managerItemStatus, M_SellList, false);
