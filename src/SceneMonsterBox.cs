@@ -375,7 +375,7 @@ public class SceneMonsterBox : SceneBase
 				{
 					// This check allows a count of 10 through. The real cap is the count < 10
 					// check inside M_UpdateSellList.
-					if(M_SellList.Count <= 10)
+					if(M_SellList.Count <= ProjectData.G_SellSelectMax)
 					{
 						M_UpdateSellList(m_SelectBoxItemBase.m_UserMonsterId, true);
 					}
@@ -466,7 +466,7 @@ public class SceneMonsterBox : SceneBase
 		if(_SellFlag){
 			// Ten is the hard cap. The ID is added only when it is not already listed and not a
 			// favourite, so the list never holds duplicates or favourites.
-			if(M_SellList.Count < 10 && !M_CheckSellList( _ManagerStatus.user_monster_id ) && !_ManagerStatus.favorite ){
+			if(M_SellList.Count < ProjectData.G_SellSelectMax && !M_CheckSellList( _ManagerStatus.user_monster_id ) && !_ManagerStatus.favorite ){
 				M_SellList.Add( _ManagerStatus.user_monster_id );
 				
 				// The badge number is the 1-based position in the sell list. The third monster
