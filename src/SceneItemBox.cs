@@ -431,7 +431,7 @@ public class SceneItemBox : SceneBase
 	bool m_CheckRareThreeMonster()
 	{
 		for(int i = 0; i < M_SellList.Count; i++) {
-			if(userData.M_GetItemStatusForUserItemId(M_SellList[i]).item_rarity >= 3) {
+			if(userData.M_GetItemStatusForUserItemId(M_SellList[i]).item_rarity >= ProjectData.g_CheckSellRarity) {
 				return true;
 			}
 		}

@@ -538,7 +538,7 @@ public class SceneMonsterBox : SceneBase
 			
 			// Rarity 3 or higher counts as rare, and one such monster in the list is enough to
 			// require confirmation.
-			if( _ManagerStatus.data.rarity >= 3 )
+			if( _ManagerStatus.data.rarity >= ProjectData.g_CheckSellRarity )
 			{
 				return true;
 			}
