@@ -566,7 +566,7 @@ public class SceneStrong : SceneBase {
 				{
 					// Below six, a tap toggles: an unselected item is added and a selected one is
 					// removed. Items flagged by M_CheckSelect are ignored.
-					if (StrongCheck.SetMaterial< 6)
+					if (StrongCheck.SetMaterial< ProjectData.g_StrongMaterialMax)
 					{
 						if (!nGUIBoxItemBase.M_CheckSelect)
 						{
@@ -653,7 +653,7 @@ public class SceneStrong : SceneBase {
 		
 		if (_SellFlag)
 		{
-			if(materialList.Count < 6 && !M_CheckSellList(managerStatus))
+			if(materialList.Count < ProjectData.g_StrongMaterialMax && !M_CheckSellList(managerStatus))
 			{
 				materialList.Add(managerStatus.user_monster_id);
 				materialmonsterIDList.Add(managerStatus);
