@@ -26,7 +26,7 @@ public class NGUIMonsterBook : MonoBehaviour
 	{
 		// Each page holds 100 entries, so 250 monsters give 3 pages. Exactly 200 also give 3,
 		// because one page is always added after the integer division.
-		get{ return m_MonsterDataCount / 100 + 1; }
+		get{ return m_MonsterDataCount / ProjectData.MONSTER_BOOK_PER_PAGE + 1; }
 	}
 
 	/// <summary>マスターモンスター数.</summary>
@@ -86,7 +86,7 @@ public class NGUIMonsterBook : MonoBehaviour
 		m_MonsterDataCount = m_MasterMonsterData.m_GetMonsterCount(_type);
 
 		//マスターデータのリスト情報.
-		List<MasterMonsterData.s_Monster> monsterList = m_MasterMonsterData.m_GetMonsterList(_type, _page, 100);
+		List<MasterMonsterData.s_Monster> monsterList = m_MasterMonsterData.m_GetMonsterList(_type, _page, ProjectData.MONSTER_BOOK_PER_PAGE);
 		
         // Rows of five, rounded up: 23 monsters give 4 rows, 20 give 4, and an empty list gives 0.
         int Line = (monsterList.Count / 5) + (monsterList.Count % 5 > 0 ? 1 : 0);
