@@ -350,8 +350,8 @@ public class SceneLoading : SceneBase {
 	private IEnumerator GameInitialize() {
 		sceneManager.m_TutorialFlag = false;
 		// 次の朝４時
-		sceneManager.m_LoginDateTime = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, 4, 0, 0);
-		if(System.DateTime.Now.Hour >= 4) {
+		sceneManager.m_LoginDateTime = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, ProjectData.CHANGE_DATETIME, 0, 0);
+		if(System.DateTime.Now.Hour >= ProjectData.CHANGE_DATETIME) {
 			sceneManager.m_LoginDateTime += new System.TimeSpan(24, 0, 0);	// 翌朝４時
 		}
 
