@@ -23,8 +23,8 @@ public class ResolutionSwitch : MonoBehaviour
         {
             // isIPhone5 always returns false, so the reference is always 640x960.
             bool  _isIPhone5 = DebugManager.isIPhone5;
-            float _stdWidth  = _isIPhone5 ? 640  : 640;		
-            float _stdHeight = _isIPhone5 ? 1136 : 960;
+            float _stdWidth  = _isIPhone5 ? ProjectData.m_ScreenWidth_I5  : ProjectData.m_ScreenWidth;		
+            float _stdHeight = _isIPhone5 ? ProjectData.m_ScreenHeight_I5 : ProjectData.m_ScreenHeight;
             float retio      = _stdWidth / _stdHeight;
             float _width     = Screen.width;
             float _height    = Screen.height;
@@ -52,12 +52,12 @@ public class ResolutionSwitch : MonoBehaviour
         /// </summary>
         public Vector2 m_GetOverView {
             get{
-                return  new Vector2(BeforePos.x - 640 , BeforePos.y - 960); 
+                return  new Vector2(BeforePos.x - ProjectData.m_ScreenWidth , BeforePos.y - ProjectData.m_ScreenHeight); 
             }
         }
         public Vector2 m_GetScreenView {
             get{
-                return  new Vector2(640 - m_GetOverView.x - (m_GetScreenMask.x * 2), 960 - m_GetOverView.y - (m_GetScreenMask.y * 2)); 
+                return  new Vector2(ProjectData.m_ScreenWidth - m_GetOverView.x - (m_GetScreenMask.x * 2), ProjectData.m_ScreenHeight - m_GetOverView.y - (m_GetScreenMask.y * 2)); 
             }
         }
         //計算
@@ -87,8 +87,8 @@ public class ResolutionSwitch : MonoBehaviour
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         int WidthDevice = DisplayMetricsAndroid.WidthPixels;
         int HeightDevice = DisplayMetricsAndroid.HeightPixels;
-        float wStd = 640.0f;
-        float hStd = 960.0f;
+        float wStd = ProjectData.m_ScreenWidth;
+        float hStd = ProjectData.m_ScreenHeight;
 
         float stdP = wStd / hStd;
         // Widens or lengthens 640x960 to the device aspect. Example: 720x1280 gives 0.5625 <
