@@ -1071,12 +1071,12 @@ public class NGUIHelper : MonoBehaviour {
     /// Icons are grouped 24 per sheet: ids 1-24 give 0, ids 25-48 give 1.
     /// </summary>
     public static int g_GetMonsterIconSheet(int _monster_id) {
-        float tSixtyCeil = Mathf.Ceil(_monster_id / (float)ProjectData.g_MonsterIconSheetCount);
+        float sheetCeil = Mathf.Ceil(_monster_id / (float)ProjectData.g_MonsterIconSheetCount);
         // Ceil of a negative id is at most 0, never below, so id 0 and negative ids fall through
         // and return -1.
-        if(tSixtyCeil < 0) {
+        if(sheetCeil < 0) {
             return 0;
         }
-        return (int)tSixtyCeil - 1;
+        return (int)sheetCeil - 1;
     }
 }
