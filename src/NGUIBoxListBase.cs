@@ -52,7 +52,7 @@ public class NGUIBoxListBase : MonoBehaviour {
 
         // The division truncates to whole rows. For example, 40 slots plus 15 gives 55, which is
         // 11 rows, minus any rows that already exist.
-        int _ProducedListRow = (int)((float)_HowMuchMonsterBox / (float)5) - m_ListItemList.Count;
+        int _ProducedListRow = (int)((float)_HowMuchMonsterBox / (float)ProjectData.g_BoxListItemWidth) - m_ListItemList.Count;
 
         if (_ProducedListRow > 0) {
             GameObject _Object = (GameObject)Resources.Load("Prefab/NGUI/common/ListItemParent");
@@ -95,7 +95,7 @@ public class NGUIBoxListBase : MonoBehaviour {
             for (int j = 0; j < _ListItem.m_ChildItem.Count; ++j) {
                 NGUIBoxItemBase _Item = _ListItem.m_ChildItem[j];
 
-                _Item.gameObject.name = ((i * 5) + j).ToString();
+                _Item.gameObject.name = ((i * ProjectData.g_BoxListItemWidth) + j).ToString();
                 _Item.transform.localScale = NGUIHelper.g_Scale1;
                 // Every slot starts hidden. ResetList turns back on only the ones that hold an
                 // entry.
