@@ -764,7 +764,7 @@ public class SceneManager : SingleObject<SceneManager>
 				// This 168-degree turn is overwritten for monsters by g_SetMonsterModelPosition,
 				// which sets rotation to 168 plus StandRotation. It stays in effect for player
 				// characters.
-				_monster.transform.Rotate(new Vector3(0, 168f, 0));
+				_monster.transform.Rotate(new Vector3(0, ProjectData.g_DetailRat, 0));
 
                 DebugManager.G_SetDebugWarning("QuestMonster is NOT NULL");
                 g_SetMonsterModelPosition(e_MonsterPositionType.Detail, _QuestMonster);
@@ -782,7 +782,7 @@ public class SceneManager : SingleObject<SceneManager>
 				
 				_monster.transform.localPosition = Vector3.zero;
 				_monster.transform.localRotation = Quaternion.identity;
-				_monster.transform.Rotate(new Vector3(0, 168f, 0));
+				_monster.transform.Rotate(new Vector3(0, ProjectData.g_DetailRat, 0));
 
 				DebugManager.G_SetDebugWarning("QuestMonster is NOT NULL");
 				_monster.GetComponent<BattleQuestPlayer>()._Status = new ManagerStatusProxy().m_GetPlayerManagerStatusProxy(userData.m_GetActiveMonsterAttack());
@@ -2449,7 +2449,7 @@ public class SceneManager : SingleObject<SceneManager>
 		
 		_monster.transform.localPosition = Vector3.zero;
 		_monster.transform.localRotation = Quaternion.identity;
-		_monster.transform.Rotate(new Vector3(0, 168, 0));
+		_monster.transform.Rotate(new Vector3(0, ProjectData.g_DetailRat, 0));
 		
 		g_SetMonsterModelPosition(e_MonsterPositionType.Detail, _BattleQuestMonster);
 		g_DeleteMonsterShadow(_monster);
@@ -3340,7 +3340,7 @@ public class SceneManager : SingleObject<SceneManager>
 				_monsterTransform.localPosition = _monster._Setting.DetailPosition;
 				// The detail view always faces 168 degrees plus the model's own stand rotation.
 				// Other view types use the shared rotation parameter instead.
-				_monsterTransform.localRotation = Quaternion.AngleAxis(168 + _monster._Setting.StandRotation, Vector3.up);
+				_monsterTransform.localRotation = Quaternion.AngleAxis(ProjectData.g_DetailRat + _monster._Setting.StandRotation, Vector3.up);
 				break;
 
 			case e_MonsterPositionType.Gacha :
@@ -3443,7 +3443,7 @@ public class SceneManager : SingleObject<SceneManager>
 			
 			_monster.transform.localPosition = Vector3.zero;
 			_monster.transform.localRotation = Quaternion.identity;
-			_monster.transform.Rotate(new Vector3(0, 168, 0));
+			_monster.transform.Rotate(new Vector3(0, ProjectData.g_DetailRat, 0));
 			
 			if (!_status.m_CheckPlayerCharacter())
 			{
