@@ -85,7 +85,7 @@ public class NGUIQuestFriend : MonoBehaviour {
 		name.text = m_FriendData.name;
 		// During a raid encounter the point label is fixed at 10 instead of the friend's quest
 		// point.
-		point.text = (sceneManager.encountData != null) ? 10.ToString() : m_FriendData.AddQuestFriendPoint.ToString();
+		point.text = (sceneManager.encountData != null) ? ProjectData.g_RaidFriendPoint.ToString() : m_FriendData.AddQuestFriendPoint.ToString();
 		rank.text = m_FriendData.level.ToString();
 		Debug.Log(isSceneFriend);
 		if(isSceneFriend)
