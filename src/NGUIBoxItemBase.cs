@@ -71,20 +71,27 @@ public class NGUIBoxItemBase : MonoBehaviour {
 		}
 	}
 	/// <summary>
+	/// The user's monster of m_UserMonsterId, or for an id that is not in M_MonsterDic, the master
+	/// data's monster at its default_level.
+	/// </summary>
+	private ManagerStatusProxy m_GetMonsterStatus()
+	{
+		if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
+			return userData.M_MonsterDic[m_UserMonsterId];
+		}
+		ManagerStatusProxy monsterStatus = new ManagerStatusProxy();
+		monsterStatus.m_SetMasterData(m_UserMonsterId);
+		monsterStatus.level = monsterStatus.data.default_level;
+		return monsterStatus;
+	}
+	/// <summary>
 	/// This chooses which board shows the number. Hp, Attack and Defense sorts show that stat on
 	/// the status board, and the other listed sorts show level against max_level on the level
 	/// board. Any other sort type leaves both boards as they were.
 	/// </summary>
 	private void m_StatusBoard(e_MonsterSortType _StatusType)
 	{
-		ManagerStatusProxy monsterStatus = null;
-		if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
-			monsterStatus = userData.M_MonsterDic[m_UserMonsterId];
-		} else {
-			monsterStatus = new ManagerStatusProxy();
-			monsterStatus.m_SetMasterData(m_UserMonsterId);
-			monsterStatus.level = monsterStatus.data.default_level;
-		}
+		ManagerStatusProxy monsterStatus = m_GetMonsterStatus();
 		M_managerStatus.status.m_SetParam(monsterStatus);
 		switch(_StatusType){
 		case e_MonsterSortType.Hp:
@@ -118,14 +125,7 @@ public class NGUIBoxItemBase : MonoBehaviour {
 	public void m_SetParam(e_IconType _IconType, e_MonsterSortType _StatusType)
 	{
         if(_IconType == e_IconType.Monster){
-            ManagerStatusProxy monsterStatus = null;
-            if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
-                monsterStatus = userData.M_MonsterDic[m_UserMonsterId];
-            } else {
-                monsterStatus = new ManagerStatusProxy();
-                monsterStatus.m_SetMasterData(m_UserMonsterId);
-                monsterStatus.level = monsterStatus.data.default_level;
-            }
+            ManagerStatusProxy monsterStatus = m_GetMonsterStatus();
             M_managerStatus.status.m_SetParam(monsterStatus);
             M_nGUIRareBoard.RareStarDisPosition(monsterStatus.data.rarity, false);
 			m_StatusBoard(_StatusType);
@@ -151,14 +151,7 @@ public class NGUIBoxItemBase : MonoBehaviour {
         // The fallback to master data is needed for ids that are not in M_MonsterDic. Such a
         // monster is shown at its data.default_level.
         if(M_RareBlock.active == false){
-            ManagerStatusProxy monsterStatus = null;
-            if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
-                monsterStatus = userData.M_MonsterDic[m_UserMonsterId];
-            } else {
-                monsterStatus = new ManagerStatusProxy();
-                monsterStatus.m_SetMasterData(m_UserMonsterId);
-                monsterStatus.level = monsterStatus.data.default_level;
-            }
+            ManagerStatusProxy monsterStatus = m_GetMonsterStatus();
             M_managerStatus.status.m_SetParam(monsterStatus);
             
             //レアの背景はモンスターに依存するのでここで初期化
@@ -199,14 +192,7 @@ public class NGUIBoxItemBase : MonoBehaviour {
 			if(M_ItemIcon!=null){
 				M_ItemIcon.SetActiveRecursively(false);
 			}
-            ManagerStatusProxy monsterStatus = null;
-            if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
-                monsterStatus = userData.M_MonsterDic[m_UserMonsterId];
-            } else {
-                monsterStatus = new ManagerStatusProxy();
-                monsterStatus.m_SetMasterData(m_UserMonsterId);
-                monsterStatus.level = monsterStatus.data.default_level;
-            }
+            ManagerStatusProxy monsterStatus = m_GetMonsterStatus();
             M_managerStatus.status.m_SetParam(monsterStatus);
             // Only a monster with a positive user_monster_id gets its select button, favourite
             // star and rarity. A proxy built from master data leaves these unchanged.
@@ -279,16 +265,8 @@ public class NGUIBoxItemBase : MonoBehaviour {
 		
 		switch(_IconType){
 		case e_IconType.Monster:
-			// Like m_SetObjectStatus, an id that is not in M_MonsterDic falls back to master
-			// data at its default_level.
-			ManagerStatusProxy managerStatus = null;
-			if (userData.M_MonsterDic.ContainsKey(m_UserMonsterId)) {
-				managerStatus = userData.M_MonsterDic[m_UserMonsterId];
-			} else {
-				managerStatus = new ManagerStatusProxy();
-				managerStatus.m_SetMasterData(m_UserMonsterId);
-				managerStatus.level = managerStatus.data.default_level;
-			}
+			// Like m_SetObjectStatus, an id that is not in M_MonsterDic falls back to master data.
+			ManagerStatusProxy managerStatus = m_GetMonsterStatus();
 			M_EveryStar.SetActiveRecursively(managerStatus.favorite);
 			M_managerStatus.status.m_SetParam(managerStatus);
 
