@@ -789,6 +789,9 @@ public class SceneStrong : SceneBase {
 				sceneManager.m_EndMonsterDetail(false);
 				
 				StrongCheck.gameObject.SetActiveRecursively(false);
+				
+				sceneManager.m_SceneUserInfo.m_NewsInfo.text = m_sceneInfoDic[e_StrongSceneEvent.ToString()];
+					
 				// The list step keeps its target, fodder and controller.
 				if(e_StrongSceneEvent != e_SceneEvent.ListSelect)
 				{
@@ -796,13 +799,7 @@ public class SceneStrong : SceneBase {
 					
 					
 					BoxListBase.m_ResetStrongCheck(false, false);
-				}
-				
-				sceneManager.m_SceneUserInfo.m_NewsInfo.text = m_sceneInfoDic[e_StrongSceneEvent.ToString()];
 					
-				
-				if(e_StrongSceneEvent != e_SceneEvent.ListSelect)
-				{
 					materialList.Clear();
 					m_nGUIBoxItemBase.Clear();
 					materialmonsterIDList.Clear();
