@@ -511,8 +511,7 @@ public static class BM_Common
 		{
 			return return_data;
 		}
-		// Uses monster_race_effect_attack as the race factor, as the attack and cure versions do.
-		return (return_data - 1.0F) * formation.m_Formation.monster_race_effect_attack + 1.0F;
+		return (return_data - 1.0F) * formation.m_Formation.monster_race_effect_defense + 1.0F;
 	}
 
 	/// <summary>
@@ -538,7 +537,7 @@ public static class BM_Common
 			return return_data;
 		}
 		return (return_data - 1.0F)
-			* formation.m_Formation.monster_race_effect_attack + 1.0F;
+			* formation.m_Formation.monster_race_effect_cure + 1.0F;
 	}
 
 	/// <summary>
