@@ -1153,6 +1153,8 @@ internal class CacheManager : SingleObject<CacheManager>
             {
                 AssetBundle assetBundle = www.assetBundle;
                 GameObject banner = (GameObject)UnityEngine.Object.Instantiate(assetBundle.mainAsset);
+                this.sceneManager.m_gachaBanner = banner;
+                _delegate.m_GetBannerCallBack();
                 assetBundle.Unload(false);
                 assetBundle = null;
                 www.Dispose();
