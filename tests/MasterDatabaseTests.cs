@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using ICSharpCode.SharpZipLib.Checksum;
@@ -57,23 +58,24 @@ public class MasterDatabaseTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    // A tiny master image: the level table MasterPlayerLevelData reads, zipped the way the server sends it.
-    byte[] MasterZip()
+    // A tiny master image of one table and its rows (the values of $0, $1, ...), zipped the way the server sends it.
+    byte[] MasterZip(string table, string insertSql, params object[][] rows)
     {
         string db = Path.Combine(dir, "build.db");
         using (var conn = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
         {
             conn.Open();
             SqliteCommand create = conn.CreateCommand();
-            create.CommandText = "CREATE TABLE level (id INTEGER, level INTEGER, exp INTEGER)";
+            create.CommandText = table;
             create.ExecuteNonQuery();
-            foreach (int[] row in new[] { new[] { 1, 1, 0 }, new[] { 2, 2, 100 }, new[] { 3, 3, 250 } })
+            foreach (object[] row in rows)
             {
                 SqliteCommand insert = conn.CreateCommand();
-                insert.CommandText = "INSERT INTO level VALUES ($id, $level, $exp)";
-                insert.Parameters.AddWithValue("$id", row[0]);
-                insert.Parameters.AddWithValue("$level", row[1]);
-                insert.Parameters.AddWithValue("$exp", row[2]);
+                insert.CommandText = insertSql;
+                for (int i = 0; i < row.Length; i++)
+                {
+                    insert.Parameters.AddWithValue("$" + i, row[i]);
+                }
                 insert.ExecuteNonQuery();
             }
         }
@@ -100,15 +102,44 @@ public class MasterDatabaseTests : IDisposable
     [Fact]
     public void ZippedMasterImage_OpensOnTheSharedConnection_AndMasterDataReadsIt()
     {
-        File.WriteAllBytes(Path.Combine(dir, "montak_master.zip"), MasterZip());
-        SingleObject<DebugManager>.instance.m_UseLocalDatabase = true;
-
-        helper.StartCoroutine(helper.m_GetMasterDatabase());
-        Assert.True(EngineLoop.RunUntil(() => helper.m_CheckLoadMasterDB(), 5));
+        // The level table MasterPlayerLevelData reads.
+        LoadMaster(MasterZip("CREATE TABLE level (id INTEGER, level INTEGER, exp INTEGER)", "INSERT INTO level VALUES ($0, $1, $2)",
+            new object[] { 1, 1, 0 }, new object[] { 2, 2, 100 }, new object[] { 3, 3, 250 }));
 
         MasterPlayerLevelData levels = new MasterPlayerLevelData();
         Assert.Equal(2, levels.m_GetPlayerLevel(180));
         Assert.Equal(250, levels.m_GetExpForNextLevel(2));
         Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    // The zip as the debug option's local file, opened by the game's own load.
+    void LoadMaster(byte[] zip)
+    {
+        File.WriteAllBytes(Path.Combine(dir, "montak_master.zip"), zip);
+        SingleObject<DebugManager>.instance.m_UseLocalDatabase = true;
+        helper.StartCoroutine(helper.m_GetMasterDatabase());
+        Assert.True(EngineLoop.RunUntil(() => helper.m_CheckLoadMasterDB(), 5));
+    }
+
+    // A quest event open from the start of this hour is open now under a culture whose time separator is not a colon
+    // (Finnish: 17.05.00), as the master's dates are written with colons.
+    [Fact]
+    public void QuestEventOpenedThisHourIsOpenUnderAFinnishCulture()
+    {
+        DateTime now = DateTime.Now;
+        string open = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        LoadMaster(MasterZip("CREATE TABLE quest_event_master (id INTEGER, quest_area_ids INTEGER, quest_event_get_open_date TEXT, quest_event_get_end_date TEXT)",
+            "INSERT INTO quest_event_master VALUES ($0, $1, $2, $3)", new object[] { 1, 7, open, "2099-12-31 23:59:59" }));
+
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
+        try
+        {
+            Assert.Equal(7, new MasterAchievementData().m_GetAreaId(1));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
