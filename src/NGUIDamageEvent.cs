@@ -73,7 +73,7 @@ public class NGUIDamageEvent : SingleObject<NGUIDamageEvent>
             if (damageObj.gameObject.active && damageObj.Check)
             {
                 SetPos(damageObj);
-                damageObj.Update();
+                damageObj.m_UpdateEvent();
             }
         }
 

@@ -100,7 +100,7 @@ public class NGUIDamageObject : MonoBehaviour
 
         for (int bb = 0; bb < Digit.Count; bb++)
         {
-            // Stores each digit's authored scale, then hides the digit at zero. Update grows it
+            // Stores each digit's authored scale, then hides the digit at zero. m_UpdateEvent grows it
             // back to this size.
             m_DigitScale.Add(Digit[bb].transform.localScale);
             Digit[bb].transform.localScale = Vector3.zero;
@@ -188,7 +188,7 @@ public class NGUIDamageObject : MonoBehaviour
         m_CriticalTrans.localScale = Vector3.zero;
     }
 
-    public void Update()
+    public void m_UpdateEvent()
     {
         EventTime += SystemTime.G_GetDeltaTime();
 
