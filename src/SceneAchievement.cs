@@ -59,17 +59,17 @@ public class SceneAchievement : SceneBase
 
 
 
-		m_Awake();
-		// Initialize reads e_tabMode, then sets it to OTHER so that QuestTabCallBack does not
-		// return early and the QUEST tab is built.
-		Initialize();
-
 		// A reference set in the inspector takes priority; otherwise the component on this object
-		// is used.
+		// is used. Initialize builds the lists from it, so it is set first.
 		if(!achievementBase)
 		{
 			achievementBase = GetComponent<AchievementBase>();
 		}
+
+		m_Awake();
+		// Initialize reads e_tabMode, then sets it to OTHER so that QuestTabCallBack does not
+		// return early and the QUEST tab is built.
+		Initialize();
 
 		achieveLabel.text = "完成情況：";
 		rewardLabel.text = "獎勵：";
