@@ -32,10 +32,8 @@ public class StrongDetailDirection : MonoBehaviour {
 	public void Initialize(StrongResultParam _strongResultParam, int _abilityNeedAP = 0){
 	
 		strongResultParam = _strongResultParam;
-		// Reads the exp requirement using nowLevel before it is set from the result on the next
-		// line.
-		this.m_ExpCount = _strongResultParam.m_InitStatus.m_GetNeedExpPerLevel(this.nowLevel);
 		this.nowLevel = strongResultParam.m_NowLevel;
+		this.m_ExpCount = _strongResultParam.m_InitStatus.m_GetNeedExpPerLevel(this.nowLevel);
 		levelUpCount = 0;
 		playFlag = true;
 		needAP = _abilityNeedAP;
