@@ -344,9 +344,12 @@ public class SceneMailBox : SceneBase
 		m_mail.Remove(m_SelectMail);
 		m_SelectMail.gameObject.SetActiveRecursively(false);
 		
-		// Remaining items are packed again with the same 108-unit row spacing.
-		for (int i = 0; i < m_mail.Count; ++i) {
-			m_mail[i].transform.localPosition = new Vector3(-2.5f, 180f - 108f*(float)(i), -300f);
+		// Remaining shown items are packed again with the same 108-unit row spacing; the rows the
+		// tab hides are skipped.
+		for (int i = 0, row = 0; i < m_mail.Count; ++i) {
+			if (m_mail[i].gameObject.active) {
+				m_mail[i].transform.localPosition = new Vector3(-2.5f, 180f - 108f*(float)(row++), -300f);
+			}
 		}
 		
 		sceneManager.m_SetDialogWindow("刪除郵件", "已成功刪除郵件。", null, null, 0);

@@ -119,6 +119,25 @@ public class SocialTests : IDisposable
         Assert.Empty(Social.m_MailData);
     }
 
+    // A mail deleted in the Friend tab: the friend mail left moves up to the tab's first row, past the official notice
+    // (a mail of no user) that the tab hides.
+    [Fact]
+    public void MailDeletedInTheFriendTabLeavesNoGap()
+    {
+        GameRun.Post(2, "friend/request/1");
+        GameRun.Post(1, "friend/allow/2");
+        run.EditServerUser(s => s["mail"].AsArray().Add(new JsonObject { ["id"] = 900, ["user_id"] = 99, ["detail"] = "Notice", ["created"] = "2026-01-01 00:00:00" }));
+        GameRun.Post(2, "friend/sendMail/", "{\"get_mail_user_id\":1,\"mail_body\":\"One\"}");
+        GameRun.Post(2, "friend/sendMail/", "{\"get_mail_user_id\":1,\"mail_body\":\"Two\"}");
+        run.Play((ToMyPage + "|SceneMyPage MessageCallBack|wait 200|SceneMailBox FrienTabCallBack|wait 30").Split('|'));
+        SceneMailBox box = GameObject.Find("SceneMailBox").GetComponent<SceneMailBox>();
+        Assert.Equal(3, box.m_mail.Count);
+
+        run.Command(MailRow + "DeleteButton#1 OnClick", "wait 30", "m_DialogWindow Button00CallBack", "wait 60");
+        Assert.Equal(2, box.m_mail.Count);
+        Assert.Equal(180f, box.m_mail.Single(m => m.gameObject.active).transform.localPosition.y);
+    }
+
     // A mail over 250 characters or with a word of Data/no_word isn't sent; a name with such a word isn't asked for.
     [Fact]
     public void MailLengthAndNgWordsAreRefused()
