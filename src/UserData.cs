@@ -2045,7 +2045,7 @@ public class UserData : SingleObject<UserData>
 	{
 		foreach( KeyValuePair<int , List<int>> _deck in m_LocationDeckDic )
 		{
-			m_StockDeckDic.Add(_deck.Key , _deck.Value);
+			m_StockDeckDic[_deck.Key] = new List<int>(_deck.Value);
 			
 		}
 	}
